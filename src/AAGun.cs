@@ -1,0 +1,153 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Turret that fires pooled flak from one of four muzzle spots at the assigned target while it is
+/// within attackRange, then locks out for reloadTime once the magazine is empty.
+/// </summary>
+[Serializable]
+public class AAGun : MonoBehaviour
+{
+	public Transform myTarget;
+	public Transform myBullet;
+	public float baseUnit;
+	public float baseAccuracy;
+	public float randomAccuracy;
+	public float damagedAccuracy;
+	public float playerMoveAccuracy;
+	public float attackRange;
+	public bool reloading;
+	public float reloadTime;
+	public float reloadtimer;
+	public int ammo;
+	public int ammoMax;
+	public PoolingManager PM;
+	public Transform firespot;
+	public GameObject MuzzleFlash;
+	public Transform gmuzspot1;
+	public Transform gmuzspot2;
+	public Transform gmuzspot3;
+	public Transform gmuzspot4;
+
+	public virtual void Start()
+	{
+		PM = ((PoolingManager)GameObject.FindWithTag("PoolManager").GetComponent("PoolingManager"));
+		// Rolled once per gun, between 1 and 2.5, so each turret keeps its own spread factor for
+		// its lifetime.
+		randomAccuracy = UnityEngine.Random.Range(1f, 2.5f);
+		damagedAccuracy = 33;
+		baseAccuracy = 40;
+		baseUnit = 1;
+		playerMoveAccuracy = 45;
+		reloadTime = 20;
+		ammo = 10;
+		ammoMax = 10;
+		return;
+	}
+
+	public virtual void TargetForAA( Transform t )
+	{
+		myTarget = t;
+		return;
+	}
+
+	public virtual void AssignTarget( Transform t )
+	{
+		myTarget = t;
+		return;
+	}
+
+	public virtual void RandomFireSpot()
+	{
+		// Reseeds Unity's shared generator, so every later Random call anywhere in the game
+		// follows from this seed.
+		UnityEngine.Random.seed = UnityEngine.Random.Range(0, 200);
+		// The int overload excludes the upper bound, so num is a whole number from 1 to 11.
+		float num = UnityEngine.Random.Range(1, 12);
+		if (num < 3)
+		{
+			PM.GetMuzzleFlash(gmuzspot1.transform);
+			firespot = gmuzspot1;
+		}
+		if (num > 3 && num < 6)
+		{
+			PM.GetMuzzleFlash(gmuzspot2.transform);
+			firespot = gmuzspot2;
+		}
+		if (num > 6 && num < 9)
+		{
+			PM.GetMuzzleFlash(gmuzspot3.transform);
+			firespot = gmuzspot3;
+		}
+		if (num > 9)
+		{
+			PM.GetMuzzleFlash(gmuzspot4.transform);
+			firespot = gmuzspot4;
+		}
+		return;
+	}
+
+	public virtual void Shoot()
+	{
+		if ((bool)myTarget)
+		{
+			if (ammo > 0)
+			{
+				ammo--;
+				RandomFireSpot();
+				// With the Start values this is 1 × 40 × 33 × 45 × randomAccuracy, giving 59,400
+				// to 148,500.
+				var num = baseUnit * baseAccuracy * randomAccuracy * damagedAccuracy * playerMoveAccuracy;
+				var num2 = UnityEngine.Random.Range(myTarget.position.x - num, myTarget.position.x + num);
+				var num3 = UnityEngine.Random.Range(myTarget.position.y - num, myTarget.position.y + num);
+				var position = myTarget.position;
+				var vector = new Vector3(num2, num3, position.z);
+				// If no spot was picked, this call only picks one and fires nothing, but the round
+				// is still spent.
+				if ((bool)firespot)
+				{
+					PM.GetBulletFlak(firespot.transform);
+				}
+				else
+				{
+					RandomFireSpot();
+				}
+			}
+			else
+			{
+				Reload();
+			}
+		}
+		return;
+	}
+
+	public virtual void FixedUpdate()
+	{
+		if (reloadtimer > 0)
+		{
+			reloadtimer -= Time.deltaTime;
+		}
+		if (reloadtimer <= 0 && reloading)
+		{
+			reloading = false;
+			ammo = ammoMax;
+		}
+		// Fires once per physics step while in range, so a full magazine of 10 empties in 10
+		// steps.
+		if ((bool)myTarget && Vector3.Distance(transform.position, myTarget.transform.position) < attackRange && reloading == false)
+		{
+			Shoot();
+		}
+		return;
+	}
+
+	public virtual void Reload()
+	{
+		if (reloading == false)
+		{
+			reloading = true;
+			reloadtimer += reloadTime;
+		}
+		return;
+	}
+}

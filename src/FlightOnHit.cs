@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class FlightOnHit : MonoBehaviour
+{
+	public string[] Tag;
+	public int Damage;
+	public AudioClip[] SoundOnHit;
+
+	public virtual void OnCollisionEnter(Collision collision)
+	{
+		bool boolean = false;
+		for (int i = 0; i < Tag.Length; i++)
+		{
+			if (collision.gameObject.tag == Tag[i])
+			{
+				boolean = true;
+			}
+		}
+		// An empty SoundOnHit array suppresses the damage as well as the sound.
+		if (boolean && SoundOnHit.Length > 0)
+		{
+			AudioSource.PlayClipAtPoint(SoundOnHit[UnityEngine.Random.Range(0, SoundOnHit.Length)], transform.position);
+			if ((bool) GetComponent("DamageManager"))
+			{
+				// Damage goes out only when this object has a DamageManager.
+				gameObject.BroadcastMessage("ApplyDamage", Damage);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+
+[System.Serializable]
+public class GamePlayerProfile : MonoBehaviour {
+
+	public virtual void Main () {
+	}
+	
+}

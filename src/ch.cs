@@ -1,0 +1,297 @@
+#region Imports
+
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+#endregion
+
+[Serializable]
+public class ch : MonoBehaviour
+{
+	public string gameprofileread;
+	public int LevelComplete;
+	public int TotalScore;
+	public int TotalKills;
+	public GameProfile GP;
+	private string[] words;
+	public List<int> LevelRecordScore = new List<int>();
+	public List<int> LevelRecordKills = new List<int>();
+
+	/// <summary>
+	/// Levels are 1-based; only scores and kills higher than the stored record replace it.
+	/// </summary>
+	public void UpdateLevel(int currentlevel, int currentscore, int currentkills)
+	{
+		currentlevel -= 1;
+		int ogscore;
+		int ogkills;
+		try
+		{
+			ogscore = LevelRecordScore[currentlevel];
+			ogkills = LevelRecordKills[currentlevel];
+		}
+		catch (Exception)
+		{
+			// A level one past the last record gets a new entry holding the level index, which the
+			// checks below then raise.
+			LevelRecordScore.Add(currentlevel);
+			LevelRecordKills.Add(currentlevel);
+			ogscore = LevelRecordScore[currentlevel];
+			ogkills = LevelRecordKills[currentlevel];
+		}
+		if (currentscore > ogscore)
+			LevelRecordScore[currentlevel] = currentscore;
+
+		if (currentkills > ogkills)
+			LevelRecordKills[currentlevel] = currentkills;
+	}
+
+	/// <summary>
+	/// Writes each level as score then kills, both as six digits, with commas between levels.
+	/// Scores [120, 5] and kills [3, 1] give "000120000003,000005000001".
+	/// </summary>
+	public void SaveBackToString()
+	{
+		string Total = null;
+		var CurrentNumbers = new List<string>();
+		var mozartwashere = 0;
+
+		string NumbersUsed = null;
+		string z = null;
+		foreach (int l in LevelRecordScore)
+		{
+			z = null;
+			NumbersUsed = null;
+			NumbersUsed = l.ToString();
+			print(NumbersUsed);
+
+			if (NumbersUsed.Length == 1)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 2)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 3)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 4)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 5)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 6)
+			{
+				var y = l.ToString("D6");
+				z = y;
+			}
+			print(z);
+			CurrentNumbers.Add(z);
+		}
+		print(NumbersUsed);
+		mozartwashere = 0;
+		foreach (int i in LevelRecordKills)
+		{
+			NumbersUsed = i.ToString();
+			print(NumbersUsed);
+			if (NumbersUsed.Length == 1)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 2)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 3)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 4)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 5)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+
+			if (NumbersUsed.Length == 6)
+			{
+				var y = i.ToString("D6");
+				z = y;
+			}
+			print(z);
+			print(NumbersUsed);
+			// A comma goes after every level except the last one.
+			if (CurrentNumbers.Count > mozartwashere + 1)
+			{
+				print(CurrentNumbers[mozartwashere]);
+				CurrentNumbers[mozartwashere] = CurrentNumbers[mozartwashere] + z + ",";
+			}
+			else
+			{
+				CurrentNumbers[mozartwashere] = CurrentNumbers[mozartwashere] + z;
+			}
+
+			mozartwashere += 1;
+		}
+
+		foreach (string v in CurrentNumbers)
+			Total = Total + v;
+		GP.loadMessage = Total;
+		GP.Save();
+		GP.Load();
+	}
+
+	public void AddLevel(int currentscore, int currentkills)
+	{
+		LevelRecordKills.Add(currentkills);
+		LevelRecordScore.Add(currentscore);
+	}
+
+	/// <summary>
+	/// Lists are cleared first because the Populate methods append to them.
+	/// </summary>
+	public void Restart()
+	{
+		LevelRecordScore.Clear();
+		LevelRecordKills.Clear();
+		ReadGameProfile();
+	}
+
+	public void Start()
+	{
+		ReadGameProfile();
+	}
+
+	public void Update()
+	{
+	}
+
+	public void ReadGameProfile()
+	{
+		// Expects a GameProfile on this same GameObject; its Start is called here before Load.
+		GP = (GameProfile)gameObject.GetComponent("GameProfile");
+		GP.Start();
+		GP.Load();
+		if (GP.loadMessage == String.Empty)
+			print("Wtfitsnull");
+
+		print(GP.loadMessage);
+		gameprofileread = GP.loadMessage;
+		// Each word is one level: characters 0-5 are the score and 6-11 the kills.
+		words = gameprofileread.Split(","[0]);
+		print("THIS IS WORDS HERE " + words);
+		PopulateScore();
+
+		PopulateKills();
+		// An empty message still splits into one empty word, which becomes a level with score 0
+		// and kills 0, so this counts 1.
+		LevelComplete = LevelRecordScore.Count;
+		TotalTheScores();
+		TotalTheKills();
+	}
+
+	public void PopulateScore()
+	{
+		if (words.Length > 0)
+		{
+			foreach (string s in words)
+			{
+				if (s != null || s != String.Empty)
+				{
+					string t;
+					try
+					{
+						// Words shorter than 6 characters count as score 0.
+						t = s.Substring(0, 6);
+					}
+					catch (Exception)
+					{
+						t = "0";
+					}
+					var i = int.Parse(t);
+					LevelRecordScore.Add(i);
+				}
+			}
+		}
+	}
+
+	public void PopulateKills()
+	{
+		if (words.Length > 0)
+		{
+			print(words);
+			foreach (string s in words)
+			{
+				if (s != null || s != String.Empty)
+				{
+					print(s);
+					string t;
+					try
+					{
+						// Words shorter than 12 characters count as 0 kills.
+						t = s.Substring(6, 6);
+					}
+					catch (Exception)
+					{
+						t = "0";
+					}
+					var i = int.Parse(t);
+					LevelRecordKills.Add(i);
+				}
+			}
+		}
+	}
+
+	public void TotalTheScores()
+	{
+		if (words.Length > 0)
+		{
+			// Totals are rebuilt from zero on each call.
+			TotalScore = 0;
+			foreach (int s in LevelRecordScore)
+			{
+				TotalScore += s;
+			}
+		}
+	}
+
+	public void TotalTheKills()
+	{
+		if (words.Length > 0)
+		{
+			TotalKills = 0;
+			foreach (int s in LevelRecordKills)
+			{
+				print(TotalKills);
+				TotalKills += s;
+			}
+		}
+	}
+}
