@@ -18,7 +18,7 @@ public class ControlsManager : MonoBehaviour
     public int ButtonCount;
     public bool tap;
     public float bpcount;
-    public InputGetAxis ia;
+    public ao ia;
     public PlayerVehicle pv;
     public GameObject GlowUp;
     public GameObject GlowLeft;
@@ -92,7 +92,7 @@ public class ControlsManager : MonoBehaviour
         wc = (WeaponControl)GameObject.FindWithTag("Player").GetComponent("WeaponControl");
         zeroAcceleration = Input.acceleration;
         P = GameObject.FindWithTag("Player");
-        ia = (InputGetAxis)GameObject.FindWithTag("Player").GetComponent("InputGetAxis");
+        ia = (ao)GameObject.FindWithTag("Player").GetComponent("ao");
         pv = (PlayerVehicle)GameObject.FindWithTag("Player").GetComponent("PlayerVehicle");
         // Landscape leaves the layout as it is. Update picks the layout on its first frame anyway,
         // because ScreenWidth starts at 0 and so differs from any real width.

@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour {
 	public int currentScore;
 	public int currentKills;
 	
-	public ReadGameProfile GPP;
+	public ch GPP;
 	
 	
 	public ScoreGUI SG;
@@ -578,7 +578,7 @@ public class GameManager : MonoBehaviour {
 	/// beyond the last completed one is added, otherwise the stored entry is updated.
 	/// </summary>
 	public virtual void LevelComplete () {
-		GPP = (ReadGameProfile)((GameObject.FindWithTag("GP")).GetComponent(typeof(ReadGameProfile)));
+		GPP = (ch)((GameObject.FindWithTag("GP")).GetComponent(typeof(ch)));
 		if (!Survival) CheckTimerPenalty () ;
 		if (currentLevel > GPP.LevelComplete) {
 			GPP.AddLevel (currentScore, currentKills) ;
@@ -595,7 +595,7 @@ public class GameManager : MonoBehaviour {
 	public virtual void Start () {
 		Screen.sleepTimeout = -1;
 		SM = (SpawnManager)((GameObject.FindWithTag("SpawnManager")).GetComponent(typeof(SpawnManager)));
-		GPP = (ReadGameProfile)((GameObject.FindWithTag("GP")).GetComponent(typeof(ReadGameProfile)));
+		GPP = (ch)((GameObject.FindWithTag("GP")).GetComponent(typeof(ch)));
 		LSM = (LevelSetupManager)((GameObject.FindWithTag("LSM")).GetComponent(typeof(LevelSetupManager)));
 		Timer = (GlobalTimer)((GameObject.FindWithTag("Timer")).GetComponent(typeof(GlobalTimer)));
 		CSF = (CameraSmoothFollow)((GameObject.FindWithTag("MainCamera")).GetComponent(typeof(CameraSmoothFollow)));

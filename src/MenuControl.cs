@@ -132,7 +132,7 @@ public class MenuControl : MonoBehaviour
         // Both lookups rely on tagged objects already in the scene; a missing tag or component
         // makes later button handlers that use LSM or RGP fail.
         this.LSM = (LevelSetupManager)GameObject.FindWithTag("LSM").GetComponent("LevelSetupManager");
-        this.RGP = (ch)GameObject.FindWithTag("GP").GetComponent("ReadGameProfile");
+        this.RGP = (ch)GameObject.FindWithTag("GP").GetComponent("ch");
         // The time scale is set back to normal speed on entering the menu, since DetectTap treats
         // a zero time scale as a case of its own.
         Time.timeScale = (float)1;

@@ -108,7 +108,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
     /// before Start.
     /// </summary>
     public virtual void CheckLevels() {
-        this.RGP = ((ch)(UnityEngine.GameObject.FindWithTag("GP").GetComponent("ReadGameProfile")));
+        this.RGP = ((ch)(UnityEngine.GameObject.FindWithTag("GP").GetComponent("ch")));
         this.LSM = ((LevelSetupManager)(UnityEngine.GameObject.FindWithTag("LSM").GetComponent("LevelSetupManager")));
         int lastLevel;
         lastLevel = default(int);
@@ -443,7 +443,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
     /// Caches the profile and level setup objects, found by their tags, before the first Setup.
     /// </summary>
     public virtual void Start() {
-        this.RGP = ((ch)(UnityEngine.GameObject.FindWithTag("GP").GetComponent("ReadGameProfile")));
+        this.RGP = ((ch)(UnityEngine.GameObject.FindWithTag("GP").GetComponent("ch")));
         this.LSM = ((LevelSetupManager)(UnityEngine.GameObject.FindWithTag("LSM").GetComponent("LevelSetupManager")));
         this.Setup();
     }

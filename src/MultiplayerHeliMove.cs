@@ -75,7 +75,7 @@ public class MultiplayerHeliMove : MonoBehaviour
     // Use this for initialization
      void Start()
     {
-        ia = (ao)GameObject.FindWithTag("BC").GetComponent("InputGetAxis");
+        ia = (ao)GameObject.FindWithTag("BC").GetComponent("ao");
 
         if (rigidbody) rigidbody.mass = mass;
         rigidbody.angularDrag = angularDrag;

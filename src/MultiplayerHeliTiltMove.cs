@@ -12,7 +12,7 @@ public class MultiplayerHeliTiltMove : MonoBehaviour
     public MultiplayerScore MS;
 
     // Use this for initialization
-     void Start() => this.ia = (ao)GameObject.FindWithTag("BC").GetComponent("InputGetAxis");
+     void Start() => this.ia = (ao)GameObject.FindWithTag("BC").GetComponent("ao");
 
     // Update is called once per frame
     public virtual void Update()

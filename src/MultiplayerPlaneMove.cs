@@ -9,7 +9,7 @@ public class MultiplayerPlaneMove : MonoBehaviour
     public float syncTime;
     Vector3 syncStartPosition;
     Vector3 syncEndPosition;
-    public InputGetAxis ia;
+    public ao ia;
     public float lastSynchronizationTime = 0f;
     public static float airplaneangley;
     public int gameover;
@@ -70,7 +70,7 @@ public class MultiplayerPlaneMove : MonoBehaviour
 	
 	public void Start() 
 	{
-		ia = (InputGetAxis)GameObject.FindWithTag("BC").GetComponent("InputGetAxis");
+		ia = (ao)GameObject.FindWithTag("BC").GetComponent("ao");
 		
 	}
 

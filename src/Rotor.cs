@@ -18,7 +18,7 @@ public class Rotor : MonoBehaviour
 
 	public void Start()
 	{
-		ia = (ao)GameObject.FindWithTag("Player").GetComponent("InputGetAxis");
+		ia = (ao)GameObject.FindWithTag("Player").GetComponent("ao");
 		hm = (HeliMove)GameObject.FindWithTag("PlayerHeli").GetComponent("HeliMove");
 	}
 

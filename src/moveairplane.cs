@@ -42,7 +42,7 @@ public class moveairplane : MonoBehaviour
 	public virtual void Start () 
 	{
 		// The Player-tagged object must have an InputGetAxis component castable to ao.
-		ia = (ao) GameObject.FindWithTag("Player").GetComponent("InputGetAxis");
+		ia = (ao) GameObject.FindWithTag("Player").GetComponent("ao");
 	}
 
 	public bool crashed;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static partial class Host
+{
+	/// <summary>Level 1.</summary>
+	static void Level1()
+	{
+	}
+}

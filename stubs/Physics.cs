@@ -1,0 +1,200 @@
+// Stand-in for Unity's physics: sphere and box colliders (boxes axis-aligned), rigidbodies moved by
+// their velocity, trigger and collision messages when overlaps start or stop, Raycast, OverlapSphere,
+// IgnoreCollision. No solver: bodies pass through each other and only report it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Collider : Component
+	{
+		public bool isTrigger;
+		public bool enabled = true;
+		public Rigidbody attachedRigidbody { get { return gameObject.rigidbody; } }
+		internal virtual Vector3 Extent { get { return Vector3.zero; } }
+		internal virtual bool Hits(Vector3 p, float margin) { return false; }
+		internal virtual float? Cast(Ray ray) { return null; }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+		public Vector3 center = Vector3.zero;
+		internal float R { get { Vector3 s = transform.localScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
+		internal Vector3 C { get { return transform.TransformPoint(center); } }
+		internal override Vector3 Extent { get { return new Vector3(R, R, R); } }
+		internal override bool Hits(Vector3 p, float margin) { return (p - C).magnitude <= R + margin; }
+		internal override float? Cast(Ray ray)
+		{
+			Vector3 oc = ray.origin - C;
+			float b = Vector3.Dot(oc, ray.direction), c = Vector3.Dot(oc, oc) - R * R, d = b * b - c;
+			if (d < 0) return null;
+			float t = -b - Mathf.Sqrt(d);
+			if (t < 0) t = -b + Mathf.Sqrt(d);
+			return t < 0 ? (float?)null : t;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = new Vector3(1, 1, 1);
+		public Vector3 center = Vector3.zero;
+		internal Vector3 C { get { return transform.TransformPoint(center); } }
+		internal override Vector3 Extent { get { Vector3 s = transform.localScale; return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f; } }
+		internal override bool Hits(Vector3 p, float margin)
+		{
+			Vector3 d = p - C, e = Extent;
+			float dx = Mathf.Max(0, Mathf.Abs(d.x) - e.x), dy = Mathf.Max(0, Mathf.Abs(d.y) - e.y), dz = Mathf.Max(0, Mathf.Abs(d.z) - e.z);
+			return Mathf.Sqrt(dx * dx + dy * dy + dz * dz) <= margin;
+		}
+		internal override float? Cast(Ray ray)
+		{
+			Vector3 lo = C - Extent, hi = C + Extent;
+			float tmin = 0, tmax = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = Axis(ray.origin, i), d = Axis(ray.direction, i), l = Axis(lo, i), h = Axis(hi, i);
+				if (Mathf.Abs(d) < 1e-8f) { if (o < l || o > h) return null; continue; }
+				float t1 = (l - o) / d, t2 = (h - o) / d;
+				tmin = Mathf.Max(tmin, Mathf.Min(t1, t2)); tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
+			}
+			return tmin <= tmax ? tmin : (float?)null;
+		}
+		static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity = Vector3.zero, angularVelocity = Vector3.zero, centerOfMass = Vector3.zero;
+		public float mass = 1, drag, angularDrag = 0.05f;
+		public bool useGravity = true, isKinematic;
+		public RigidbodyInterpolation interpolation;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : mode == ForceMode.Acceleration ? force * Time.deltaTime : force / mass * Time.deltaTime; }
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
+		public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
+		public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.deltaTime; }
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 relativeVelocity;
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float d) { return origin + direction * d; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public float distance;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(), ignored = new HashSet<(Collider, Collider)>();
+
+		internal static void Reset() { touching.Clear(); ignored.Clear(); }
+
+		static IEnumerable<Collider> Live()
+		{
+			return Engine.Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
+		}
+
+		static (Collider, Collider) Key(Collider a, Collider b) { return a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a); }
+
+		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+		{
+			if (a == null || b == null) return;
+			if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
+		}
+
+		static bool Overlap(Collider a, Collider b)
+		{
+			if (a is SphereCollider s) return b.Hits(s.C, s.R);
+			if (b is SphereCollider t) return a.Hits(t.C, t.R);
+			Vector3 d = ((BoxCollider)a).C - ((BoxCollider)b).C, e = a.Extent + b.Extent;
+			return Mathf.Abs(d.x) <= e.x && Mathf.Abs(d.y) <= e.y && Mathf.Abs(d.z) <= e.z;
+		}
+
+		/// <summary>One step: bodies move by their velocity (and gravity), then overlaps are reported.</summary>
+		internal static void Step(float dt)
+		{
+			foreach (var body in Engine.Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+			{
+				if (body.isKinematic) continue;
+				if (body.useGravity) body.velocity += gravity * dt;
+				body.transform.position += body.velocity * dt;
+				if (body.angularVelocity.sqrMagnitude > 0) body.transform.Rotate(body.angularVelocity * (dt * Mathf.Rad2Deg), Space.World);
+			}
+			var live = Live().ToList();
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < live.Count; i++)
+				for (int j = i + 1; j < live.Count; j++)
+				{
+					Collider a = live[i], b = live[j];
+					if (a.gameObject == b.gameObject || a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+					var k = Key(a, b);
+					if (!ignored.Contains(k) && Overlap(a, b)) now.Add(k);
+				}
+			foreach (var k in now.Where(k => !touching.Contains(k)).ToList()) Report(k, true);
+			foreach (var k in touching.Where(k => !now.Contains(k) && !k.Item1.destroyed && !k.Item2.destroyed).ToList()) Report(k, false);
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static void Report((Collider a, Collider b) k, bool enter)
+		{
+			if (k.a.isTrigger || k.b.isTrigger)
+			{
+				string m = enter ? "OnTriggerEnter" : "OnTriggerExit";
+				k.a.gameObject.SendMessage(m, k.b, SendMessageOptions.DontRequireReceiver);
+				k.b.gameObject.SendMessage(m, k.a, SendMessageOptions.DontRequireReceiver);
+			}
+			else if (enter)
+			{
+				Vector3 va = k.a.attachedRigidbody ? k.a.attachedRigidbody.velocity : Vector3.zero, vb = k.b.attachedRigidbody ? k.b.attachedRigidbody.velocity : Vector3.zero;
+				k.a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.b, relativeVelocity = vb - va }, SendMessageOptions.DontRequireReceiver);
+				k.b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.a, relativeVelocity = va - vb }, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
+		{
+			var ray = new Ray(origin, direction);
+			hit = default(RaycastHit);
+			float best = distance;
+			foreach (var c in Live())
+			{
+				float? t = c.Cast(ray);
+				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c, distance = t.Value, point = ray.GetPoint(t.Value) }; }
+			}
+			return hit.collider != null;
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			return Live().Where(c => c.Hits(position, radius)).ToArray();
+		}
+	}
+}
