@@ -9,8 +9,8 @@ namespace UnityEngine
 	{
 		public static Camera current;
 		public static Camera main { get { var g = GameObject.FindWithTag("MainCamera"); return g == null ? null : g.camera; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
+		public float pixelWidth { get { return Screen.width; } }
+		public float pixelHeight { get { return Screen.height; } }
 
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
