@@ -186,6 +186,7 @@ namespace UnityEngine
 			float best = distance;
 			foreach (var c in Live())
 			{
+				if (c.Hits(origin, 0)) continue;	// as in Unity, a collider around the origin is not hit
 				float? t = c.Cast(ray);
 				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c, distance = t.Value, point = ray.GetPoint(t.Value) }; }
 			}
