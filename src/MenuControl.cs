@@ -491,6 +491,11 @@ public class MenuControl : MonoBehaviour
                 this.Group_Survival.active = false;
                 this.Group_Play.active = true;
             }
+            if (this.Group_Tutorial.active == i)
+            {
+                this.Group_Tutorial.active = false;
+                this.Group_Play.active = true;
+            }
             if (this.Group_Multiplayer.active == i)
             {
                 this.Group_Multiplayer.active = false;

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		public string name = "";
+		public virtual string name { get; set; } = "";
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -101,6 +101,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
+		/// <summary>A component goes by its object's name.</summary>
+		public override string name { get { return gameObject == null ? base.name : gameObject.name; } set { if (gameObject == null) base.name = value; else gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public bool active { get { return gameObject.active; } set { gameObject.active = value; } }

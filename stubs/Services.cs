@@ -6,6 +6,7 @@ namespace UnityEngine
 {
 	public class Social : MonoBehaviour
 	{
+		void Start() { } // the awards screen sends Start again when it opens
 		void ScoreLeaderBoard(int score) { Debug.Log(name + ": score leaderboard " + score); }
 		void KillsLeaderBoard(int kills) { Debug.Log(name + ": kills leaderboard " + kills); }
 		void PostAwards(int[] totals) { Debug.Log(name + ": post awards score " + totals[0] + " kills " + totals[1]); }
