@@ -250,16 +250,16 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Awaken();
 			foreach (var b in Behaviours())
-				if (b.enabled && !b.started && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start", null); }
+				if (b.enabled && !b.started && b.gameObject.activeInHierarchy) { b.started = true; Guard(() => Call(b, "Start", null)); }
 			if (Time.timeScale > 0)
 			{
 				Each("FixedUpdate");
 				Physics.Step(Time.deltaTime);
 			}
-			Network.Pump();
+			Guard(Network.Pump);
 			Each("Update");
 			foreach (var r in routines.ToList())
-				if (!r.done && r.waitingFor == null || r.waitingFor != null && r.waitingFor.done) Resume(r);
+				if (!r.done && r.waitingFor == null || r.waitingFor != null && r.waitingFor.done) Guard(() => Resume(r));
 			routines.RemoveAll(r => r.done);
 			Each("LateUpdate");
 			GUI.Begin();
@@ -294,14 +294,22 @@ namespace UnityEngine
 		static void Each(string method)
 		{
 			foreach (var b in Behaviours())
-				if (b.enabled && b.started && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, method, null);
+				if (b.enabled && b.started && !b.destroyed && b.gameObject.activeInHierarchy) Guard(() => Call(b, method, null));
 		}
 
 		internal static void Awaken()
 		{
 			foreach (var b in Behaviours())
-				if (!b.awoken && b.gameObject.activeInHierarchy) { b.awoken = true; Call(b, "Awake", null); }
+				if (!b.awoken && b.gameObject.activeInHierarchy) { b.awoken = true; Guard(() => Call(b, "Awake", null)); }
 		}
+
+		/// <summary>As in Unity, an exception in a script is logged and the frame goes on.</summary>
+		internal static bool Guard(Func<bool> call)
+		{
+			try { return call(); }
+			catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim()); return true; }
+		}
+		static void Guard(Action call) { Guard(() => { call(); return true; }); }
 
 		internal static MethodInfo Find(Type type, string name, int argc)
 		{
@@ -342,7 +350,7 @@ namespace UnityEngine
 			{
 				if (!g.activeInHierarchy) continue;
 				foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-					if (!b.destroyed && Call(b, method, value == null ? null : new[] { value })) found = true;
+					if (!b.destroyed && Guard(() => Call(b, method, value == null ? null : new[] { value }))) found = true;
 			}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
