@@ -6,7 +6,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Engine.Echo = Console.WriteLine;
+		string last = null;
+		Engine.Echo = l => { if (l != last) Console.WriteLine(l); last = l; };	// a line a script prints every frame shows once
 		Host.Boot(args.Length > 0 ? args[0] : null);
 		string line;
 		while ((line = Console.ReadLine()) != null)
