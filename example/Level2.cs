@@ -185,9 +185,9 @@ public static partial class Host
 
 		var torpedo = Make("Torpedo", "Torpedo");
 		var t = torpedo.Add<cs>();
-		t.Speed = 10;
-		t.Acceleration = 5;
-		t.SpeedMax = 40;
+		t.Speed = t.original_Speed = 10;
+		t.Acceleration = t.original_Acceleration = 5;
+		t.SpeedMax = t.original_SpeedMax = 40;
 		t.Damage = 500;
 		t.TorpedoObject = Make("TorpedoObject", "", torpedo);
 		t.TorpedoSplash = Make("TorpedoSplash", "", torpedo);
@@ -247,7 +247,7 @@ public static partial class Host
 	{
 		var go = Make(name, "HomingMissile");
 		var m = go.Add<HomingMissile>();
-		m.Speed = 20;
+		m.Speed = m.original_Speed = 20;
 		m.maxSpeed = 100;
 		m.timeDrop = m.original_timeDrop = 8;
 		return Level2Projectile(go, 1).transform;
@@ -261,13 +261,14 @@ public static partial class Host
 		return Engine.Prefab(go).transform;
 	}
 
-	/// <summary>An enemy unit prefab: score value, weapons and collider; ships get a wake, the battleship a flak turret.</summary>
+	/// <summary>An enemy unit prefab: score value, weapons and collider; ships get a wake, the battleship a flak turret.
+	/// The original_ values are set as the inspector holds them: a pooled copy gets Reset before its first Start.</summary>
 	static GameObject Level2Unit(string name, string tag, int score, bool alien)
 	{
 		bool navy = tag == "EnemyNavy";
 		var u = Make(name, tag);
 		var dm = u.Add<DamageManager>();
-		dm.HP = score;
+		dm.HP = dm.original_HP = score;
 		dm.updateScoreAmount = score;
 		dm.HitSound = new AudioClip[0];
 		dm.BigExplosions = alien;
@@ -279,9 +280,9 @@ public static partial class Host
 		w.IRFlare = !navy;
 		w.Alien = alien;
 		w.delayShotMG = 0.1f;
-		w.MissileAmmo = 2;
-		w.RocketAmmo = 4;
-		w.IRFlareAmmo = 3;
+		w.MissileAmmo = w.original_MissileAmmo = 2;
+		w.RocketAmmo = w.original_RocketAmmo = 4;
+		w.IRFlareAmmo = w.original_IRFlareAmmo = 3;
 		w.MGBulletSpawn = Child("MGBulletSpawn", u, 0, 0, navy ? 31 : 6);
 		w.MuzzleFlashSpot = w.MGBulletSpawn;
 		w.RocketSpawn1 = Child("RocketSpawn1", u, -4, 0, 4);
