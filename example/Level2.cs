@@ -454,6 +454,9 @@ public static partial class Host
 		var p = GameObject.FindWithTag("Player");
 		var ia = p.GetComponent<ao>();
 		var pv = p.GetComponent<PlayerVehicle>();
+		var gm = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
+		var target = Camera.main.GetComponent<CameraSmoothFollow>().target;
+		o.Add($"set-up: camo {gm.PlayerVehicleMaterial.mainTexture?.name}, camera follows {target?.name} of {target?.parent.name}, audio paused {AudioListener.pause}, tilt {gm.accelero.enabled}");
 		var jet = GameObject.FindWithTag("PlayerJet");
 		var heli = GameObject.FindWithTag("PlayerHeli");
 		if (jet)
@@ -467,7 +470,7 @@ public static partial class Host
 		o.Add($"waves: fighters {sm.AlienFighterToSpawn} cruisers {sm.AlienCruiserToSpawn} enemy1 {sm.EnemyLevel1ToSpawn} enemy2 {sm.EnemyLevel2ToSpawn} enemy3 {sm.EnemyLevel3ToSpawn} battleships {sm.BattleshipToSpawn} submarines {sm.SubmarineToSpawn} patrolboats {sm.PatrolBoatToSpawn} spawned {sm.TotalUnitsSpawned} every {sm.timeSpawn}s {(sm.Enabled ? "on" : "off")}; up: "
 			+ string.Join(" ", GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("EnemyNavy")).Select(u => u.name + V(u.transform.position))));
 		var lit = GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject.name).Where(n => n.Contains("Glow") || n.Contains("Reload"));
-		o.Add($"controls: {(Find("VirtualControlsL") ? "landscape" : "portrait")}, weapon {(pv.SelectedWeapon ? pv.SelectedWeapon.name : "none")}, vehicle speed {pv.Speed:0.0}, lit: {string.Join(" ", lit)}");
+		o.Add($"controls: {(Find("VirtualControlsL") ? "landscape" : "portrait")}{(Find("PauseMenu") ? ", pause menu" : "")}, weapon {(pv.SelectedWeapon ? pv.SelectedWeapon.name : "none")}, vehicle speed {pv.Speed:0.0}, lit: {string.Join(" ", lit)}");
 		return string.Join(System.Environment.NewLine, o);
 	}
 }
