@@ -261,7 +261,8 @@ public class MultiplayerGameManager : MonoBehaviour
     {
         Network.RemoveRPCs(p);
         Network.DestroyPlayerObjects(p);
-        Network.Destroy(((NetworkView)GetComponent(typeof(NetworkView))).viewID);
+        foreach (MultiplayerScore s in FindObjectsOfType(typeof(MultiplayerScore)))
+            if (s.Owner == p) Network.Destroy(s.networkView.viewID);
         if (Network.isServer)
         {
             StartCoroutine("RefreshList");

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 
 [System.Serializable]
-public class MultiplayerScore : MonoBehaviour
+public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerScore>
 {
 	public NetworkPlayer Owner;
 	public int score;
@@ -37,6 +37,12 @@ public class MultiplayerScore : MonoBehaviour
 	public MultiplayerControlsManager bc;
 	public MultiplayerMachineGunAudio mga;
 	public WeaponControl wc;
+
+	// rankings.Sort() puts the higher score first, so rank 0 is the leader.
+	public int CompareTo(MultiplayerScore other)
+	{
+		return other.score.CompareTo(score);
+	}
 	
 	[RPC]
 	public virtual void GetRankings()
@@ -214,9 +220,9 @@ public class MultiplayerScore : MonoBehaviour
 		{
 
 			if(r.Owner == Network.player){
-					// A lower or equal score leaves the stored entry unchanged; the method still
-					// returns here.
-					if(s > r.score){
+					// An equal score is this entry itself (already raised): it is re-sorted
+					// instead of being added a second time.
+					if(s >= r.score){
 					r.score = score;
 					GM.rankings.Sort();
 					CheckRank();
@@ -369,7 +375,7 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 				// launched it; the collider must have a parent.
 				if(Owner != other.transform.parent.gameObject){
 
-					other.transform.networkView.RPC("Damage", RPCMode.All, Damage, Owner); 
+					other.transform.parent.networkView.RPC("Damage", RPCMode.All, Damage, Owner); 
 					networkView.RPC("HitDestroyed",RPCMode.All);
 				}
 				

@@ -1,0 +1,289 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The online lobby, the LAN game and the multiplayer match (J21-J25) in the host's level 3,
+/// reached through a small menu that holds just the multiplayer screens.</summary>
+[Collection("engine")]
+public class MultiplayerTests
+{
+	/// <summary>Boots, then loads a menu with the multiplayer screens, built as the menu builder does.</summary>
+	static void Boot()
+	{
+		Host.Boot(null);
+		Engine.Levels[1] = Menu;
+		Application.LoadLevel(1);
+		Engine.Frame();
+	}
+
+	static void Menu()
+	{
+		Host.Make("MainCamera", "MainCamera").Add<Camera>();
+		var root = Host.Make("Menu");
+		var mc = root.Add<MenuControl>();
+		mc.Group_Play = Group("Group_Play", root, "Btn_Multiplayer");
+		mc.Group_Play.active = true;
+		mc.Group_MultiplayerType = Group("Group_MultiplayerType", root, "Btn_Online", "Btn_Lan");
+		mc.Group_MultiplayerOnline = Group("Group_MultiplayerOnline", root);
+		mc.Group_MultiplayerLAN = Group("Group_MultiplayerLAN", root, "Btn_QuickJoin", "Btn_StartServer");
+		mc.LL = Group("LL", root);
+		mc.F16BtnGlowMP = mc.RaptorBtnGlowMP = mc.HeliBtnGlowMP = Host.Make("GlowMP", "", root);
+		mc.F16BtnGlowMPO = mc.RaptorBtnGlowMPO = mc.HeliBtnGlowMPO = Host.Make("GlowMPO", "", root);
+		Host.MenuMultiplayer(root);
+	}
+
+	static GameObject Group(string name, GameObject root, params string[] buttons)
+	{
+		var g = Host.Make(name, "", root);
+		foreach (var b in buttons) Host.Button(b, g);
+		g.active = false;
+		return g;
+	}
+
+	static LevelSetupManager LSM { get { return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>(); } }
+	static MultiplayerGameManager GM { get { return GameObject.FindWithTag("GameManager").GetComponent<MultiplayerGameManager>(); } }
+	static MultiplayerScore[] Players() { return GameObject.FindObjectsOfType(typeof(MultiplayerScore)).Cast<MultiplayerScore>().ToArray(); }
+	static MultiplayerScore Mine() { return Players().Single(p => p.Owner == Network.player); }
+	static MultiplayerScore Other() { return Players().Single(p => p.Owner != Network.player); }
+	static bool Logged(string text) { return Engine.Log.Any(l => l.Contains(text)); }
+	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
+
+	/// <summary>Hosts a LAN match from the menu with the vehicle and camouflage picked.</summary>
+	static void HostLan(int vehicle = 1, int camo = 1)
+	{
+		Boot();
+		Host.Tap("Btn_Multiplayer");
+		Host.Tap("Btn_Lan");
+		LSM.Vehicle = vehicle;
+		LSM.CamoTex = camo;
+		Host.Tap("Btn_StartServer");
+		Engine.Run(0.6f);
+	}
+
+	/// <summary>A remote player joins; the server spawns it after spawnDelay.</summary>
+	static MultiplayerScore Join()
+	{
+		Host.Command("join");
+		Engine.Run(GM.spawnDelay + 0.1f);
+		return Players().Last();
+	}
+
+	/// <summary>Puts the own aircraft where it is about to meet the other (pinned at its last synced point).</summary>
+	static void Aim(MultiplayerScore me, Vector3 from, Vector3 at)
+	{
+		me.transform.position = from;
+		me.transform.LookAt(at);
+	}
+
+	// ---- J21 online lobby ----
+
+	[Fact]
+	public void OnlineLobbyHostsWhenNoServerIsListedAndBackToMenuEndsTheGame()
+	{
+		Boot();
+		Host.Tap("Btn_Multiplayer");
+		Host.Tap("Btn_Online");
+		Engine.Run(5);
+		Assert.Equal("No", Sprite("MultiplayerTick"));
+		Assert.Null(Host.Find("Btn_QuickJoin"));
+		Host.Tap("Btn_StartServer");
+		Engine.Run(0.6f);
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(Network.isServer);
+		Assert.Equal("Game", MasterServer.PollHostList().Single().gameName);
+		Assert.True(Mine().Activated);
+
+		Join();
+		Assert.True(Logged("RPC GetName sent to player 1"));
+		Assert.True(Logged("toast  has just joined the game!"));
+		Host.Command("leave");
+		Engine.Run(1.1f);
+		Assert.Single(Players());
+		Assert.True(Logged("toast  has just left the game"));
+
+		Host.Command("key escape");
+		Host.Tap("BackToMenu");
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		Assert.Empty(MasterServer.PollHostList());
+	}
+
+	/// <summary>The lobby picks the first listed game with room; with every game full it offers hosting.</summary>
+	[Fact]
+	public void QuickJoinJoinsTheFirstListedGameWithRoom()
+	{
+		Boot();
+		var full = MasterServer.HostElsewhere(Host.Lobby, "Full");
+		full.connectedPlayers = full.playerLimit;
+		Host.Tap("Btn_Multiplayer");
+		Host.Tap("Btn_Online");
+		Engine.Run(5);
+		Assert.Equal("No", Sprite("MultiplayerTick"));
+		Assert.NotNull(Host.Find("Btn_StartServer"));
+
+		var free = MasterServer.HostElsewhere(Host.Lobby, "Free");
+		Engine.Run(5.1f);
+		Assert.Equal("Yes", Sprite("MultiplayerTick"));
+		Assert.Null(Host.Find("Btn_StartServer"));
+		Host.Tap("Btn_QuickJoin");
+		Engine.Run(0.6f);
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(Network.isClient);
+		Assert.Equal(2, free.connectedPlayers);
+		Assert.Equal(full.playerLimit, full.connectedPlayers);
+	}
+
+	// ---- J22 LAN game ----
+
+	[Fact]
+	public void LanStartsAServerJoinsTheSetAddressAndQuits()
+	{
+		HostLan();
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(Network.isServer);
+		Assert.True(Mine().Activated);
+		Assert.Equal("Persistent", GameObject.FindWithTag("LAN").transform.parent.tag);
+
+		Host.Command("key escape");
+		Host.Tap("BackToMenu");
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		Assert.Null(GameObject.FindWithTag("LAN").transform.parent.transform.parent);
+
+		Host.Tap("Btn_Multiplayer");
+		Host.Tap("Btn_Lan");
+		Host.Tap("Btn_QuickJoin");
+		Engine.Run(0.6f);
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(Network.isClient);
+		Assert.True(Logged("Connected to 127.0.0.1:25002"));
+	}
+
+	// ---- J23 the match ----
+
+	[Fact]
+	public void MatchGivesEachPlayerItsVehicleAndTheOwnOneTheControlsAndRespawnsTheDead()
+	{
+		HostLan(3, 4);
+		var me = Mine();
+		var sp = new[] { GM.SP1, GM.SP2, GM.SP3, GM.SP4, GM.SP5, GM.SP6 };
+		Assert.Contains(sp, p => Vector3.Distance(p.transform.position, me.transform.position) < 20);
+		Assert.True(me.Heli.active && me.hm.enabled);
+		Assert.False(me.F16.active || me.pm.enabled);
+		Assert.Same(me.CamoMat4, me.HeliMesh.renderer.material);
+		Assert.Same(me.transform, Camera.main.GetComponent<CameraSmoothFollow>().target);
+		Assert.Same(me.pv, GameObject.FindWithTag("BC").GetComponent<MultiplayerControlsManager>().pv);
+		Assert.Equal("Player", me.pt.tag);
+
+		Host.Command("join");
+		Engine.Run(GM.spawnDelay - 0.2f);
+		Assert.Single(Players());
+		Engine.Run(0.3f);
+		var other = Other();
+		Assert.False(other.Activated);
+		Assert.Equal("Enemy", other.pt.tag);
+		Assert.Equal(Vector3.zero, other.transform.position);
+
+		// The other's rocket hits: the own aircraft explodes, the respawning screen shows, then it comes back.
+		me.networkView.RPC("Damage", RPCMode.All, 100, other.gameObject);
+		Engine.Frame();
+		Assert.Equal(1, other.score);
+		Assert.Same(other, Players().Single());
+		Assert.NotNull(Host.Find("Explosion(Clone)"));
+		Assert.True(GM.RespawningScreen.active);
+		Assert.False(GM.VControls.active);
+		Engine.Run(GM.spawnDelay);
+		Assert.True(Mine().Activated);
+		Assert.False(GM.RespawningScreen.active);
+		Assert.True(GM.VControls.active);
+
+		Host.Command("leave");
+		Assert.Same(Mine(), Players().Single());
+	}
+
+	[Fact]
+	public void SpawnPointsAreDrawnInBandsOfOneTo124()
+	{
+		HostLan();
+		var sp = new[] { GM.SP1, GM.SP2, GM.SP3, GM.SP4, GM.SP5, GM.SP6 };
+		var used = new System.Collections.Generic.HashSet<int>();
+		for (int seed = 0; seed < 30; seed++)
+		{
+			Random.seed = seed;
+			int n = Random.Range(1, 125);
+			int band = n < 15 ? 0 : n < 35 ? 1 : n < 55 ? 2 : n < 75 ? 3 : n < 95 ? 4 : 5;
+			Random.seed = seed;
+			GM.SpawnPlayer(Network.player);
+			Assert.Equal(sp[band].transform.position, Players().Last().transform.position);
+			used.Add(band);
+		}
+		Assert.Equal(6, used.Count);
+	}
+
+	/// <summary>A respawn request is queued once per player; a player who leaves meanwhile is not spawned.</summary>
+	[Fact]
+	public void RespawnQueuesEachPlayerOnceAndDropsOneWhoLeaves()
+	{
+		HostLan();
+		var p = Join().Owner;
+		GM.networkView.RPC("Respawn", RPCMode.Server, p);
+		GM.networkView.RPC("Respawn", RPCMode.Server, p);
+		Assert.Single(GM.SpawnList);
+		Engine.Run(GM.spawnDelay + 0.1f);
+		Assert.Empty(GM.SpawnList);
+		Assert.Equal(2, Players().Count(s => s.Owner == p));
+
+		GM.networkView.RPC("Respawn", RPCMode.Server, p);
+		Host.Command("leave");
+		Assert.Empty(GM.SpawnList);
+		Engine.Run(GM.spawnDelay + 0.1f);
+		Assert.Same(Mine(), Players().Single());
+	}
+
+	[Fact]
+	public void RankingsPutTheHighestScoreFirstAndDropALeavingPlayer()
+	{
+		HostLan();
+		Join();
+		Join();
+		var me = Mine();
+		var others = Players().Where(p => p != me).ToArray();
+		others[0].score = 5;
+		others[1].score = 1;
+		GM.rankings.AddRange(others);
+		var gui = GameObject.FindWithTag("ScoreGUI").GetComponent<ScoreGUI>();
+		me.UpdateScore(3);
+		Assert.Equal(new[] { others[0], me, others[1] }, GM.rankings);
+		Assert.Equal(1, gui.Score);
+		me.UpdateScore(3);
+		Assert.Equal(new[] { me, others[0], others[1] }, GM.rankings);
+		Assert.Equal(0, gui.Score);
+
+		GM.RemoveFromRankings(others[0].Owner);
+		Assert.Equal(new[] { me, others[1] }, GM.rankings);
+		Assert.True(Logged("RPC RefreshRankings sent to others"));
+	}
+
+	/// <summary>The RPCs no script calls: SetupVehicle through VehicleSetupManager, UpdateSpawnInfo and SetupGame.</summary>
+	[Fact]
+	public void UncalledRpcsSetUpAVehicleChangeTheSpawnPrefabAndSendTheGame()
+	{
+		HostLan();
+		var me = Mine();
+		GM.networkView.RPC("SetupVehicle", RPCMode.All, 2, me.gameObject);
+		Assert.True(me.Raptor.active && me.pm.enabled);
+		Assert.False(me.F16.active || me.Heli.active || me.hm.enabled);
+		Assert.False(me.GetComponent<VehicleSetupManager>().enabled);
+		Assert.True(me.pv.enabled && me.wc.enabled && me.GetComponent<MultiplayerDamageManager>().enabled);
+
+		var variant = (GameObject)Object.Instantiate(GM.playerPrefab);
+		variant.name = "Variant";
+		GM.networkView.RPC("UpdateSpawnInfo", RPCMode.All, Engine.Prefab(variant), 3);
+		Assert.Equal("Variant(Clone)", Join().gameObject.name);
+
+		GM.players.Add(me.gameObject);
+		GM.SetupGame();
+		Assert.True(Logged("RPC SpawnPlayer sent to others"));
+		Assert.True(Logged("RPC UpdatePlayerList sent to others"));
+	}
+}
