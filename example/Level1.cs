@@ -108,6 +108,7 @@ public static partial class Host
 		Button("Btn_StartServer", lan);
 		Button("Btn_GoBack", lan);
 		mc.LanManager = Make("LanManager", "LAN");
+		mc.LanManager.Add<LanManager>();
 
 		mc.Group_MainMenu = main; mc.Group_Play = play; mc.Group_Missions = missions; mc.Group_MissionDetails = details;
 		mc.Group_Survival = survival; mc.Group_Tutorial = tutorial; mc.Group_Awards = awards; mc.Group_Options = options;

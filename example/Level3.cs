@@ -58,13 +58,13 @@ public static partial class Host
 		c.GyroLevel = pause.GyroLevel = Make("GyroLevel", "", pause.PauseMenu);
 		c.GyroLevel.active = false;
 		c.Pause = pause;
-		Button("UnPause", c.MenuLevel);
-		c.AudioBtn = Button("Audio", c.MenuLevel);
+		Control("UnPause", c.MenuLevel, 16);
+		c.AudioBtn = Control("Audio", c.MenuLevel, 17);
 		c.AudioBtn.Add<SpriteDisplay>();
-		c.GyroBtn = Button("GyroMenu", c.MenuLevel);
+		c.GyroBtn = Control("GyroMenu", c.MenuLevel, 18);
 		c.GyroBtn.Add<SpriteDisplay>();
-		Button("Restart", c.MenuLevel);
-		Button("BackToMenu", c.MenuLevel);
+		Control("Restart", c.MenuLevel, 19);
+		Control("BackToMenu", c.MenuLevel, 20);
 
 		var mg = Make("MGAudio", "MGAudio");
 		var mga = mg.Add<MultiplayerMachineGunAudio>();
@@ -91,7 +91,9 @@ public static partial class Host
 		var players = GameObject.FindObjectsOfType(typeof(MultiplayerScore)).Cast<MultiplayerScore>().Select(p => "player " + p.Owner
 			+ (p.Activated ? " (own) " : " ") + (p.Heli.active ? "Heli" : p.Raptor.active ? "Raptor" : "F16") + " at " + p.transform.position
 			+ " HP " + p.GetComponent<MultiplayerDamageManager>().HP + " score " + p.score);
-		return "network: " + Network.peerType + " as player " + Network.player + (gm.dead ? ", respawning" : "") + Environment.NewLine
+		var shots = GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null && t.name.EndsWith("(Clone)") && !t.GetComponent<MultiplayerScore>())
+			.GroupBy(t => t.name.Replace("(Clone)", "")).Select(g => g.Count() + " " + g.Key);
+		return "network: " + Network.peerType + " as player " + Network.player + (gm.dead ? ", respawning" : "") + "; shots and effects: " + string.Join(", ", shots) + Environment.NewLine
 			+ "players: " + string.Join(" | ", players) + Environment.NewLine
 			+ "rankings: " + string.Join(", ", gm.rankings.Select(r => "player " + r.Owner + " " + r.score));
 	}
@@ -102,10 +104,11 @@ public static partial class Host
 	{
 		var pad = Make("VC" + s, "", parent);
 		var dpad = Make("Dpad" + s, "", pad);
+		int i = 0;
 		foreach (var t in new[] { "DpadUp", "DpadDown", "DpadLeft", "DpadRight", "DpadUpLeft", "DpadUpRight", "DpadDownLeft", "DpadDownRight" })
-			Button(t, dpad);
+			Control(t, dpad, i++);
 		foreach (var t in new[] { "SpeedUp", "SpeedDown", "SelectBullets", "SelectRocket", "SelectMissile", "SelectTorpedo", "SelectCounter", "FireWeapon" })
-			Button(t, pad);
+			Control(t, pad, i++);
 		Make("Speedometer", "Speedometer", pad).Add<SpriteDisplay>();
 		foreach (var n in new[] { "GlowUp", "GlowDown", "GlowLeft", "GlowRight", "BulletsGlow", "RocketGlow", "MissileGlow", "TorpedoGlow", "CounterGlow", "BulletsReload", "RocketReload", "MissileReload", "TorpedoReload", "CounterReload" })
 			typeof(MultiplayerControlsManager).GetField(n + s).SetValue(c, Make(n + s, "", pad));
@@ -180,6 +183,15 @@ public static partial class Host
 		v.F16o = ms.F16; v.Raptoro = ms.Raptor; v.Helio = ms.Heli;
 		v.PlaneMove = pm; v.HeliMove = hm; v.Wc = wc; v.MPV = pv; v.MPDM = dm;
 		return Engine.Prefab(p);
+	}
+
+	/// <summary>An on-screen control in the upper half of the screen: rays from the lower half of the
+	/// camera's (orthographic) screen can start at or under the sea while the aircraft flies low.</summary>
+	static GameObject Control(string tag, GameObject parent, int i)
+	{
+		var go = Button(tag, parent);
+		go.transform.position = new Vector3(-370 + i % 25 * 30, 40 + i / 25 * 30, 10);
+		return go;
 	}
 
 	static GameObject Spot(string name, GameObject parent, float x, float y, float z)

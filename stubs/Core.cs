@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -165,8 +166,9 @@ namespace UnityEngine
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			object result;
 			try { result = m.Invoke(this, value == null ? null : new[] { Engine.Convert(value, m.GetParameters()[0].ParameterType) }); }
-			catch (TargetInvocationException e) { Engine.Fail(this, methodName, e.InnerException); return null; }
-			return result is IEnumerator e2 ? StartCoroutine(e2) : null;
+			// As in Unity, the routine's exception is logged and the caller goes on.
+			catch (TargetInvocationException e) { Engine.Guard(() => { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return true; }); return null; }
+			return result is IEnumerator r ? StartCoroutine(r) : null;
 		}
 	}
 
@@ -340,15 +342,9 @@ namespace UnityEngine
 			object[] call = argc == 0 ? null : args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
 			object result;
 			try { result = m.Invoke(b, call); }
-			catch (TargetInvocationException e) { Fail(b, name, e.InnerException); return true; }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
 			if (result is IEnumerator e2) StartRoutine(b, e2);
 			return true;
-		}
-
-		/// <summary>As in Unity, an exception in a script is logged and the caller goes on.</summary>
-		internal static void Fail(MonoBehaviour b, string method, Exception e)
-		{
-			Write("Error: " + e.GetType().Name + ": " + e.Message + " (" + b.GetType().Name + "." + method + ")");
 		}
 
 		internal static void Message(IEnumerable<GameObject> targets, string method, object value, SendMessageOptions options)
@@ -381,10 +377,7 @@ namespace UnityEngine
 				if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy || r.stack.Count == 0) { r.done = true; return; }
 				if (r.resumeAt > Time.time + 1e-5f) return;
 				var e = r.stack.Peek();
-				bool more;
-				try { more = e.MoveNext(); }
-				catch (Exception x) { Fail(r.owner, e.GetType().Name, x); r.done = true; return; }
-				if (!more) { r.stack.Pop(); continue; }
+				if (!e.MoveNext()) { r.stack.Pop(); continue; }
 				switch (e.Current)
 				{
 					case WaitForSeconds w: r.resumeAt = Time.time + w.seconds; return;

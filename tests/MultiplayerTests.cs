@@ -2,42 +2,16 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The online lobby, the LAN game and the multiplayer match (J21-J25) in the host's level 3,
-/// reached through a small menu that holds just the multiplayer screens.</summary>
+/// <summary>The online lobby, the LAN game and the multiplayer match (J21-J25): the host's menu and level 3.</summary>
 [Collection("engine")]
 public class MultiplayerTests
 {
-	/// <summary>Boots, then loads a menu with the multiplayer screens, built as the menu builder does.</summary>
+	/// <summary>Boots and opens the menu's multiplayer screen.</summary>
 	static void Boot()
 	{
 		Host.Boot(null);
-		Engine.Levels[1] = Menu;
-		Application.LoadLevel(1);
-		Engine.Frame();
-	}
-
-	static void Menu()
-	{
-		Host.Make("MainCamera", "MainCamera").Add<Camera>();
-		var root = Host.Make("Menu");
-		var mc = root.Add<MenuControl>();
-		mc.Group_Play = Group("Group_Play", root, "Btn_Multiplayer");
-		mc.Group_Play.active = true;
-		mc.Group_MultiplayerType = Group("Group_MultiplayerType", root, "Btn_Online", "Btn_Lan");
-		mc.Group_MultiplayerOnline = Group("Group_MultiplayerOnline", root);
-		mc.Group_MultiplayerLAN = Group("Group_MultiplayerLAN", root, "Btn_QuickJoin", "Btn_StartServer");
-		mc.LL = Group("LL", root);
-		mc.F16BtnGlowMP = mc.RaptorBtnGlowMP = mc.HeliBtnGlowMP = Host.Make("GlowMP", "", root);
-		mc.F16BtnGlowMPO = mc.RaptorBtnGlowMPO = mc.HeliBtnGlowMPO = Host.Make("GlowMPO", "", root);
-		Host.MenuMultiplayer(root);
-	}
-
-	static GameObject Group(string name, GameObject root, params string[] buttons)
-	{
-		var g = Host.Make(name, "", root);
-		foreach (var b in buttons) Host.Button(b, g);
-		g.active = false;
-		return g;
+		Host.Tap("Btn_Play");
+		Host.Tap("Btn_Multiplayer");
 	}
 
 	static LevelSetupManager LSM { get { return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>(); } }
@@ -52,7 +26,6 @@ public class MultiplayerTests
 	static void HostLan(int vehicle = 1, int camo = 1)
 	{
 		Boot();
-		Host.Tap("Btn_Multiplayer");
 		Host.Tap("Btn_Lan");
 		LSM.Vehicle = vehicle;
 		LSM.CamoTex = camo;
@@ -81,7 +54,6 @@ public class MultiplayerTests
 	public void OnlineLobbyHostsWhenNoServerIsListedAndBackToMenuEndsTheGame()
 	{
 		Boot();
-		Host.Tap("Btn_Multiplayer");
 		Host.Tap("Btn_Online");
 		Engine.Run(5);
 		Assert.Equal("No", Sprite("MultiplayerTick"));
@@ -115,7 +87,6 @@ public class MultiplayerTests
 		Boot();
 		var full = MasterServer.HostElsewhere(Host.Lobby, "Full");
 		full.connectedPlayers = full.playerLimit;
-		Host.Tap("Btn_Multiplayer");
 		Host.Tap("Btn_Online");
 		Engine.Run(5);
 		Assert.Equal("No", Sprite("MultiplayerTick"));
@@ -148,8 +119,9 @@ public class MultiplayerTests
 		Host.Tap("BackToMenu");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
-		Assert.Null(GameObject.FindWithTag("LAN").transform.parent.transform.parent);
+		Assert.Single(GameObject.FindGameObjectsWithTag("LAN"));
 
+		Host.Tap("Btn_Play");
 		Host.Tap("Btn_Multiplayer");
 		Host.Tap("Btn_Lan");
 		Host.Tap("Btn_QuickJoin");
@@ -285,5 +257,153 @@ public class MultiplayerTests
 		GM.SetupGame();
 		Assert.True(Logged("RPC SpawnPlayer sent to others"));
 		Assert.True(Logged("RPC UpdatePlayerList sent to others"));
+	}
+
+	// ---- J24 flying and controls ----
+
+	[Fact]
+	public void OwnJetFliesFromTheDpadAndTheControlsSetSpeedSelectAndFire()
+	{
+		HostLan();
+		var me = Mine();
+		var bc = GameObject.FindWithTag("BC").GetComponent<MultiplayerControlsManager>();
+		Host.Command("hold DpadUp 0.3");
+		Assert.InRange(me.transform.eulerAngles.x, 10, 90);
+		Engine.Run(0.3f);
+		Host.Tap("SpeedUp");
+		Assert.True(me.pm.SpeedUp);
+		Assert.True(MultiplayerPlaneMove.speed > 700);
+		Assert.Equal("SpeedUp", Sprite("Speedometer"));
+		Host.Tap("SelectBullets");
+		Assert.Same(me.pv.Bullets, me.pv.SelectedWeapon);
+		Assert.True(bc.BulletsGlowL.active);
+		Assert.False(bc.RocketGlowL.active);
+
+		var gun = GameObject.FindWithTag("MGAudio").audio;
+		Host.Tap(Host.Find("FireWeapon"));
+		Engine.Run(0.3f);
+		Assert.True(me.pv.firingbullets);
+		Assert.True(gun.isPlaying && gun.pitch > 1);
+		var bullets = GameObject.FindObjectsOfType(typeof(MultiplayerRocket)).Cast<MultiplayerRocket>().ToArray();
+		Assert.NotEmpty(bullets);
+		Assert.All(bullets, b => Assert.True(b.Owner == me.gameObject && b.networkView.isMine));
+		Engine.Run(1);
+		Assert.False(me.pv.firingbullets);
+	}
+
+	[Fact]
+	public void HeliTiltsAndSpinsItsRotorAndThePauseMenuTogglesTiltAndSound()
+	{
+		HostLan(3);
+		var me = Mine();
+		var rotor = Host.Find("Rotor").transform;
+		var spin = rotor.localRotation;
+		float yaw = me.transform.eulerAngles.y;
+		Host.Command("hold DpadRight 0.5");
+		Assert.InRange(Mathf.DeltaAngle(yaw, me.transform.eulerAngles.y), 20, 40);
+		Assert.InRange(me.Heli.transform.localEulerAngles.z, 10, 15);
+		Assert.NotEqual(spin, rotor.localRotation);
+
+		Host.Command("key escape");
+		Host.Tap("GyroMenu");
+		Assert.True(GM.gyro && GM.accelero.enabled && me.hm.Gyro);
+		Host.Command("key escape");
+		Host.Command("wait 0.5");
+		Host.Command("key escape");
+		Host.Tap("Audio");
+		Assert.True(AudioListener.pause);
+		Assert.Equal("ChangeSprite", Sprite("Audio"));
+		Host.Command("key escape");
+		float height = me.transform.position.y;
+		yaw = me.transform.eulerAngles.y;
+		Host.Command("tilt 0.5 1");
+		Engine.Run(1);
+		Assert.True(me.transform.position.y > height);
+		Assert.InRange(Mathf.DeltaAngle(yaw, me.transform.eulerAngles.y), 20, 40);
+
+		Host.Command("key escape");
+		Host.Tap("Restart");
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	// ---- J25 weapons and damage ----
+
+	[Fact]
+	public void RocketsHitTheOtherNotTheirOwnerAndTheKillScores()
+	{
+		HostLan();
+		var me = Mine();
+		var other = Join();
+		var hp = other.GetComponent<MultiplayerDamageManager>();
+		Host.Tap("SelectRocket");
+		Aim(me, new Vector3(0, 30, -30), Vector3.zero);
+		Host.Tap(Host.Find("FireWeapon"));
+		var rocket = GameObject.FindObjectsOfType(typeof(MultiplayerRocket)).Cast<MultiplayerRocket>().Single();
+		Assert.True(rocket.Owner == me.gameObject && rocket.networkView.isMine);
+		Engine.Run(1.1f);
+		Assert.Equal(50, hp.HP);
+		Assert.Equal(100, me.GetComponent<MultiplayerDamageManager>().HP);
+		Assert.NotNull(Host.Find("Explosion(Clone)"));
+
+		Aim(me, new Vector3(0, 30, -30), Vector3.zero);
+		Host.Tap("FireWeapon");
+		Assert.Equal(0, hp.HP);
+		Assert.Equal(1, me.score);
+		Assert.Equal(new[] { me }, GM.rankings);
+		// The other copy is told Destroyed; its own peer removes it (here the copy has no game manager).
+		Assert.True(Logged("MultiplayerScore.Destroyed"));
+		Engine.Run(2);
+		Assert.Null(Host.Find("Explosion(Clone)"));
+	}
+
+	[Fact]
+	public void MissilesHitTheOtherNotTheirOwnerAndTurnToAFlare()
+	{
+		HostLan();
+		var me = Mine();
+		var other = Join();
+		// What FireWeapon launches with a lock on the other aircraft.
+		Aim(me, new Vector3(0, 40, -40), Vector3.zero);
+		var spot = me.pv.RocketSpawnPoint.transform;
+		var mine = (GameObject)Network.Instantiate(me.pv.Missile, spot.position, spot.rotation, 1);
+		mine.BroadcastMessage("CreatedBy", me.gameObject);
+		mine.BroadcastMessage("SetTarget", other.pt.transform);
+		Engine.Run(1.5f);
+		Assert.Equal(0, other.GetComponent<MultiplayerDamageManager>().HP);
+		Assert.Equal(100, me.GetComponent<MultiplayerDamageManager>().HP);
+		Assert.Equal(1, me.score);
+		Assert.True(mine == null);
+
+		// The other's missile homes on the own aircraft until a flare goes out.
+		Host.Tap("SelectCounter");
+		var theirs = (GameObject)Network.Instantiate(me.pv.Missile, me.transform.position + me.transform.forward * 50, me.transform.rotation, 1);
+		theirs.BroadcastMessage("CreatedBy", other.gameObject);
+		theirs.BroadcastMessage("SetTarget", me.pt.transform);
+		Host.Tap(Host.Find("FireWeapon"));
+		Engine.Frame();
+		var flare = GameObject.FindObjectsOfType(typeof(Multiplayer_IRFlare)).Cast<Multiplayer_IRFlare>().Single();
+		Assert.Same(flare.transform, theirs.GetComponent<Multiplayer_HomingMissile>().target);
+	}
+
+	[Fact]
+	public void TheOceanSinksTheOwnAircraftWithASplashAndHoldsTorpedoesAtDepth()
+	{
+		HostLan();
+		var me = Mine();
+		Host.Tap("SelectTorpedo");
+		Aim(me, new Vector3(0, 8, 0), new Vector3(0, 0, 8));
+		Host.Tap(Host.Find("FireWeapon"));
+		var torpedo = Host.Find("Torpedo(Clone)").transform;
+		while (torpedo.position.y > 0) Engine.Frame();
+		Assert.Equal(-8.9f, torpedo.position.y);
+		Engine.Run(0.5f);
+		Assert.Empty(Players());
+		Assert.NotNull(Host.Find("OceanSplash(Clone)"));
+		Assert.Null(Host.Find("Explosion(Clone)"));
+		Assert.True(GameObject.FindWithTag("SplashSound").audio.isPlaying);
+		Assert.True(GM.RespawningScreen.active);
+		Engine.Run(GM.spawnDelay);
+		Assert.True(Mine().Activated);
+		Assert.Null(Host.Find("OceanSplash(Clone)"));
 	}
 }
