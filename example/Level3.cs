@@ -89,11 +89,11 @@ public static partial class Host
 		var gm = GameObject.FindWithTag("GameManager")?.GetComponent<MultiplayerGameManager>();
 		if (gm == null) return "";
 		var players = GameObject.FindObjectsOfType(typeof(MultiplayerScore)).Cast<MultiplayerScore>().Select(p => "player " + p.Owner
-			+ (p.Activated ? " (own) " : " ") + (p.Heli.active ? "Heli" : p.Raptor.active ? "Raptor" : "F16") + " at " + p.transform.position
+			+ (p.Activated ? " (own) " : " ") + (p.Heli.active ? "Heli" : p.Raptor.active ? "Raptor" : "F16") + " " + p.F16Mesh.renderer.material.name + " at " + p.transform.position + " facing " + p.transform.eulerAngles
 			+ " HP " + p.GetComponent<MultiplayerDamageManager>().HP + " score " + p.score);
 		var shots = GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null && t.name.EndsWith("(Clone)") && !t.GetComponent<MultiplayerScore>())
 			.GroupBy(t => t.name.Replace("(Clone)", "")).Select(g => g.Count() + " " + g.Key);
-		return "network: " + Network.peerType + " as player " + Network.player + (gm.dead ? ", respawning" : "") + "; shots and effects: " + string.Join(", ", shots) + Environment.NewLine
+		return "network: " + Network.peerType + " as player " + Network.player + (gm.dead ? ", respawning" : "") + "; gyro " + gm.gyro + ", audio off " + gm.audioOff + "; shots and effects: " + string.Join(", ", shots) + Environment.NewLine
 			+ "players: " + string.Join(" | ", players) + Environment.NewLine
 			+ "rankings: " + string.Join(", ", gm.rankings.Select(r => "player " + r.Owner + " " + r.score));
 	}

@@ -14,7 +14,6 @@ public class MultiplayerTests
 		Host.Tap("Btn_Multiplayer");
 	}
 
-	static LevelSetupManager LSM { get { return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>(); } }
 	static MultiplayerGameManager GM { get { return GameObject.FindWithTag("GameManager").GetComponent<MultiplayerGameManager>(); } }
 	static MultiplayerScore[] Players() { return GameObject.FindObjectsOfType(typeof(MultiplayerScore)).Cast<MultiplayerScore>().ToArray(); }
 	static MultiplayerScore Mine() { return Players().Single(p => p.Owner == Network.player); }
@@ -22,13 +21,13 @@ public class MultiplayerTests
 	static bool Logged(string text) { return Engine.Log.Any(l => l.Contains(text)); }
 	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
 
-	/// <summary>Hosts a LAN match from the menu with the vehicle and camouflage picked.</summary>
-	static void HostLan(int vehicle = 1, int camo = 1)
+	/// <summary>Hosts a LAN match from the menu, with the vehicle button and the camouflage taps given.</summary>
+	static void HostLan(string vehicle = null, int camoTaps = 0)
 	{
 		Boot();
 		Host.Tap("Btn_Lan");
-		LSM.Vehicle = vehicle;
-		LSM.CamoTex = camo;
+		if (vehicle != null) Host.Tap(vehicle);
+		for (int i = 0; i < camoTaps; i++) Host.Tap("Btn_Camo");
 		Host.Tap("Btn_StartServer");
 		Engine.Run(0.6f);
 	}
@@ -136,7 +135,7 @@ public class MultiplayerTests
 	[Fact]
 	public void MatchGivesEachPlayerItsVehicleAndTheOwnOneTheControlsAndRespawnsTheDead()
 	{
-		HostLan(3, 4);
+		HostLan("Btn_Heli", 3);
 		var me = Mine();
 		var sp = new[] { GM.SP1, GM.SP2, GM.SP3, GM.SP4, GM.SP5, GM.SP6 };
 		Assert.Contains(sp, p => Vector3.Distance(p.transform.position, me.transform.position) < 20);
@@ -294,7 +293,7 @@ public class MultiplayerTests
 	[Fact]
 	public void HeliTiltsAndSpinsItsRotorAndThePauseMenuTogglesTiltAndSound()
 	{
-		HostLan(3);
+		HostLan("Btn_Heli");
 		var me = Mine();
 		var rotor = Host.Find("Rotor").transform;
 		var spin = rotor.localRotation;
