@@ -156,7 +156,7 @@ public static partial class Host
 	static void Level0()
 	{
 		var root = Make("Persistent", "Persistent");
-		Make("LSM", "LSM", root).Add<LevelSetupManager>();
+		Make("LSM", "LSM", root).Add<LevelSetupManager>().NukePrefab = Engine.Prefab(Make("Nuke"));
 		var gp = Make("GP", "GP", root);
 		gp.Add<ch>();
 		gp.Add<GameProfile>();

@@ -15,6 +15,7 @@ public static partial class Host
 	static void Level2()
 	{
 		if (!Extras.Contains(Level2Show)) Extras.Add(Level2Show);
+		if (!Extras.Contains(Level2Weapons)) Extras.Add(Level2Weapons);
 		var gm = Make("GameManager", "GameManager").Add<GameManager>();
 		var accelero = gm.gameObject.Add<Accelero>();
 		accelero.enabled = false;
@@ -143,6 +144,10 @@ public static partial class Host
 		dm.HitSound = new AudioClip[0];
 		vehicle.Add<Renderer>().material = gm.PlayerVehicleMaterial;
 		vehicle.Add<Rigidbody>().useGravity = false;
+		var onHit = vehicle.Add<FlightOnHit>();
+		onHit.Tag = new[] { "Enemy" };
+		onHit.Damage = 50;
+		onHit.SoundOnHit = new[] { Clip("Crash") };
 	}
 
 	/// <summary>A small trigger under or in front of the jet, clear of its body sphere whatever the jet's attitude (the stand-in's
@@ -213,7 +218,7 @@ public static partial class Host
 		fl.mindamage = 5;
 		fl.maxdamage = 15;
 		fl.lifetime = 1;
-		pm.BulletF = Engine.Prefab(flak).transform; pm.BulletFPoolSize = 6;
+		pm.BulletF = Engine.Prefab(flak).transform; pm.BulletFPoolSize = 10;
 
 		pm.BulletHit = Level2Effect("BulletHit"); pm.BulletHitPoolSize = 6;
 		pm.MuzzleFlash = Level2Effect("MuzzleFlash"); pm.MuzzleFlashPoolSize = 6;
@@ -288,6 +293,16 @@ public static partial class Host
 		w.RocketSpawn1 = Child("RocketSpawn1", u, -4, 0, 4);
 		w.RocketSpawn2 = Child("RocketSpawn2", u, 4, 0, 4);
 		w.DropSpot = Child("DropSpot", u, 0, -2, -6);
+		if (!navy)
+		{
+			var onHit = u.Add<AIFlightOnHit>();
+			onHit.Tag = new[] { "PlayerJet", "PlayerHeli" };
+			onHit.Damage = 50;
+			onHit.SoundOnHit = new AudioClip[0];
+			var ds = u.Add<AIDamageSystem>();
+			ds.HP = 100;
+			ds.HitSound = new AudioClip[0];
+		}
 		if (navy)
 		{
 			var wake = Child("Wake", u, 0, 0, -30);
@@ -472,5 +487,23 @@ public static partial class Host
 		var lit = GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject.name).Where(n => n.Contains("Glow") || n.Contains("Reload"));
 		o.Add($"controls: {(Find("VirtualControlsL") ? "landscape" : "portrait")}{(Find("PauseMenu") ? ", pause menu" : "")}, weapon {(pv.SelectedWeapon ? pv.SelectedWeapon.name : "none")}, vehicle speed {pv.Speed:0.0}, lit: {string.Join(" ", lit)}");
 		return string.Join(System.Environment.NewLine, o);
+	}
+
+	/// <summary>The show lines of the weapons: magazines and reload, the lock, what flies, hit points and the enemies' guns.</summary>
+	static string Level2Weapons()
+	{
+		var p = GameObject.FindWithTag("Player");
+		if (Application.loadedLevel != 2 || !p) return "";
+		var pv = p.GetComponent<PlayerVehicle>();
+		var ws = p.GetComponent<WeaponControl>();
+		var ts = Camera.main.GetComponent<TargetingSystem>();
+		var all = GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().ToList();
+		var flying = all.Where(b => b is PlayerBullet || b is Rocket || b is HomingMissile || b is cs || b is IRFlare || b is Flak || b is TracerBullet).Select(b => b.name + V(b.transform.position));
+		var hp = all.OfType<DamageManager>().Select(d => d.name + " " + d.HP).Concat(all.OfType<AIDamageSystem>().Select(d => d.name + " (collisions) " + d.HP));
+		var guns = all.OfType<Weaponry>().Where(w => w.target).Select(w => $"{w.name} at {w.target.name} missiles {w.MissileAmmo} rockets {w.RocketAmmo} reload {w.reloadTimer:0.0}s")
+			.Concat(all.OfType<AAGun>().Where(g => g.myTarget).Select(g => $"{g.name} at {g.myTarget.name} ammo {g.ammo} reload {g.reloadtimer:0.0}s"));
+		return $"weapons: fired bullets {pv.bulletsfired}/{pv.bulletsmagazine} rockets {pv.rocketsfired}/{pv.rocketsmagazine} missiles {pv.missilesfired}/{pv.missilesmagazine} torpedoes {pv.torpedofired}/{pv.torpedomagazine} flares {pv.counterfired}/{pv.countermagazine}, reloading {ws.Reloading} {ws.ReloadingTimer:0.0}s"
+			+ $"{System.Environment.NewLine}targeting: hud {ts.ShowHUD} target {(ts.target ? ts.target.name + V(ts.target.transform.position) : "none")} locked {ts.TARGETLOCKED} lock sound {ts.lockedsound.audio.isPlaying}"
+			+ $"{System.Environment.NewLine}in flight: {string.Join(" ", flying)}{System.Environment.NewLine}hit points: {string.Join(", ", hp)}; guns: {string.Join(", ", guns)}";
 	}
 }

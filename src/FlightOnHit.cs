@@ -25,7 +25,7 @@ public class FlightOnHit : MonoBehaviour
 			if ((bool) GetComponent("DamageManager"))
 			{
 				// Damage goes out only when this object has a DamageManager.
-				gameObject.BroadcastMessage("ApplyDamage", Damage);
+				gameObject.BroadcastMessage("Damage", Damage);
 			}
 		}
 	}

@@ -263,7 +263,9 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.done);
 			Each("LateUpdate");
 			GUI.Begin();
+			Camera.current = Camera.main;	// set while GUI is drawn, as in Unity
 			Each("OnGUI");
+			Camera.current = null;
 			Drawn = GUI.End();
 			Input.EndFrame();
 			foreach (var d in destroys.Where(d => d.at <= Time.time + 1e-5f).ToList())
@@ -350,7 +352,8 @@ namespace UnityEngine
 			{
 				if (!g.activeInHierarchy) continue;
 				foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-					if (!b.destroyed && Guard(() => Call(b, method, value == null ? null : new[] { value }))) found = true;
+					// as in Unity, a method without parameters takes a message sent with a value
+					if (!b.destroyed && Guard(() => Call(b, method, value == null ? null : new[] { value }) || value != null && Call(b, method, null))) found = true;
 			}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");

@@ -74,7 +74,9 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		public RigidbodyInterpolation interpolation;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
+		internal Vector3 force;
+		/// <summary>Applied at the next physics step, as in Unity (a velocity the script sets meanwhile does not cancel it).</summary>
+		public void AddForce(Vector3 force) { this.force += force; }
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : mode == ForceMode.Acceleration ? force * Time.deltaTime : force / mass * Time.deltaTime; }
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
 		public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
@@ -143,6 +145,8 @@ namespace UnityEngine
 			{
 				if (body.isKinematic) continue;
 				if (body.useGravity) body.velocity += gravity * dt;
+				body.velocity += body.force / body.mass * dt;
+				body.force = Vector3.zero;
 				body.transform.position += body.velocity * dt;
 				if (body.angularVelocity.sqrMagnitude > 0) body.transform.Rotate(body.angularVelocity * (dt * Mathf.Rad2Deg), Space.World);
 			}

@@ -9,7 +9,7 @@ using Xunit;
 public class Level2Tests
 {
 	/// <summary>A fresh start (the jet's statics as a new process has them) with the menu's choices set on LSM.</summary>
-	static LevelSetupManager Boot()
+	internal static LevelSetupManager Boot()
 	{
 		Host.Boot(Directory.CreateTempSubdirectory().FullName);
 		moveairplane.speed = 0;
@@ -17,13 +17,13 @@ public class Level2Tests
 		return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>();
 	}
 
-	static void Load()
+	internal static void Load()
 	{
 		Host.Command("load 2");
 		Engine.Run(1);
 	}
 
-	static T Get<T>(string tag) where T : Component { return Host.Find(tag).GetComponent<T>(); }
+	internal static T Get<T>(string tag) where T : Component { return Host.Find(tag).GetComponent<T>(); }
 	static bool Shown(string name) { return Host.Find(name) != null; }
 	static SpawnManager SM { get { return Get<SpawnManager>("SpawnManager"); } }
 	static PoolingManager PM { get { return Get<PoolingManager>("PoolManager"); } }
