@@ -186,7 +186,7 @@ public static partial class Host
 		r.TheTrail = Make("Trail", "", rocket);
 		rocket.Add<AudioSource>();
 		rocket.Add<RandomRocketSound>().clips = new[] { Clip("Rocket1"), Clip("Rocket2") };
-		pm.Rocket = Level2Projectile(rocket, 1).transform; pm.RocketPoolSize = 4;
+		pm.Rocket = Level2Projectile(rocket, 1).transform; pm.RocketPoolSize = 8;
 
 		var torpedo = Make("Torpedo", "Torpedo");
 		var t = torpedo.Add<cs>();
@@ -209,7 +209,7 @@ public static partial class Host
 		f.lifetimemin = 3;
 		f.lifetimemax = 5;
 		flare.Add<SphereCollider>().isTrigger = true;
-		pm.IRFlare = Engine.Prefab(flare).transform; pm.IRFlarePoolSize = 4;
+		pm.IRFlare = Engine.Prefab(flare).transform; pm.IRFlarePoolSize = 6;
 
 		var flak = Make("Flak");
 		var fl = flak.Add<Flak>();
