@@ -352,8 +352,7 @@ namespace UnityEngine
 			{
 				if (!g.activeInHierarchy) continue;
 				foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-					// as in Unity, a method without parameters takes a message sent with a value
-					if (!b.destroyed && Guard(() => Call(b, method, value == null ? null : new[] { value }) || value != null && Call(b, method, null))) found = true;
+					if (!b.destroyed && Guard(() => Call(b, method, value == null ? null : new[] { value }))) found = true;
 			}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");

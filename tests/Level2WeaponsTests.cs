@@ -15,10 +15,10 @@ public class Level2WeaponsTests
 	static GameObject Jet { get { return Host.Find("F16"); } }
 
 	/// <summary>Level 2 in survival (first unit after 35 s, so the tests' own units are alone and a kill ends nothing).</summary>
-	static LevelSetupManager Start(bool alien = false)
+	static LevelSetupManager Start(bool alien = false, int vehicle = 1)
 	{
 		var lsm = Level2Tests.Boot();
-		(lsm.Survival, lsm.AlienInvasion, lsm.AlienInvasionOption) = (true, alien, alien);
+		(lsm.Survival, lsm.AlienInvasion, lsm.AlienInvasionOption, lsm.Vehicle) = (true, alien, alien, vehicle);
 		Level2Tests.Load();
 		return lsm;
 	}
@@ -48,8 +48,7 @@ public class Level2WeaponsTests
 	{
 		Start();
 		Fire("Bullets");
-		var bullets = GameObject.FindObjectsOfType(typeof(PlayerBullet));
-		Assert.Equal(4, bullets.Length);
+		Assert.Equal(4, GameObject.FindObjectsOfType(typeof(PlayerBullet)).Length);
 		Assert.Equal(1, PV.bulletsfired);
 		Assert.False(WC.Reloading);
 
@@ -88,9 +87,10 @@ public class Level2WeaponsTests
 		Fire(weapon);
 		Assert.Equal(0, fired.GetValue(PV));
 		Assert.InRange(WC.ReloadingTimer, seconds - 0.65f, seconds - 0.55f);
-		int flying = GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Count(b => b is PlayerBullet || b is Rocket || b is cs || b is IRFlare);
+		Func<int> flying = () => GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Count(b => b is PlayerBullet || b is Rocket || b is cs || b is IRFlare);
+		int before = flying();
 		Host.Tap("FireWeapon");
-		Assert.Equal(flying, GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Count(b => b is PlayerBullet || b is Rocket || b is cs || b is IRFlare));
+		Assert.Equal(before, flying());
 		Assert.Equal(0, fired.GetValue(PV));
 	}
 
@@ -304,19 +304,19 @@ public class Level2WeaponsTests
 	[Fact]
 	public void TheFlakTurretEmptiesItsMagazineAtATargetInRangeThenReloads()
 	{
-		Start();
-		var jet = Jet;
+		Start(vehicle: 3);
+		var heli = Host.Find("Heli");
 		var ship = Unit(PM.GetBattleship, () => PM.BS, 0, 0, 250);
 		var gun = Host.Find("FlakTurret").GetComponent<AAGun>();
-		ship.BroadcastMessage("TargetForAA", jet.transform);
+		ship.BroadcastMessage("TargetForAA", heli.transform);
 		Engine.Run(0.2f);
 		Assert.Equal(10, gun.ammo);
-		jet.transform.position = new Vector3(0, 12, 262);
+		heli.transform.position = new Vector3(0, 10, 262);
 		Engine.Run(0.22f);
 		Assert.Equal(0, gun.ammo);
 		Assert.True(gun.reloading);
 		Assert.InRange(gun.reloadtimer, 19.9f, 20);
-		Assert.True(HP(jet) < 100);
+		Assert.True(HP(heli) < 100);
 		Assert.Equal(1000, HP(ship));
 		Assert.NotEmpty(Up(PM.BF));
 	}
