@@ -267,7 +267,9 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.done);
 			Each("LateUpdate");
 			GUI.Begin();
+			Camera.current = Camera.main;	// set while GUI is drawn, as in Unity
 			Each("OnGUI");
+			Camera.current = null;
 			Drawn = GUI.End();
 			Input.EndFrame();
 			foreach (var d in destroys.Where(d => d.at <= Time.time + 1e-5f).ToList())
