@@ -15,6 +15,7 @@ public static partial class Host
 	static void Level2()
 	{
 		if (!Extras.Contains(Level2Show)) Extras.Add(Level2Show);
+		if (!Extras.Contains(Level2EndShow)) Extras.Add(Level2EndShow);
 		var gm = Make("GameManager", "GameManager").Add<GameManager>();
 		var accelero = gm.gameObject.Add<Accelero>();
 		accelero.enabled = false;
@@ -356,6 +357,7 @@ public static partial class Host
 		var controls = Make("Controls");
 		var cm = controls.Add<ControlsManager>();
 		cm.GM = gm;
+		cm.ButtonTimeCooldown = 1;	// end screens stop time; this lets ControlsManager slow it to a tenth instead, so their buttons cool down
 		controls.Add<VirtualControlsSwitcher>();
 		foreach (var s in new[] { "P", "L" })
 		{
@@ -431,6 +433,8 @@ public static partial class Host
 
 		var bounds = Make("LevelBounds");
 		bounds.Add<leavingLevelBounds>();
+		planePlayer.Add<SphereCollider>().isTrigger = true;	// the Player's hull, which the bounds watch
+		planePlayer.Add<Rigidbody>().isKinematic = true;
 		box = bounds.Add<BoxCollider>();
 		box.size = new Vector3(3000, 2000, 3000);
 		box.isTrigger = true;

@@ -582,7 +582,7 @@ public class GameManager : MonoBehaviour {
 		if (!Survival) CheckTimerPenalty () ;
 		if (currentLevel > GPP.LevelComplete) {
 			GPP.AddLevel (currentScore, currentKills) ;
-		} else {
+		} else if (!Survival) {
 			GPP.UpdateLevel((int)(LSM.levelToLoad), currentScore, currentKills);
 		}
 		GPP.SaveBackToString () ;
