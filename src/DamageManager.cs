@@ -57,7 +57,7 @@ public class DamageManager : MonoBehaviour
             PM.GetOtherExplosion(transform);
         if (player)
         {
-            StartCoroutine(GM.GameOver());
+            GM.StartCoroutine(GM.GameOver());
         }
         else
         {

@@ -11,9 +11,10 @@ public class Level2EndTests
 	static string folder;
 
 	/// <summary>A fresh start (the jet's statics as a new process has them) with a profile folder of its own.</summary>
-	static LevelSetupManager Boot()
+	static LevelSetupManager Boot(string saved = null)
 	{
 		folder = Directory.CreateTempSubdirectory().FullName;
+		if (saved != null) File.WriteAllText(Path.Combine(folder, "gameprofile.txt"), saved);
 		Host.Boot(folder);
 		moveairplane.speed = 0;
 		groundtrigger.triggered = sensorfront.iy = sensorrear.ja = sensorfrontup.iz = 0;
@@ -21,9 +22,9 @@ public class Level2EndTests
 	}
 
 	/// <summary>Level 2 as the menu leaves LSM: a mission (level) or survival (level 0, difficulty).</summary>
-	static GameManager Play(int level, int difficulty = 1)
+	static GameManager Play(int level, int difficulty = 1, string saved = null)
 	{
-		var lsm = Boot();
+		var lsm = Boot(saved);
 		(lsm.Missions, lsm.Survival, lsm.levelToLoad, lsm.difficulty) = (level > 0, level == 0, level, difficulty);
 		Host.Command("load 2");
 		Engine.Run(0.5f);
@@ -34,7 +35,8 @@ public class Level2EndTests
 	static GameObject[] Wave(int n)
 	{
 		var sm = Get<SpawnManager>("SpawnManager");
-		(sm.PatrolBoatToSpawn, sm.EnemyLevel1ToSpawn, sm.EnemyLevel2ToSpawn, sm.timeSpawn, sm.timetemp, sm.Enabled) = (0, n, 0, 0.5f, Time.time, true);
+		(sm.BattleshipToSpawn, sm.SubmarineToSpawn, sm.PatrolBoatToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn) = (0, 0, 0, 0, 0);
+		(sm.EnemyLevel1ToSpawn, sm.timeSpawn, sm.timetemp, sm.Enabled) = (n, 0.5f, Time.time, true);
 		Engine.Run(0.6f * n);
 		return GameObject.FindGameObjectsWithTag("Enemy");
 	}
@@ -47,7 +49,7 @@ public class Level2EndTests
 	static bool Shown(string name) { return Host.Find(name) != null; }
 	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
 	static GameManager GM { get { return Get<GameManager>("GameManager"); } }
-	static string Saved { get { return File.ReadAllText(Path.Combine(folder, "gameprofile.txt")); } }
+	static string Saved { get { var f = Path.Combine(folder, "gameprofile.txt"); return File.Exists(f) ? File.ReadAllText(f) : null; } }
 
 	[Fact]
 	public void J17_TheLastKillWinsTheMissionAndTheMenuShowsTheNewRecord()
@@ -77,18 +79,125 @@ public class Level2EndTests
 		Assert.Equal(("D1", "D0", "D0"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6")));
 	}
 
+	[Theory]
+	[InlineData(499, 5, "SetupSprite")]
+	[InlineData(500, 5, "AwardBronze")]
+	[InlineData(1499, 5, "AwardSilver")]
+	[InlineData(1500, 5, "AwardGold")]
+	[InlineData(1500, 101, "AwardSpecial1")]
+	[InlineData(0, 201, "AwardSpecial2")]
+	[InlineData(-1, 5, "AwardLose")]
+	public void TheMedalFollowsTheScoreBandsThenTheKillMedals(int score, int kills, string medal)
+	{
+		var gm = Play(1);
+		var unit = Wave(1).Single();
+		(gm.currentScore, gm.currentKills) = (score - 100, kills - 1);
+		Hit(unit, 100);
+		Assert.Equal(medal, Sprite("MedalLabel"));
+		Assert.Equal((score, kills), (gm.currentScore, gm.currentKills));
+	}
+
+	[Theory]
+	[InlineData(1, 299, 100)]
+	[InlineData(1, 299.5f, -1400)]
+	[InlineData(30, 270.5f, -7900)]
+	public void GoingOverTheTimeLimitCostsPointsMoreFromLevel30(int level, float timer, int score)
+	{
+		var gm = Play(level, 1, string.Join(",", Enumerable.Repeat("000000000000", level - 1)));	// level - 1 missions done
+		var unit = Wave(1).Single();
+		Get<GlobalTimer>("Timer").timer = timer;
+		Hit(unit, 100);
+		Assert.Equal(score, gm.currentScore);
+		Assert.True(Shown("VictoryScreen"));
+	}
+
 	[Fact]
-	public void Scratch()
+	public void AMissionGoesOnWhileAUnitIsLeftAndScoreGUIShowsEachChange()
+	{
+		var gm = Play(1);
+		var units = Wave(2);
+		Hit(units[0], 100);
+		Assert.Equal((100, 1, 100), (gm.currentScore, gm.currentKills, gm.SG.Score));
+		Assert.False(Shown("VictoryScreen"));
+		Hit(units[1], 60);
+		Assert.Equal(1, gm.currentKills);
+		Hit(units[1], 40);
+		Assert.Equal((200, 2), (gm.currentScore, gm.currentKills));
+		Assert.True(Shown("VictoryScreen"));
+		Assert.Equal(200, gm.SG.Score);
+		Assert.Equal("D2", Sprite("KillsNumber6"));
+	}
+
+	[Theory]
+	[InlineData(1, 20000, false)]
+	[InlineData(0, 5001, true)]
+	[InlineData(0, 5000, false)]
+	public void DeathShowsTheDeathScreenThenStopsTimeButSurvivalAboveBronzeIsAWin(int level, int score, bool won)
+	{
+		var gm = Play(level);
+		gm.currentScore = score;
+		Hit(Host.Find("F16"), 100);
+		Assert.False(Shown("F16"));
+		Assert.Equal(won, Shown("VictoryScreen"));
+		Assert.Equal(!won, Shown("DeathScreen"));
+		Engine.Run(0.9f);
+		Assert.Equal(won ? 0.1f : 1, Time.timeScale);
+		Engine.Run(0.2f);
+		Assert.Equal(0.1f, Time.timeScale);
+		Assert.Equal(won ? "000000000000" : null, Saved);
+	}
+
+	[Fact]
+	public void Survival300thKillWinsWithTheKillMedalAndLeavesTheMissionRecords()
+	{
+		var gm = Play(0);
+		var unit = Wave(1).Single();
+		gm.currentKills = 299;
+		Hit(unit, 100);
+		Assert.True(Shown("VictoryScreen"));
+		Assert.Equal("AwardSpecial2", Sprite("MedalLabel"));
+		Assert.Equal(("D3", "D0", "D0"), (Sprite("KillsNumber4"), Sprite("KillsNumber5"), Sprite("KillsNumber6")));
+		Assert.Equal("000000000000", Saved);
+	}
+
+	[Fact]
+	public void AnEndRightAfterATapStillTakesTapsOnceTheCooldownRunsOutAtATenth()
+	{
+		var gm = Play(1);
+		var unit = Wave(1).Single();
+		Host.Tap(Host.Find("SelectBullets"));
+		Hit(unit, 100);
+		Engine.Run(2);
+		Host.Tap("Restart");
+		Assert.Equal(2, Application.loadedLevel);
+		Engine.Run(2);
+		Assert.True(Shown("VictoryScreen"));
+		Engine.Run(1.5f);
+		Taps("Restart");
+		Assert.NotSame(gm, GM);
+		Assert.False(Shown("VictoryScreen"));
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void J18_EscapePausesAtATenthWithTheMenuAndNoSoundAndEscapeOrUnPauseResumes()
 	{
 		Play(1);
-		var e = Wave(1).Single();
-		Host.Tap(Host.Find("SelectBullets"));
-		Engine.Run(0.2f);
-		Hit(e, 1000);
-		Assert.True(Shown("VictoryScreen"));
-		Engine.Run(3);
-		Taps("BackToMenu");
-		Engine.Run(1.2f);
-		Assert.Equal(1, Application.loadedLevel);
+		var timer = Get<GlobalTimer>("Timer");
+		Host.Command("key escape");
+		Assert.Equal((0.1f, 0f), (Time.timeScale, AudioListener.volume));
+		Assert.Contains("pause menu", Host.Show());
+		float t = timer.timer;
+		Engine.Run(1);
+		Assert.InRange(timer.timer - t, 0.09f, 0.11f);
+		Host.Command("key escape");
+		Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
+		Assert.False(Shown("PauseMenu"));
+		Engine.Frame();
+		Host.Command("key escape");
+		Taps("UnPause");
+		Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
+		Assert.False(Shown("PauseMenu"));
+		Assert.Contains("end: timer", Host.Show());
 	}
 }
