@@ -274,6 +274,7 @@ public static partial class Host
 		dm.HitSound = new AudioClip[0];
 		dm.BigExplosions = alien;
 		u.Add<BoxCollider>().size = navy ? new Vector3(20, 6, 60) : new Vector3(10, 3, 10);
+		u.Add<Rigidbody>().isKinematic = true;	// moved by its (absent) AI, so it meets triggers such as the sea
 		var w = u.Add<Weaponry>();
 		w.MG = true;
 		w.Missile = score >= 200;

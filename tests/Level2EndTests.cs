@@ -32,13 +32,13 @@ public class Level2EndTests
 	}
 
 	/// <summary>The wave cut to n level-1 fighters released half a second apart; returns them once all are up.</summary>
-	static GameObject[] Wave(int n)
+	static GameObject[] Wave(int n, bool navy = false)
 	{
 		var sm = Get<SpawnManager>("SpawnManager");
-		(sm.BattleshipToSpawn, sm.SubmarineToSpawn, sm.PatrolBoatToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn) = (0, 0, 0, 0, 0);
-		(sm.EnemyLevel1ToSpawn, sm.timeSpawn, sm.timetemp, sm.Enabled) = (n, 0.5f, Time.time, true);
+		(sm.BattleshipToSpawn, sm.SubmarineToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn) = (0, 0, 0, 0);
+		(sm.PatrolBoatToSpawn, sm.EnemyLevel1ToSpawn, sm.timeSpawn, sm.timetemp, sm.Enabled) = (navy ? n : 0, navy ? 0 : n, 0.5f, Time.time, true);
 		Engine.Run(0.6f * n);
-		return GameObject.FindGameObjectsWithTag("Enemy");
+		return GameObject.FindGameObjectsWithTag(navy ? "EnemyNavy" : "Enemy");
 	}
 
 	/// <summary>A hit as a projectile gives one.</summary>
@@ -48,6 +48,7 @@ public class Level2EndTests
 	static T Get<T>(string tag) where T : Component { return Host.Find(tag).GetComponent<T>(); }
 	static bool Shown(string name) { return Host.Find(name) != null; }
 	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
+	static Transform Child(GameObject go, string name) { return go.transform.Cast<Transform>().First(t => t.name == name); }
 	static GameManager GM { get { return Get<GameManager>("GameManager"); } }
 	static string Saved { get { var f = Path.Combine(folder, "gameprofile.txt"); return File.Exists(f) ? File.ReadAllText(f) : null; } }
 
@@ -199,5 +200,106 @@ public class Level2EndTests
 		Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
 		Assert.False(Shown("PauseMenu"));
 		Assert.Contains("end: timer", Host.Show());
+	}
+
+	[Fact]
+	public void J19_AJetFlownIntoTheSeaSplashesSinksAndEndsTheGameWithTheOceanUnderIt()
+	{
+		Play(1);
+		var pm = Get<PoolingManager>("PoolManager");
+		var oc = Get<OceanCollider>("OceanCollider");
+		var jet = Host.Find("F16");
+		Host.Tap("SpeedUp");
+		Host.Command("wait 9");
+		Host.Command("hold DpadUp 1.3");
+		Host.Command("wait 1");
+		Assert.False(jet.activeInHierarchy);
+		Assert.True(oc.collided);
+		Assert.Equal((jet.transform.position.x, jet.transform.position.z), (oc.transform.position.x, oc.transform.position.z));
+		Assert.True(jet.transform.position.z > 160);
+		Assert.Single(pm.SP, s => s.gameObject.active);
+		Assert.True(Host.Find("SplashSound").audio.isPlaying);
+		Assert.True(Shown("DeathScreen"));
+		Engine.Run(1);
+		Assert.Equal(0.1f, Time.timeScale);
+		Assert.Contains("crash True", Host.Show());
+	}
+
+	[Fact]
+	public void TheSeaSwellsAndSinksAFallingUnitButHoldsATorpedoOnlyUntilItRunsAtTheSurface()
+	{
+		var gm = Play(1);
+		var ocean = Host.Find("Ocean").transform;
+		Engine.Run(1);
+		Assert.Equal(0.25f + 1.25f * Mathf.Sin(Time.time), ocean.position.y, 3);
+		Engine.Run(2);
+		Assert.Equal(0.25f + 1.25f * Mathf.Sin(Time.time), ocean.position.y, 3);
+
+		var pm = Get<PoolingManager>("PoolManager");
+		var unit = Wave(1).Single();
+		unit.transform.position = new Vector3(0, 2, 50);	// falling, as its absent flight AI would let it
+		Engine.Frame();
+		Assert.False(unit.active);
+		Assert.Equal(new Vector3(0, 2, 50), pm.SP.Single(s => s.gameObject.active).position);
+		Assert.Equal(0, gm.currentKills + gm.currentScore);
+
+		Taps("SelectTorpedo");
+		Host.Tap(Host.Find("FireWeapon"));
+		var torpedo = pm.T.Single(t => t.gameObject.active);
+		float y = 0;
+		while (!torpedo.GetComponent<cs>().torpedo) { y = torpedo.position.y; Engine.Frame(); }
+		Assert.True(y > 1.5f);	// the sea took it under at its surface trigger, before the torpedo reached y 0 itself
+		Assert.Equal(0, torpedo.position.y);
+	}
+
+	[Fact]
+	public void AShipsWakeFollowsItsTargetAndBuildsATrailWhileItMoves()
+	{
+		Play(1);
+		var ship = Wave(1, true).Single();
+		var wake = Child(ship, "Wake");
+		Assert.Same(Child(ship, "TargetForWake").gameObject, wake.GetComponent<FollowObject>().t);
+		wake.position += new Vector3(5, 2, 5);
+		var moved = wake.position;
+		Engine.Frame();
+		Assert.Equal(new Vector3(moved.x - 5, moved.y, moved.z - 5), wake.position);
+		for (int i = 0; i < 5; i++) { ship.transform.position += new Vector3(0, 0, 2); Engine.Frame(); }	// sailing, as its absent AI would
+		var mesh = wake.GetComponent<MeshFilter>().mesh;
+		Assert.True(mesh.vertices.Length >= 10);
+		Assert.Equal((mesh.vertices.Length / 2 - 1) * 6, mesh.triangles.Length);
+		Engine.Run(2.1f);
+		Assert.Empty(wake.GetComponent<MeshFilter>().mesh.vertices);
+	}
+
+	[Fact]
+	public void LeavingTheBoundsStartsAnEightSecondCountdownThatEndsInGameOver()
+	{
+		Play(1);
+		var bounds = Get<leavingLevelBounds>("LevelBounds");
+		Host.Find("Player").transform.position = new Vector3(2000, 900, 0);	// the Player flown out (the jet, sinking at speed 0, with it)
+		Engine.Frame();
+		Assert.True(bounds.PlayerLeftBounds && bounds.timer);
+		Assert.InRange(bounds.time, 7.9f, 8);
+		Engine.Run(7.8f);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("GAME OVER"));
+		Engine.Run(0.2f);
+		Assert.Contains(Engine.Log, l => l.Contains("GAME OVER"));
+		Assert.Contains("out of bounds True", Host.Show());
+	}
+
+	[Fact]
+	public void TheDeckHoldsTheJetsSensorsUntilTakeOffAndPutsTheJetBackWhenItFallsThrough()
+	{
+		Play(1);
+		var jet = Host.Find("F16").transform;
+		Assert.Equal((1, 1, 1, 0), (groundtrigger.triggered, sensorfront.iy, sensorrear.ja, sensorfrontup.iz));
+		Host.Tap("SpeedUp");
+		Host.Command("wait 3");
+		Assert.Equal((0, 0, 0, 0), (groundtrigger.triggered, sensorfront.iy, sensorrear.ja, sensorfrontup.iz));
+		Host.Command("hold DpadUp 0.5");
+		float z = jet.position.z;
+		while (jet.position.z >= z) { z = jet.position.z; Engine.Frame(); }
+		Assert.True(z > -20);
+		Assert.InRange(jet.position.z, -100, -98);	// back at the start, having flown one frame on
 	}
 }
