@@ -21,24 +21,25 @@ public class Level2EndTests
 		return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>();
 	}
 
-	/// <summary>Level 2 as the menu leaves LSM: a mission (level) or survival (level 0, difficulty).</summary>
-	static GameManager Play(int level, int difficulty = 1, string saved = null)
+	/// <summary>Level 2 as the menu leaves LSM: a mission (level) or easy survival (level 0).</summary>
+	static GameManager Play(int level, string saved = null)
 	{
 		var lsm = Boot(saved);
-		(lsm.Missions, lsm.Survival, lsm.levelToLoad, lsm.difficulty) = (level > 0, level == 0, level, difficulty);
+		(lsm.Missions, lsm.Survival, lsm.levelToLoad) = (level > 0, level == 0, level);
 		Host.Command("load 2");
 		Engine.Run(0.5f);
 		return GM;
 	}
 
-	/// <summary>The wave cut to n level-1 fighters released half a second apart; returns them once all are up.</summary>
-	static GameObject[] Wave(int n, bool navy = false)
+	/// <summary>The wave cut to n units of one kind released half a second apart; returns them once all are up.</summary>
+	static GameObject[] Wave(int n, string kind = "EnemyLevel1")
 	{
 		var sm = Get<SpawnManager>("SpawnManager");
-		(sm.BattleshipToSpawn, sm.SubmarineToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn) = (0, 0, 0, 0);
-		(sm.PatrolBoatToSpawn, sm.EnemyLevel1ToSpawn, sm.timeSpawn, sm.timetemp, sm.Enabled) = (navy ? n : 0, navy ? 0 : n, 0.5f, Time.time, true);
+		(sm.BattleshipToSpawn, sm.SubmarineToSpawn, sm.PatrolBoatToSpawn, sm.EnemyLevel1ToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn) = (0, 0, 0, 0, 0, 0);
+		typeof(SpawnManager).GetField(kind + "ToSpawn").SetValue(sm, n);
+		(sm.timeSpawn, sm.timetemp, sm.Enabled) = (0.5f, Time.time, true);
 		Engine.Run(0.6f * n);
-		return GameObject.FindGameObjectsWithTag(navy ? "EnemyNavy" : "Enemy");
+		return GameObject.FindGameObjectsWithTag(kind == "PatrolBoat" ? "EnemyNavy" : "Enemy");
 	}
 
 	/// <summary>A hit as a projectile gives one.</summary>
@@ -104,7 +105,7 @@ public class Level2EndTests
 	[InlineData(30, 270.5f, -7900)]
 	public void GoingOverTheTimeLimitCostsPointsMoreFromLevel30(int level, float timer, int score)
 	{
-		var gm = Play(level, 1, string.Join(",", Enumerable.Repeat("000000000000", level - 1)));	// level - 1 missions done
+		var gm = Play(level, string.Join(",", Enumerable.Repeat("000000000000", level - 1)));	// level - 1 missions done
 		var unit = Wave(1).Single();
 		Get<GlobalTimer>("Timer").timer = timer;
 		Hit(unit, 100);
@@ -170,10 +171,8 @@ public class Level2EndTests
 		Hit(unit, 100);
 		Engine.Run(2);
 		Host.Tap("Restart");
-		Assert.Equal(2, Application.loadedLevel);
-		Engine.Run(2);
-		Assert.True(Shown("VictoryScreen"));
-		Engine.Run(1.5f);
+		Assert.Same(gm, GM);	// a quarter of the tap cooldown is left
+		Engine.Run(2.5f);
 		Taps("Restart");
 		Assert.NotSame(gm, GM);
 		Assert.False(Shown("VictoryScreen"));
@@ -187,7 +186,9 @@ public class Level2EndTests
 		var timer = Get<GlobalTimer>("Timer");
 		Host.Command("key escape");
 		Assert.Equal((0.1f, 0f), (Time.timeScale, AudioListener.volume));
-		Assert.Contains("pause menu", Host.Show());
+		var show = Host.Show();
+		Assert.Contains("pause menu", show);
+		Assert.Contains("volume 0", show);
 		float t = timer.timer;
 		Engine.Run(1);
 		Assert.InRange(timer.timer - t, 0.09f, 0.11f);
@@ -247,7 +248,7 @@ public class Level2EndTests
 		Host.Tap(Host.Find("FireWeapon"));
 		var torpedo = pm.T.Single(t => t.gameObject.active);
 		float y = 0;
-		while (!torpedo.GetComponent<cs>().torpedo) { y = torpedo.position.y; Engine.Frame(); }
+		for (int i = 0; i < 200 && !torpedo.GetComponent<cs>().torpedo; i++) { y = torpedo.position.y; Engine.Frame(); }
 		Assert.True(y > 1.5f);	// the sea took it under at its surface trigger, before the torpedo reached y 0 itself
 		Assert.Equal(0, torpedo.position.y);
 	}
@@ -256,7 +257,7 @@ public class Level2EndTests
 	public void AShipsWakeFollowsItsTargetAndBuildsATrailWhileItMoves()
 	{
 		Play(1);
-		var ship = Wave(1, true).Single();
+		var ship = Wave(1, "PatrolBoat").Single();
 		var wake = Child(ship, "Wake");
 		Assert.Same(Child(ship, "TargetForWake").gameObject, wake.GetComponent<FollowObject>().t);
 		wake.position += new Vector3(5, 2, 5);
@@ -298,8 +299,139 @@ public class Level2EndTests
 		Assert.Equal((0, 0, 0, 0), (groundtrigger.triggered, sensorfront.iy, sensorrear.ja, sensorfrontup.iz));
 		Host.Command("hold DpadUp 0.5");
 		float z = jet.position.z;
-		while (jet.position.z >= z) { z = jet.position.z; Engine.Frame(); }
+		for (int i = 0; i < 200 && jet.position.z >= z; i++) { z = jet.position.z; Engine.Frame(); }
 		Assert.True(z > -20);
 		Assert.InRange(jet.position.z, -100, -98);	// back at the start, having flown one frame on
+	}
+
+	[Fact]
+	public void J20_TheDialsRadarAndShadowFollowTheFlight()
+	{
+		Play(1);
+		var enemy = Wave(1).Single();
+		enemy.transform.position = new Vector3(1000, 15, -100);	// far to the right, off the screen
+		Host.Tap("SpeedUp");
+		Host.Command("wait 3");
+		var gui = Host.Show();
+		Assert.Contains("rotate 128 | texture TachoNeedle", gui);
+		Assert.Contains("rotate 0 | texture Horizon | texture HorizonBackground", gui);
+		Assert.Matches("texture RadarArrow at 770,2[0-9][0-9] ", gui);
+		Host.Command("hold DpadLeft 0.4");
+		var jet = Host.Find("F16").transform;
+		Assert.Contains("rotate " + Mathf.Round(moveairplane.rotationz) + " | texture Horizon ", Host.Show());
+		Assert.InRange(moveairplane.rotationz, 5, 90);
+		Assert.Equal(-210 - moveairplane.rotationx + (moveairplane.rotationx < 180 ? 0 : 360), Get<guihorizon>("FlightInstruments").pitch);
+		var shadow = Host.Find("BlobShadow").transform.eulerAngles;
+		Assert.Equal(90, shadow.x, 2);
+		Assert.InRange(Mathf.DeltaAngle(jet.eulerAngles.y, shadow.y), -2, 2);	// the heading, a frame late
+		Assert.InRange(Mathf.DeltaAngle(0, shadow.y), -90, -5);
+	}
+
+	[Fact]
+	public void ScoreGUIFadesThreeSecondsAfterAChangeAndTheVictoryScreenDrawsItsOwnLabel()
+	{
+		var gm = Play(1);
+		var units = Wave(2);
+		Hit(units[0], 100);
+		Engine.Run(2.9f);
+		Assert.Equal(1, gm.SG.myColor.a, 2);
+		Engine.Run(0.6f);
+		Assert.InRange(gm.SG.myColor.a, 0.4f, 0.6f);
+		Engine.Run(0.6f);
+		Assert.True(gm.SG.myColor.a <= 0);
+		Hit(units[1], 100);
+		Engine.Frame();
+		Assert.Contains("gui: label 200 | label 0 |", Host.Show());	// VictoryDisplay's score: nothing gives it one
+		Assert.Equal(1, Get<VictoryDisplay>("VictoryScreen").myColor.a);
+	}
+
+	[Fact]
+	public void AMissileClosingOnThePlayerRaisesTheWarningUntilItIsGone()
+	{
+		Play(1);
+		var enemy = Wave(1, "EnemyLevel2").Single();
+		enemy.transform.position = new Vector3(0, 14.5f, 200);
+		enemy.transform.eulerAngles = new Vector3(0, 180, 0);
+		enemy.SendMessage("GotTarget", Host.Find("F16"));	// facing and picking the player, as its absent AI would
+		var pm = Get<PoolingManager>("PoolManager");
+		for (int i = 0; i < 400 && !Shown("WarningScreen"); i++) Engine.Frame();
+		Assert.True(Shown("WarningScreen"));
+		var missile = pm.M.Single(m => m.gameObject.active);
+		Assert.InRange(Vector3.Distance(missile.position, Host.Find("F16").transform.position), 190, 200);
+		for (int i = 0; i < 400 && missile.gameObject.active; i++) Engine.Frame();
+		Engine.Frame();
+		Assert.False(Shown("WarningScreen"));
+		Assert.Contains("warning off", Host.Show());
+	}
+
+	[Fact]
+	public void LightsPulseTheBoxSpinsAndTheRandomSoundsAndParticlesStart()
+	{
+		Play(1);
+		var beacon = Get<Light>("Beacon");
+		var box = Host.Find("ChamferBox").transform;
+		float spin = (float)System.Math.Acos(box.rotation.w), t = Time.time;
+		var jetLight = Host.Find("JetLight");
+		var start = jetLight.transform.position;
+		Engine.Run(1);
+		Assert.Equal(Mathf.Sin(Time.time), beacon.intensity, 4);
+		var c = jetLight.light.color.r;
+		Assert.InRange(c, 0.8f, 1);
+		Assert.InRange((jetLight.transform.position - start).magnitude, 0.0001f, 0.02f);
+		Engine.Frame();
+		Assert.NotEqual(c, jetLight.light.color.r);
+		Assert.Equal(Mathf.Sqrt(300) * (Time.time - t), 2 * ((float)System.Math.Acos(box.rotation.w) - spin) * Mathf.Rad2Deg, 1);	// 10 degrees a second about each axis
+		Assert.Matches("JetFlyIn[1-4]", Host.Find("JetFlyInSound").audio.clip.name);
+
+		Taps("SelectRocket");
+		Host.Tap(Host.Find("FireWeapon"));
+		Engine.Frame();
+		var rocket = Get<PoolingManager>("PoolManager").R.Single(r => r.gameObject.active);
+		Assert.Matches("Rocket[12]", rocket.audio.clip.name);
+		Assert.True(rocket.audio.isPlaying);
+
+		var unit = Wave(1).Single();
+		Hit(unit, 100);
+		var explosion = Get<PoolingManager>("PoolManager").OE.First(e => e.gameObject.active);
+		Assert.Equal(1, explosion.particleSystem.clears);
+		Assert.True(explosion.particleSystem.isPlaying);
+	}
+
+	[Theory]
+	[InlineData(true, "NukeSprite")]
+	[InlineData(false, "")]
+	public void TheTorpedoButtonShowsTheNukeOnlyWhenItIsBought(bool bought, string sprite)
+	{
+		var lsm = Boot();
+		lsm.NuclearTorpedo = bought;
+		Host.Command("load 2");
+		Engine.Run(0.2f);
+		Assert.Equal(sprite, Sprite("SelectTorpedo"));
+	}
+
+	[Theory]
+	[InlineData(3, 2)]
+	[InlineData(1, 0)]
+	public void TheInstructionLabelsShowWithTheHelicopterOnly(int vehicle, int labels)
+	{
+		Boot().Vehicle = vehicle;
+		Host.Command("load 2");
+		Engine.Run(0.2f);
+		Assert.Equal(labels, Engine.Drawn.Count(d => d.StartsWith("label Use the W and S keys") || d.StartsWith("label Copyright")));
+	}
+
+	[Theory]
+	[InlineData(1000, 15, -100, "texture RadarArrow at 770,")]
+	[InlineData(0, 15, -400, "texture RadarArrow at")]
+	[InlineData(300, 15, 0, "texture RadarArrow at 700,")]
+	[InlineData(50, 15, 0, null)]
+	public void RadarArrowsPointAtTheEdgeForUnitsOffScreenAndHoverOverThoseOnItOutsideTheBlindSpot(float x, float y, float z, string arrow)
+	{
+		Play(1);
+		Wave(1).Single().transform.position = new Vector3(x, y, z);
+		Engine.Frame();
+		var drawn = Engine.Drawn.FirstOrDefault(d => d.StartsWith("texture RadarArrow"));
+		if (arrow == null) Assert.Null(drawn);
+		else Assert.StartsWith(arrow, drawn);
 	}
 }
