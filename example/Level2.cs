@@ -16,6 +16,7 @@ public static partial class Host
 	{
 		if (!Extras.Contains(Level2Show)) Extras.Add(Level2Show);
 		if (!Extras.Contains(Level2Weapons)) Extras.Add(Level2Weapons);
+		if (!Extras.Contains(Level2EndShow)) Extras.Add(Level2EndShow);
 		var gm = Make("GameManager", "GameManager").Add<GameManager>();
 		var accelero = gm.gameObject.Add<Accelero>();
 		accelero.enabled = false;
@@ -278,6 +279,7 @@ public static partial class Host
 		dm.HitSound = new AudioClip[0];
 		dm.BigExplosions = alien;
 		u.Add<BoxCollider>().size = navy ? new Vector3(20, 6, 60) : new Vector3(10, 3, 10);
+		if (!navy) u.Add<Rigidbody>().isKinematic = true;	// moved by its (absent) AI, so it meets triggers such as the sea
 		var w = u.Add<Weaponry>();
 		w.MG = true;
 		w.Missile = score >= 200;
@@ -371,6 +373,7 @@ public static partial class Host
 		var controls = Make("Controls");
 		var cm = controls.Add<ControlsManager>();
 		cm.GM = gm;
+		cm.ButtonTimeCooldown = 1;	// end screens stop time; this lets ControlsManager slow it to a tenth instead, so their buttons cool down
 		controls.Add<VirtualControlsSwitcher>();
 		foreach (var s in new[] { "P", "L" })
 		{
@@ -446,6 +449,8 @@ public static partial class Host
 
 		var bounds = Make("LevelBounds");
 		bounds.Add<leavingLevelBounds>();
+		planePlayer.Add<SphereCollider>().isTrigger = true;	// the Player's hull, which the bounds watch
+		planePlayer.Add<Rigidbody>().isKinematic = true;
 		box = bounds.Add<BoxCollider>();
 		box.size = new Vector3(3000, 2000, 3000);
 		box.isTrigger = true;
