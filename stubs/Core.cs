@@ -338,7 +338,7 @@ namespace UnityEngine
 		{
 			int argc = args == null ? 0 : args.Length;
 			var m = Find(b.GetType(), name, argc);
-			if (m == null && argc == 1 && args[0] == null) { m = Find(b.GetType(), name, 0); argc = 0; }
+			if (m == null && argc == 1) { m = Find(b.GetType(), name, 0); argc = 0; }	// as in Unity, a value may go to a method without parameters
 			if (m == null) return false;
 			var ps = m.GetParameters();
 			object[] call = argc == 0 ? null : args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
