@@ -95,7 +95,7 @@ public static partial class Host
 		mc.MultiplayerManager = Make("MultiplayerManager", "ONLINE", online);
 		mc.M = mc.MultiplayerManager.Add<MultiplayerManager>();
 		mc.MultiplayerManager.Add<NetworkView>();
-		mc.M.typeName = Lobby = "AirSuperiority";
+		mc.M.typeName = Lobby = "JetGame";
 		mc.M.gameName = "Game";
 		mc.M.MultiplayerTick = Sprite(Make("MultiplayerTick", "", online));
 		mc.M.JoinServer = Button("Btn_QuickJoin", online);

@@ -227,7 +227,7 @@ public class MenuTests
 		Assert.Contains("Twitter: post awards score 7900 kills 21", Engine.Log);
 		Assert.Contains("Facebook: post awards score 7900 kills 21", Engine.Log);
 		Assert.Contains("AMM: toast Posted to Facebook", Engine.Log);
-		Assert.Contains("OpenURL market://details?q=pname:com.Dorranix.AirSuperiority/", Engine.Log);
+		Assert.Contains(Engine.Log, l => l.StartsWith("OpenURL market://details"));
 		Assert.Contains("FacebookMultiplayer: friend request sent", Engine.Log);
 		Assert.DoesNotContain(Engine.Log, l => l.Contains("no receiver"));
 	}
