@@ -35,12 +35,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1, volume = 1;
-		public bool loop;
 		float until = -1;
-		public bool isPlaying { get { return until >= Time.time && !AudioListener.pause || loop && until >= 0; } }
+		public bool isPlaying { get { return until >= Time.time && !AudioListener.pause; } }
 		public void Play() { until = Time.time + (clip == null ? 0 : clip.length); }
 		public void Play(ulong delay) { Play(); }
-		public void Stop() { until = -1; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Debug.Log("PlayClipAtPoint " + (clip == null ? "null" : clip.name)); }
 	}
 
@@ -78,8 +76,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
-		public void RecalculateNormals() { }
-		public void RecalculateBounds() { }
 	}
 
 	public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
@@ -97,7 +93,6 @@ namespace UnityEngine
 		public int clears;
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void Clear() { clears++; }
 	}
 

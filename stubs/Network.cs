@@ -45,7 +45,6 @@ namespace UnityEngine
 		int read;
 		internal BitStream(bool writing) { isWriting = writing; }
 		public bool isWriting { get; }
-		public bool isReading { get { return !isWriting; } }
 		public void Serialize(ref Vector3 value)
 		{
 			if (isWriting) values.Add(value);

@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Collider : Component
 	{
@@ -70,14 +69,13 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero, angularVelocity = Vector3.zero, centerOfMass = Vector3.zero;
-		public float mass = 1, drag, angularDrag = 0.05f;
+		public float mass = 1, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic;
 		public RigidbodyInterpolation interpolation;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		internal Vector3 force;
 		/// <summary>Applied at the next physics step, as in Unity (a velocity the script sets meanwhile does not cancel it).</summary>
 		public void AddForce(Vector3 force) { this.force += force; }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : mode == ForceMode.Acceleration ? force * Time.deltaTime : force / mass * Time.deltaTime; }
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
 		public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
 		public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.deltaTime; }
