@@ -87,7 +87,7 @@ public class ControlsManager : MonoBehaviour
 
     public virtual void Start()
     {
-        // Every lookup needs an object tagged Player with WeaponControl, InputGetAxis and
+        // Every lookup needs an object tagged Player with WeaponControl, ao and
         // PlayerVehicle. If any one is missing, later calls on it throw.
         wc = (WeaponControl)GameObject.FindWithTag("Player").GetComponent("WeaponControl");
         zeroAcceleration = Input.acceleration;

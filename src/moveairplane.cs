@@ -41,7 +41,7 @@ public class moveairplane : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start () 
 	{
-		// The Player-tagged object must have an InputGetAxis component castable to ao.
+		// The Player-tagged object must have an ao component (the virtual stick).
 		ia = (ao) GameObject.FindWithTag("Player").GetComponent("ao");
 	}
 
