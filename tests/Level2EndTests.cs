@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 /// <summary>The end of a game (J17), pause (J18), ocean and terrain (J19) and the HUD and effects (J20) through the host's
 /// level 2, and the rules they rest on: medal bands, timer penalty, survival's ends, the ocean's branches, the bounds countdown.</summary>
@@ -15,10 +16,7 @@ public class Level2EndTests
 	{
 		folder = Directory.CreateTempSubdirectory().FullName;
 		if (saved != null) File.WriteAllText(Path.Combine(folder, "gameprofile.txt"), saved);
-		Host.Boot(folder);
-		moveairplane.speed = 0;
-		groundtrigger.triggered = sensorfront.iy = sensorrear.ja = sensorfrontup.iz = 0;
-		return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>();
+		return Level2Tests.Boot(folder);
 	}
 
 	/// <summary>Level 2 as the menu leaves LSM: a mission (level) or easy survival (level 0).</summary>
@@ -45,10 +43,6 @@ public class Level2EndTests
 	/// <summary>A hit as a projectile gives one.</summary>
 	static void Hit(GameObject unit, int damage) { unit.BroadcastMessage("Damage", damage); }
 
-	static void Taps(params string[] tags) { foreach (var t in tags) Host.Tap(t); }
-	static T Get<T>(string tag) where T : Component { return Host.Find(tag).GetComponent<T>(); }
-	static bool Shown(string name) { return Host.Find(name) != null; }
-	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
 	static Transform Child(GameObject go, string name) { return go.transform.Cast<Transform>().First(t => t.name == name); }
 	static GameManager GM { get { return Get<GameManager>("GameManager"); } }
 	static string Saved { get { var f = Path.Combine(folder, "gameprofile.txt"); return File.Exists(f) ? File.ReadAllText(f) : null; } }

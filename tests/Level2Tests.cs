@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 /// <summary>The mission and survival level (J9-J12) through the host's level 2, and the rules they rest on: wave bands,
 /// survival counts, the spawn interval and pool reuse.</summary>
@@ -9,9 +10,9 @@ using Xunit;
 public class Level2Tests
 {
 	/// <summary>A fresh start (the jet's statics as a new process has them) with the menu's choices set on LSM.</summary>
-	internal static LevelSetupManager Boot()
+	internal static LevelSetupManager Boot(string folder = null)
 	{
-		Host.Boot(Directory.CreateTempSubdirectory().FullName);
+		Host.Boot(folder ?? Directory.CreateTempSubdirectory().FullName);
 		moveairplane.speed = 0;
 		groundtrigger.triggered = sensorfront.iy = sensorrear.ja = sensorfrontup.iz = 0;
 		return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>();
@@ -23,8 +24,6 @@ public class Level2Tests
 		Engine.Run(1);
 	}
 
-	internal static T Get<T>(string tag) where T : Component { return Host.Find(tag).GetComponent<T>(); }
-	static bool Shown(string name) { return Host.Find(name) != null; }
 	static SpawnManager SM { get { return Get<SpawnManager>("SpawnManager"); } }
 	static PoolingManager PM { get { return Get<PoolingManager>("PoolManager"); } }
 

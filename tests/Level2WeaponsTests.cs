@@ -2,16 +2,17 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 /// <summary>Weapons, targeting, projectiles and the enemies' weapons (J13-J16) through the host's level 2, and the rules they
 /// rest on: magazines and reload, the reload group, the lock's cone, range and delay, decoys, torpedo modes, ranges, flak, collisions.</summary>
 [Collection("engine")]
 public class Level2WeaponsTests
 {
-	static PoolingManager PM { get { return Level2Tests.Get<PoolingManager>("PoolManager"); } }
-	static PlayerVehicle PV { get { return Level2Tests.Get<PlayerVehicle>("Player"); } }
-	static WeaponControl WC { get { return Level2Tests.Get<WeaponControl>("Player"); } }
-	static TargetingSystem TS { get { return Level2Tests.Get<TargetingSystem>("MainCamera"); } }
+	static PoolingManager PM { get { return Get<PoolingManager>("PoolManager"); } }
+	static PlayerVehicle PV { get { return Get<PlayerVehicle>("Player"); } }
+	static WeaponControl WC { get { return Get<WeaponControl>("Player"); } }
+	static TargetingSystem TS { get { return Get<TargetingSystem>("MainCamera"); } }
 	static GameObject Jet { get { return Host.Find("F16"); } }
 
 	/// <summary>Level 2 in survival (first unit after 35 s, so the tests' own units are alone and a kill ends nothing).</summary>

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 /// <summary>Start-up and the menu (J1-J8), driven through the host's level 1 by taps, and the rules they rest on.</summary>
 [Collection("engine")]
@@ -16,9 +17,6 @@ public class MenuTests
 		Host.Boot(folder);
 	}
 
-	static void Taps(params string[] tags) { foreach (var t in tags) Host.Tap(t); }
-	static bool Shown(string name) { return Host.Find(name) != null; }
-	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
 	static LevelSetupManager LSM { get { return GameObject.FindWithTag("LSM").GetComponent<LevelSetupManager>(); } }
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 /// <summary>The online lobby, the LAN game and the multiplayer match (J21-J25): the host's menu and level 3.</summary>
 [Collection("engine")]
@@ -19,7 +20,6 @@ public class MultiplayerTests
 	static MultiplayerScore Mine() { return Players().Single(p => p.Owner == Network.player); }
 	static MultiplayerScore Other() { return Players().Single(p => p.Owner != Network.player); }
 	static bool Logged(string text) { return Engine.Log.Any(l => l.Contains(text)); }
-	static string Sprite(string name) { return Host.Find(name).GetComponent<SpriteDisplay>().sprite; }
 
 	/// <summary>Hosts a LAN match from the menu, with the vehicle button and the camouflage taps given.</summary>
 	static void HostLan(string vehicle = null, int camoTaps = 0)
