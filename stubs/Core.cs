@@ -206,7 +206,6 @@ namespace UnityEngine
 		internal static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-		public static int FrameCount;
 
 		internal static void Write(string line) { Log.Add(line); Echo?.Invoke(line); }
 
@@ -214,7 +213,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Scene.Clear(); destroys.Clear(); routines.Clear(); Log.Clear(); Drawn = new List<string>();
-			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; FrameCount = 0;
+			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
 			Application.loadedLevel = 0; Application.pending = null;
 			Input.Reset(); Screen.width = 800; Screen.height = 480; AudioListener.pause = false; AudioListener.volume = 1;
 			Network.Reset(); Physics.Reset(); GUI.clicked = null;
@@ -248,10 +247,8 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			FrameCount++;
 			Time.deltaTime = Step * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Input.BeginFrame();
 			Awaken();
 			foreach (var b in Behaviours())
 				if (b.enabled && !b.started && b.gameObject.activeInHierarchy) { b.started = true; Guard(() => Call(b, "Start", null)); }

@@ -38,7 +38,6 @@ namespace UnityEngine
 		/// <summary>Host: the key is held for the next frame only.</summary>
 		public static void Press(string name) { once.Add(name); }
 
-		internal static void BeginFrame() { }
 		internal static void EndFrame()
 		{
 			before.Clear(); before.UnionWith(held); before.UnionWith(once);

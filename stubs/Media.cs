@@ -83,8 +83,7 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public int emitted;
-		public void Emit() { emitted++; }
+		public void Emit() { }
 	}
 
 	public class ParticleSystem : Component
