@@ -40,6 +40,9 @@ public static partial class Host
 		explosion.Add<Multiplayer_Explode>().secondsAlive = 2;
 		Engine.Prefab(explosion);
 		gm.playerPrefab = PlayerPrefab(explosion);
+		// A game joined elsewhere: its server's copy of this manager takes the newcomer (PlayerConnected,
+		// from that server's OnPlayerConnected) and spawns its aircraft.
+		if (Network.isClient) Network.AsServer(() => gm.PlayerConnected(Network.player));
 
 		// The controls ride on the camera so they stay under the finger.
 		var bc = Make("BC", "BC");

@@ -1,5 +1,6 @@
 // Stand-in for Unity's legacy networking (Network, NetworkView, RPCs, BitStream, MasterServer): one
-// process, no sockets; this peer's side only (no game server is rebuilt), plus host calls for remote peers.
+// process, no sockets; this peer's side only (no game server is rebuilt), plus host calls for remote peers
+// and for the part the server of a joined game plays for this peer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,6 +195,14 @@ namespace UnityEngine
 		public static void RemoteLeave(NetworkPlayer p)
 		{
 			if (remotes.Remove(p)) events.Add(("OnPlayerDisconnected", p));
+		}
+
+		/// <summary>Host call: runs what the server of the game this peer joined would run there, as that server.</summary>
+		public static void AsServer(Action serverPart)
+		{
+			var was = peer;
+			peer = NetworkPeerType.Server;
+			try { serverPart(); } finally { peer = was; }
 		}
 
 		static IEnumerable<NetworkView> Views()

@@ -130,6 +130,31 @@ public class MultiplayerTests
 		Assert.True(Logged("Connected to 127.0.0.1:25002"));
 	}
 
+	/// <summary>The server of the game joined spawns the client's aircraft after spawnDelay; it is the client's own.</summary>
+	[Fact]
+	public void AClientGetsItsOwnAircraftFiresAndGoesBackToTheMenu()
+	{
+		Boot();
+		Host.Tap("Btn_Lan");
+		Host.Tap("Btn_QuickJoin");
+		Engine.Run(0.6f);
+		Assert.Empty(Players());
+		Engine.Run(GM.spawnDelay);
+		var me = Mine();
+		Assert.True(me.Activated);
+		Assert.Same(me.transform, Camera.main.GetComponent<CameraSmoothFollow>().target);
+		Engine.Log.Clear();
+		Host.Tap("SelectBullets");
+		Host.Command("hold FireWeapon 0.5");
+		Assert.NotEmpty(GameObject.FindObjectsOfType(typeof(MultiplayerRocket)));
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception"));
+
+		Host.Command("key escape");
+		Host.Tap("BackToMenu");
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+	}
+
 	// ---- J23 the match ----
 
 	[Fact]
