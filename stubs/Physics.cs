@@ -1,6 +1,6 @@
-// Stand-in for Unity's physics: sphere and box colliders (boxes axis-aligned), rigidbodies moved by
-// their velocity, trigger and collision messages when overlaps start or stop, Raycast, OverlapSphere,
-// IgnoreCollision. No solver: bodies pass through each other and only report it.
+// Stand-in for Unity's physics: sphere and box colliders (boxes turn with their object), rigidbodies
+// moved by their velocity, trigger and collision messages when overlaps start or stop, Raycast,
+// OverlapSphere, IgnoreCollision. No solver: bodies pass through each other and only report it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		public bool isTrigger;
 		public bool enabled = true;
 		public Rigidbody attachedRigidbody { get { return gameObject.rigidbody; } }
-		internal virtual Vector3 Extent { get { return Vector3.zero; } }
 		internal virtual bool Hits(Vector3 p, float margin) { return false; }
 		internal virtual float? Cast(Ray ray) { return null; }
 	}
@@ -25,7 +24,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		internal float R { get { Vector3 s = transform.localScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
 		internal Vector3 C { get { return transform.TransformPoint(center); } }
-		internal override Vector3 Extent { get { return new Vector3(R, R, R); } }
 		internal override bool Hits(Vector3 p, float margin) { return (p - C).magnitude <= R + margin; }
 		internal override float? Cast(Ray ray)
 		{
@@ -43,22 +41,27 @@ namespace UnityEngine
 		public Vector3 size = new Vector3(1, 1, 1);
 		public Vector3 center = Vector3.zero;
 		internal Vector3 C { get { return transform.TransformPoint(center); } }
-		internal override Vector3 Extent { get { Vector3 s = transform.localScale; return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f; } }
+		internal Vector3 Extent { get { Vector3 s = transform.localScale; return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f; } }
+		/// <summary>The box's own axes in the world.</summary>
+		internal Vector3[] Axes { get { Quaternion r = transform.rotation; return new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward }; } }
+		/// <summary>Half the box's length along the world direction l.</summary>
+		internal float Reach(Vector3 l) { Vector3[] a = Axes; Vector3 e = Extent; return e.x * Mathf.Abs(Vector3.Dot(a[0], l)) + e.y * Mathf.Abs(Vector3.Dot(a[1], l)) + e.z * Mathf.Abs(Vector3.Dot(a[2], l)); }
+		Vector3 Local(Vector3 v) { return Quaternion.Inverse(transform.rotation) * v; }
 		internal override bool Hits(Vector3 p, float margin)
 		{
-			Vector3 d = p - C, e = Extent;
+			Vector3 d = Local(p - C), e = Extent;
 			float dx = Mathf.Max(0, Mathf.Abs(d.x) - e.x), dy = Mathf.Max(0, Mathf.Abs(d.y) - e.y), dz = Mathf.Max(0, Mathf.Abs(d.z) - e.z);
 			return Mathf.Sqrt(dx * dx + dy * dy + dz * dz) <= margin;
 		}
 		internal override float? Cast(Ray ray)
 		{
-			Vector3 lo = C - Extent, hi = C + Extent;
+			Vector3 org = Local(ray.origin - C), dir = Local(ray.direction), e = Extent;
 			float tmin = 0, tmax = float.MaxValue;
 			for (int i = 0; i < 3; i++)
 			{
-				float o = Axis(ray.origin, i), d = Axis(ray.direction, i), l = Axis(lo, i), h = Axis(hi, i);
-				if (Mathf.Abs(d) < 1e-8f) { if (o < l || o > h) return null; continue; }
-				float t1 = (l - o) / d, t2 = (h - o) / d;
+				float o = Axis(org, i), d = Axis(dir, i), h = Axis(e, i);
+				if (Mathf.Abs(d) < 1e-8f) { if (o < -h || o > h) return null; continue; }
+				float t1 = (-h - o) / d, t2 = (h - o) / d;
 				tmin = Mathf.Max(tmin, Mathf.Min(t1, t2)); tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
 			}
 			return tmin <= tmax ? tmin : (float?)null;
@@ -132,8 +135,12 @@ namespace UnityEngine
 		{
 			if (a is SphereCollider s) return b.Hits(s.C, s.R);
 			if (b is SphereCollider t) return a.Hits(t.C, t.R);
-			Vector3 d = ((BoxCollider)a).C - ((BoxCollider)b).C, e = a.Extent + b.Extent;
-			return Mathf.Abs(d.x) <= e.x && Mathf.Abs(d.y) <= e.y && Mathf.Abs(d.z) <= e.z;
+			// two boxes: apart only if some axis (a face of either, or a cross of their edges) separates them
+			BoxCollider p = (BoxCollider)a, q = (BoxCollider)b;
+			Vector3[] u = p.Axes, v = q.Axes;
+			Vector3 d = q.C - p.C;
+			return u.Concat(v).Concat(u.SelectMany(x => v.Select(y => Vector3.Cross(x, y)))).Where(l => l.sqrMagnitude > 1e-6f)
+				.All(l => Mathf.Abs(Vector3.Dot(d, l)) <= p.Reach(l) + q.Reach(l));
 		}
 
 		/// <summary>One step: bodies move by their velocity (and gravity), then overlaps are reported.</summary>
@@ -159,7 +166,9 @@ namespace UnityEngine
 					if (!ignored.Contains(k) && Overlap(a, b)) now.Add(k);
 				}
 			foreach (var k in now.Where(k => !touching.Contains(k)).ToList()) Report(k, true);
-			foreach (var k in touching.Where(k => !now.Contains(k) && !k.Item1.destroyed && !k.Item2.destroyed).ToList()) Report(k, false);
+			// a pair left by a collider switched off, deactivated or destroyed gets no exit, as in Unity
+			var on = new HashSet<Collider>(live);
+			foreach (var k in touching.Where(k => !now.Contains(k) && on.Contains(k.Item1) && on.Contains(k.Item2)).ToList()) Report(k, false);
 			touching.Clear();
 			touching.UnionWith(now);
 		}
