@@ -336,6 +336,7 @@ public class MenuControl : MonoBehaviour
         // always follows the counter.
         if (button == "Btn_Camo")
         {
+            this.CamoTexCounter = this.LSM.CamoTex;
             if (this.CamoTexCounter == 7)
             {
                 this.CamoTex.BroadcastMessage("Reset");

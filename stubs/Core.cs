@@ -27,7 +27,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Engine.Copy(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Copy(original, position, rotation); }
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj != null) Engine.destroys.Add((obj, Time.time + t)); }
@@ -58,7 +57,6 @@ namespace UnityEngine
 		public Transform transform;
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -71,7 +69,6 @@ namespace UnityEngine
 
 		internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 		public T AddComponent<T>() where T : Component, new() { var c = new T(); Attach(c); return c; }
-		public Component AddComponent(Type t) { var c = (Component)Activator.CreateInstance(t); Attach(c); return c; }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
@@ -115,17 +112,11 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
 		public Camera camera { get { return gameObject.camera; } }
 		public Light light { get { return gameObject.light; } }
 		public NetworkView networkView { get { return gameObject.networkView; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
-		public void SendMessage(string method) { gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
-		public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, options); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { gameObject.BroadcastMessage(method); }
 		public void BroadcastMessage(string method, object value) { gameObject.BroadcastMessage(method, value); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { gameObject.BroadcastMessage(method, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) { gameObject.BroadcastMessage(method, value, options); }
@@ -407,7 +398,7 @@ namespace UnityEngine
 			map[t.gameObject] = g;
 			map[t] = g.transform;
 			if (parent != null) { g.transform.parent_ = parent; parent.children.Add(g.transform); }
-			g.transform.localPosition = t.localPosition; g.transform.localRotation = t.localRotation; g.transform.localScale = t.localScale;
+			g.transform.localPosition = t.localPosition; g.transform.localRotation = t.localRotation;
 			foreach (var c in t.gameObject.components)
 				if (!(c is Transform)) { var n = (Component)Activator.CreateInstance(c.GetType()); g.Attach(n); map[c] = n; }
 			foreach (var child in t.children.ToList()) Clone(child, g.transform, map);

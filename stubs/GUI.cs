@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum ScaleMode { ScaleToFit }
+	public enum TextAnchor { UpperRight }
 
 	public enum EventType { Repaint }
 	public class Event
@@ -38,7 +38,6 @@ namespace UnityEngine
 		internal static float clickValue;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white;
 
 		/// <summary>Host: the GUILayout control numbered n is clicked on the next OnGUI (a slider takes value).</summary>
 		public static void Click(int n, float value) { clicked = n; clickValue = value; }

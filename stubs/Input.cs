@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Space, LeftAlt, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow, Escape, Return, Alpha1, F2 }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum KeyCode { Space, LeftAlt, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 	public static class Input
 	{
@@ -22,8 +22,6 @@ namespace UnityEngine
 				case KeyCode.DownArrow: return "down";
 				case KeyCode.LeftArrow: return "left";
 				case KeyCode.RightArrow: return "right";
-				case KeyCode.Return: return "return";
-				case KeyCode.Alpha1: return "1";
 				default: return k.ToString().ToLowerInvariant();
 			}
 		}

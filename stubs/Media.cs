@@ -60,12 +60,10 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material = new Material();
 	}
 

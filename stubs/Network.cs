@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum NetworkPeerType { Disconnected, Server, Client }
 	public enum NetworkConnectionError { NoError, ConnectionFailed, AlreadyConnectedToAnotherServer }
-	public enum NetworkDisconnection { LostConnection, Disconnected }
 	public enum RPCMode { Server, Others, All }
 
 	[AttributeUsage(AttributeTargets.Method)]
@@ -31,25 +30,16 @@ namespace UnityEngine
 		internal int id;
 		static int last;
 		internal static NetworkViewID Next() { return new NetworkViewID { id = ++last }; }
-		public override string ToString() { return "ViewID " + id; }
 	}
 
-	public struct NetworkMessageInfo
-	{
-		public NetworkPlayer sender;
-	}
+	public struct NetworkMessageInfo { }
 
 	public class BitStream
 	{
-		readonly List<object> values = new List<object>();
-		int read;
 		internal BitStream(bool writing) { isWriting = writing; }
 		public bool isWriting { get; }
-		public void Serialize(ref Vector3 value)
-		{
-			if (isWriting) values.Add(value);
-			else value = (Vector3)values[read++];
-		}
+		/// <summary>Only written here: no peer reads it.</summary>
+		public void Serialize(ref Vector3 value) { }
 	}
 
 	public class NetworkView : Behaviour
@@ -71,8 +61,7 @@ namespace UnityEngine
 			else Debug.Log("RPC " + name + " sent to player " + target);
 		}
 
-		/// <summary>Calls the method on every script of this object, picked by argument count; a trailing
-		/// NetworkMessageInfo parameter gets one from this peer.</summary>
+		/// <summary>Calls the method on every script of this object, picked by argument count.</summary>
 		void Run(string name, object[] args)
 		{
 			args = args ?? new object[0];
@@ -80,11 +69,7 @@ namespace UnityEngine
 			foreach (var b in gameObject.components.OfType<MonoBehaviour>().ToList())
 			{
 				if (b.destroyed) continue;
-				if (Engine.Call(b, name, args)) { found = true; continue; }
-				var m = Engine.Find(b.GetType(), name, args.Length + 1);
-				if (m == null || m.GetParameters()[args.Length].ParameterType != typeof(NetworkMessageInfo)) continue;
-				Engine.Call(b, name, args.Append(new NetworkMessageInfo { sender = Network.player }).ToArray());
-				found = true;
+				if (Engine.Call(b, name, args)) found = true;
 			}
 			if (!found) Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + gameObject.name + "'");
 		}
@@ -141,7 +126,7 @@ namespace UnityEngine
 			if (isServer) MasterServer.Drop();
 			if (joined != null) { joined.connectedPlayers--; joined = null; }
 			peer = NetworkPeerType.Disconnected; me = new NetworkPlayer(-1); remotes.Clear();
-			events.Add(("OnDisconnectedFromServer", NetworkDisconnection.Disconnected));
+			events.Add(("OnDisconnectedFromServer", null));
 		}
 
 		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification)
@@ -223,7 +208,7 @@ namespace UnityEngine
 			events = new List<(string, object)>();
 			foreach (var e in now) Send(e.message, e.arg);
 			if (peer == NetworkPeerType.Disconnected) return;
-			var info = new NetworkMessageInfo { sender = me };
+			var info = new NetworkMessageInfo();
 			foreach (var g in Engine.Scene.ToList())
 			{
 				if (!g.activeInHierarchy || !g.components.OfType<NetworkView>().Any(v => v.enabled && !v.destroyed && v.isMine)) continue;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { Interpolate }
 
 	public class Collider : Component
 	{
@@ -21,14 +21,11 @@ namespace UnityEngine
 	public class SphereCollider : Collider
 	{
 		public float radius = 0.5f;
-		public Vector3 center = Vector3.zero;
-		internal float R { get { Vector3 s = transform.localScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
-		internal Vector3 C { get { return transform.TransformPoint(center); } }
-		internal override bool Hits(Vector3 p, float margin) { return (p - C).magnitude <= R + margin; }
+		internal override bool Hits(Vector3 p, float margin) { return (p - transform.position).magnitude <= radius + margin; }
 		internal override float? Cast(Ray ray)
 		{
-			Vector3 oc = ray.origin - C;
-			float b = Vector3.Dot(oc, ray.direction), c = Vector3.Dot(oc, oc) - R * R, d = b * b - c;
+			Vector3 oc = ray.origin - transform.position;
+			float b = Vector3.Dot(oc, ray.direction), c = Vector3.Dot(oc, oc) - radius * radius, d = b * b - c;
 			if (d < 0) return null;
 			float t = -b - Mathf.Sqrt(d);
 			if (t < 0) t = -b + Mathf.Sqrt(d);
@@ -39,9 +36,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = new Vector3(1, 1, 1);
-		public Vector3 center = Vector3.zero;
-		internal Vector3 C { get { return transform.TransformPoint(center); } }
-		internal Vector3 Extent { get { Vector3 s = transform.localScale; return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f; } }
+		internal Vector3 Extent { get { return size * 0.5f; } }
 		/// <summary>The box's own axes in the world.</summary>
 		internal Vector3[] Axes { get { Quaternion r = transform.rotation; return new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward }; } }
 		/// <summary>Half the box's length along the world direction l.</summary>
@@ -49,13 +44,13 @@ namespace UnityEngine
 		Vector3 Local(Vector3 v) { return Quaternion.Inverse(transform.rotation) * v; }
 		internal override bool Hits(Vector3 p, float margin)
 		{
-			Vector3 d = Local(p - C), e = Extent;
+			Vector3 d = Local(p - transform.position), e = Extent;
 			float dx = Mathf.Max(0, Mathf.Abs(d.x) - e.x), dy = Mathf.Max(0, Mathf.Abs(d.y) - e.y), dz = Mathf.Max(0, Mathf.Abs(d.z) - e.z);
 			return Mathf.Sqrt(dx * dx + dy * dy + dz * dz) <= margin;
 		}
 		internal override float? Cast(Ray ray)
 		{
-			Vector3 org = Local(ray.origin - C), dir = Local(ray.direction), e = Extent;
+			Vector3 org = Local(ray.origin - transform.position), dir = Local(ray.direction), e = Extent;
 			float tmin = 0, tmax = float.MaxValue;
 			for (int i = 0; i < 3; i++)
 			{
@@ -88,26 +83,18 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity;
 	}
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -133,12 +120,12 @@ namespace UnityEngine
 
 		static bool Overlap(Collider a, Collider b)
 		{
-			if (a is SphereCollider s) return b.Hits(s.C, s.R);
-			if (b is SphereCollider t) return a.Hits(t.C, t.R);
+			if (a is SphereCollider s) return b.Hits(s.transform.position, s.radius);
+			if (b is SphereCollider t) return a.Hits(t.transform.position, t.radius);
 			// two boxes: apart only if some axis (a face of either, or a cross of their edges) separates them
 			BoxCollider p = (BoxCollider)a, q = (BoxCollider)b;
 			Vector3[] u = p.Axes, v = q.Axes;
-			Vector3 d = q.C - p.C;
+			Vector3 d = q.transform.position - p.transform.position;
 			return u.Concat(v).Concat(u.SelectMany(x => v.Select(y => Vector3.Cross(x, y)))).Where(l => l.sqrMagnitude > 1e-6f)
 				.All(l => Mathf.Abs(Vector3.Dot(d, l)) <= p.Reach(l) + q.Reach(l));
 		}
@@ -183,9 +170,8 @@ namespace UnityEngine
 			}
 			else if (enter)
 			{
-				Vector3 va = k.a.attachedRigidbody ? k.a.attachedRigidbody.velocity : Vector3.zero, vb = k.b.attachedRigidbody ? k.b.attachedRigidbody.velocity : Vector3.zero;
-				k.a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.b, relativeVelocity = vb - va }, SendMessageOptions.DontRequireReceiver);
-				k.b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.a, relativeVelocity = va - vb }, SendMessageOptions.DontRequireReceiver);
+				k.a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.b }, SendMessageOptions.DontRequireReceiver);
+				k.b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = k.a }, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
@@ -199,7 +185,7 @@ namespace UnityEngine
 			{
 				if (c.Hits(origin, 0)) continue;	// as in Unity, a collider around the origin is not hit
 				float? t = c.Cast(ray);
-				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c, distance = t.Value, point = ray.GetPoint(t.Value) }; }
+				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c }; }
 			}
 			return hit.collider != null;
 		}

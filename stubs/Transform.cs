@@ -1,18 +1,16 @@
-// Stand-in for Unity's Transform: a real hierarchy of local position, rotation and scale, with the
-// world pose derived from the parents; setting parent keeps the world pose.
-using System.Collections;
+// Stand-in for Unity's Transform: a real hierarchy of local position and rotation (no scale), with
+// the world pose derived from the parents; setting parent keeps the world pose.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parent_;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Transform parent
 		{
@@ -37,10 +35,6 @@ namespace UnityEngine
 				foreach (var t in c.Tree()) yield return t;
 		}
 
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
-		Vector3 lossyScale { get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); } }
-
 		public Vector3 position
 		{
 			get { return parent_ == null ? localPosition : parent_.TransformPoint(localPosition); }
@@ -59,20 +53,15 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
-			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
-		}
+		public Vector3 TransformPoint(Vector3 p) { return position + rotation * p; }
+		public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale).inverse; } }
+		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.TRS(position, rotation, new Vector3(1, 1, 1)).inverse; } }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space space) { position += space == Space.Self ? TransformDirection(v) : v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space space) { Translate(new Vector3(x, y, z), space); }
 
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)

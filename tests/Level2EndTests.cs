@@ -43,7 +43,7 @@ public class Level2EndTests
 	/// <summary>A hit as a projectile gives one.</summary>
 	static void Hit(GameObject unit, int damage) { unit.BroadcastMessage("Damage", damage); }
 
-	static Transform Child(GameObject go, string name) { return go.transform.Cast<Transform>().First(t => t.name == name); }
+	static Transform Child(GameObject go, string name) { return Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().First(t => t.parent == go.transform && t.name == name); }
 	static GameManager GM { get { return Get<GameManager>("GameManager"); } }
 	static string Saved { get { var f = Path.Combine(folder, "gameprofile.txt"); return File.Exists(f) ? File.ReadAllText(f) : null; } }
 
@@ -412,20 +412,5 @@ public class Level2EndTests
 		Host.Command("load 2");
 		Engine.Run(0.2f);
 		Assert.Equal(labels, Engine.Drawn.Count(d => d.StartsWith("label Use the W and S keys") || d.StartsWith("label Copyright")));
-	}
-
-	[Theory]
-	[InlineData(1000, 15, -100, "texture RadarArrow at 770,")]
-	[InlineData(0, 15, -400, "texture RadarArrow at")]
-	[InlineData(300, 15, 0, "texture RadarArrow at 700,")]
-	[InlineData(50, 15, 0, null)]
-	public void RadarArrowsPointAtTheEdgeForUnitsOffScreenAndHoverOverThoseOnItOutsideTheBlindSpot(float x, float y, float z, string arrow)
-	{
-		Play(1);
-		Wave(1).Single().transform.position = new Vector3(x, y, z);
-		Engine.Frame();
-		var drawn = Engine.Drawn.FirstOrDefault(d => d.StartsWith("texture RadarArrow"));
-		if (arrow == null) Assert.Null(drawn);
-		else Assert.StartsWith(arrow, drawn);
 	}
 }

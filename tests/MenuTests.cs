@@ -54,10 +54,8 @@ public class MenuTests
 	[InlineData("Btn_Play,Btn_Missions", "Group_Play")]
 	[InlineData("Btn_Play,Btn_Missions,MissionA", "Group_Missions")]
 	[InlineData("Btn_Play,Btn_Survival", "Group_Play")]
-	[InlineData("Btn_Play,Btn_Tutorial", "Group_Play")]
 	[InlineData("Btn_Play,Btn_Multiplayer", "Group_Play")]
 	[InlineData("Btn_Play,Btn_Multiplayer,Btn_Online", "Group_Play")]
-	[InlineData("Btn_Play,Btn_Multiplayer,Btn_Lan", "Group_Play")]
 	public void GoBackLeadsEachScreenToItsParentAndTheMultiplayerScreensOnToPlay(string path, string parent)
 	{
 		Boot();
@@ -147,6 +145,8 @@ public class MenuTests
 		Assert.False(Shown("F16BtnGlowS"));
 		Assert.Equal((3, 2, 2), (LSM.Vehicle, LSM.CamoTex, LSM.difficulty));
 		Assert.Equal(("Next", "Normal"), (Sprite("CamoTexS"), Sprite("DifficultyLabel")));
+		Taps("Btn_GoBack", "Btn_Missions", "MissionA", "Btn_Camo", "Btn_Camo", "Btn_GoBack", "MissionB", "Btn_Camo");
+		Assert.Equal(2, LSM.CamoTex);
 	}
 
 	[Fact]

@@ -247,7 +247,7 @@ public class MultiplayerTests
 		Assert.False(me.GetComponent<VehicleSetupManager>().enabled);
 		Assert.True(me.pv.enabled && me.wc.enabled && me.GetComponent<MultiplayerDamageManager>().enabled);
 
-		var variant = (GameObject)Object.Instantiate(GM.playerPrefab);
+		var variant = (GameObject)Object.Instantiate(GM.playerPrefab, Vector3.zero, Quaternion.identity);
 		variant.name = "Variant";
 		GM.networkView.RPC("UpdateSpawnInfo", RPCMode.All, Engine.Prefab(variant), 3);
 		Assert.Equal("Variant(Clone)", Join().gameObject.name);

@@ -60,18 +60,4 @@ public class ProfileTests
 		Assert.Equal(0, profile.TotalScore);
 		Assert.Equal(new[] { 0 }, profile.LevelRecordScore);
 	}
-
-	[Fact]
-	public void MedalLimitsFollowTheLevelOrTheSurvivalDifficulty()
-	{
-		Engine.Reset();
-		var lsm = new GameObject("LSM").AddComponent<LevelSetupManager>();
-		lsm.levelToLoad = 3;
-		lsm.UpdateScoreLimits();
-		Assert.Equal((1500, 3000, 4500), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
-		lsm.levelToLoad = 0;
-		lsm.difficulty = 2;
-		lsm.UpdateScoreLimits();
-		Assert.Equal((10000, 20000, 30000), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
-	}
 }

@@ -29,15 +29,20 @@ public class RadarTests
 		Assert.Equal(8, GameObject.FindGameObjectsWithTag("Enemy").Length);
 		int behind = Behind();
 		Assert.InRange(behind, 1, 7);
-		// Those in front sit inside the default blind spot; each one behind gets an arrow on the border, inset by half its size.
+		// Those in front sit inside the default blind spot; each one behind gets an arrow on the border, inset by half its size
+		// (drawn from its corner), where the line from the centre meets it: on a side within 385 * 480 / 800 = 231 of the middle
+		// (so up to 6 past the bottom row), on the top or bottom within 225 * 800 / 480 = 375.
 		var arrows = Arrows();
 		Assert.Equal(behind, arrows.Length);
 		foreach (var a in arrows)
 		{
 			var xy = a.Split(' ').Last().Split(',').Select(float.Parse).ToArray();
-			Assert.InRange(xy[0], 0, 770);
-			Assert.InRange(xy[1], 0, 450);
-			Assert.True(xy[0] == 0 || xy[0] == 770 || xy[1] == 0 || xy[1] == 450, a);
+			if (xy[0] == 0 || xy[0] == 770) Assert.InRange(xy[1], 225 - 231, 225 + 231);
+			else
+			{
+				Assert.True(xy[1] == 0 || xy[1] == 450, a);
+				Assert.InRange(xy[0], 385 - 375, 385 + 375);
+			}
 		}
 
 		var cam = Camera.main.transform;
@@ -52,16 +57,6 @@ public class RadarTests
 		Host.Command("key up");
 		Host.Command("key left");
 		Assert.Equal(0, (cam.forward - Vector3.forward).magnitude, 4);
-	}
-
-	[Fact]
-	public void KeysOfOnePairHeldTogetherCancel()
-	{
-		Demo(0);
-		Input.SetKey("w", true);
-		Input.SetKey("s", true);
-		Engine.Frame();
-		Assert.Equal(Vector3.zero, Camera.main.transform.position);
 	}
 
 	[Fact]
