@@ -289,9 +289,10 @@ namespace UnityEngine
 			if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 		}
 
+		/// <summary>The behaviours of active objects, each object checked as it is reached (a level's pools hold hundreds of inactive copies).</summary>
 		static IEnumerable<MonoBehaviour> Behaviours()
 		{
-			return Scene.ToList().SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>();
+			return Scene.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>();
 		}
 
 		static void Each(string method)
