@@ -37,15 +37,15 @@ public class LevelSetupManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Medal limits grow with the level: level 3 gives 1500, 3000 and 4500. Survival (level 0)
+	/// Medal limits grow with the level: level 3 gives 300, 600 and 900. Survival (level 0)
 	/// counts as level 10 times the difficulty.
 	/// </summary>
 	public virtual void UpdateScoreLimits()
 	{
 		int L = levelToLoad == 0 ? 10 * difficulty : levelToLoad;
-		ScoreForBronze = 500 * L;
-		ScoreForSilver = 1000 * L;
-		ScoreForGold = 1500 * L;
+		ScoreForBronze = 100 * L;
+		ScoreForSilver = 200 * L;
+		ScoreForGold = 300 * L;
 	}
 
 	public virtual void OnLevelWasLoaded(int level)
