@@ -4,11 +4,17 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Level 2, the mission and survival level: GameManager (created first, so its Start picks the
-/// vehicle group before the other scripts start), timer, spawning, pools, the plane and heli groups,
-/// the camera with the HUD and the on-screen controls, pause, the carrier deck, ocean and bounds.
+/// Level 2, the mission and survival level: spawning, the jet fly-in sound, GameManager, timer, pools,
+/// the plane and heli groups, the camera with the HUD and the on-screen controls, pause, the carrier
+/// deck, ocean and bounds. SpawnManager's Start seeds Random with the clock, RandomJetFlyInSound's Start
+/// then with the date, and only then does GameManager's Start draw the mission's wave: so the wave and
+/// the spawn spots drawn after it are the same all day for the same commands. GameManager comes before
+/// the rest, so its Start picks the vehicle group (each vehicle carries its own Player) before the
+/// other scripts start and look for the Player.
 /// The controls come before the vehicle groups, so on the first frame ControlsManager's switch to
 /// landscape runs before WeaponControl's update and the landscape reload group ends up in use.
+/// The effect prefabs (explosions, splash, hits, flashes) are blank stand-ins for effect art; EffectPlayTime (at the end of this
+/// file) switches each off once its play time is over, as one-shot effect art ends, so the pools hand it out again.
 /// </summary>
 public static partial class Host
 {
@@ -17,6 +23,16 @@ public static partial class Host
 		if (!Extras.Contains(Level2Show)) Extras.Add(Level2Show);
 		if (!Extras.Contains(Level2Weapons)) Extras.Add(Level2Weapons);
 		if (!Extras.Contains(Level2EndShow)) Extras.Add(Level2EndShow);
+		var sm = Make("SpawnManager", "SpawnManager").Add<SpawnManager>();
+		for (int i = 1; i <= 4; i++) Set(sm, "AIRspawnSpot" + i, Child("AIRspawnSpot" + i, sm.gameObject, 150 * (i % 2 * 2 - 1), 120, 150 * (i / 3 * 2 - 1)).transform);
+		for (int i = 1; i <= 12; i++) Set(sm, "NAVYspawnSpot" + i, Child("NAVYspawnSpot" + i, sm.gameObject, 200 * Mathf.Sin(i * 0.5236f), 0, 200 * Mathf.Cos(i * 0.5236f)).transform);
+		var flyIn = Make("JetFlyInSound");
+		flyIn.Add<AudioSource>();
+		var sound = flyIn.Add<RandomJetFlyInSound>();
+		sound.JetFlyIn1 = Clip("JetFlyIn1");
+		sound.JetFlyIn2 = Clip("JetFlyIn2");
+		sound.JetFlyIn3 = Clip("JetFlyIn3");
+		sound.JetFlyIn4 = Clip("JetFlyIn4");
 		var gm = Make("GameManager", "GameManager").Add<GameManager>();
 		var accelero = gm.gameObject.Add<Accelero>();
 		accelero.enabled = false;
@@ -27,18 +43,16 @@ public static partial class Host
 		Make("GlobalTimer", "Timer").Add<GlobalTimer>().timerMax = 3600;
 
 		var pm = Level2Pools();
-		var sm = Make("SpawnManager", "SpawnManager").Add<SpawnManager>();
-		for (int i = 1; i <= 4; i++) Set(sm, "AIRspawnSpot" + i, Child("AIRspawnSpot" + i, sm.gameObject, 150 * (i % 2 * 2 - 1), 120, 150 * (i / 3 * 2 - 1)).transform);
-		for (int i = 1; i <= 12; i++) Set(sm, "NAVYspawnSpot" + i, Child("NAVYspawnSpot" + i, sm.gameObject, 200 * Mathf.Sin(i * 0.5236f), 0, 200 * Mathf.Cos(i * 0.5236f)).transform);
 
 		Level2Camera(gm);
 
 		var start = new Vector3(0, 14.5f, -100);
 		var plane = Make("PlaneGroup");
-		var planePlayer = Level2Player(plane, false, pm, start);
 		gm.PlaneGroup = plane;
-		gm.F16Plane = Level2Jet("F16", planePlayer, gm);
-		gm.RaptorPlane = Level2Jet("Raptor", planePlayer, gm);
+		gm.F16Plane = Level2Jet("F16", plane, gm, start);
+		var f16Player = Level2Player(gm.F16Plane, false, pm);
+		gm.RaptorPlane = Level2Jet("Raptor", plane, gm, start);
+		Level2Player(gm.RaptorPlane, false, pm);
 		var instruments = Make("FlightInstruments", "", plane);
 		var horizon = instruments.Add<guihorizon>();
 		horizon.mainskin = new GUISkin();
@@ -50,20 +64,20 @@ public static partial class Host
 		tacho.tacho_texture = Tex("Tacho");
 
 		var heliGroup = Make("HeliGroup");
-		var heliPlayer = Level2Player(heliGroup, true, pm, start);
 		gm.HeliGroup = heliGroup;
-		var heli = Make("Heli", "PlayerHeli", heliPlayer);
+		var heli = Make("Heli", "PlayerHeli", heliGroup);
 		heli.transform.position = start;
 		heli.Add<HeliMove>().Accelero = accelero;
 		Level2Body(heli, gm);
 		heli.Add<BoxCollider>().size = new Vector3(6, 2, 10);
+		Level2Player(heli, true, pm);
 		var rotor = Make("Rotor", "", heli);
 		rotor.transform.localPosition = new Vector3(0, 1.5f, 0);
 		rotor.Add<AudioSource>().clip = Clip("Rotor");
 		rotor.Add<Rotor>().acceleration = 10;
 		Make("Instructions", "", heliGroup).Add<In_Game_Instruction_Script>();
 
-		Level2World(gm, planePlayer);
+		Level2World(gm, f16Player);
 	}
 
 	/// <summary>An on-screen control: a tapping spot one unit in front of the camera, so no world collider comes between.</summary>
@@ -81,10 +95,12 @@ public static partial class Host
 		return go;
 	}
 
-	/// <summary>The Player-tagged root of a vehicle group: virtual stick, reload control, PlayerVehicle and the weapon spawn points.</summary>
-	static GameObject Level2Player(GameObject group, bool heli, PoolingManager pm, Vector3 start)
+	/// <summary>The Player object a vehicle carries: virtual stick, reload control, PlayerVehicle with the weapon spawn points (clear of
+	/// the vehicle's own body, box and sensors, and out of its way in level flight), and the trigger the level bounds watch.</summary>
+	static GameObject Level2Player(GameObject vehicle, bool heli, PoolingManager pm)
 	{
-		var p = Make("Player", "Player", group);
+		var p = Make("Player", "Player", vehicle);
+		p.transform.localPosition = Vector3.zero;
 		p.Add<ao>();
 		p.Add<WeaponControl>();
 		var pv = p.Add<PlayerVehicle>();
@@ -109,20 +125,21 @@ public static partial class Host
 		pv.torpedomagazine = 2;
 		pv.countermagazine = 6;
 		pv.BulletSpawnPoint = Child("BulletSpawnPoint", p, 0, 0, 9);
-		pv.RocketSpawnPoint = Child("RocketSpawnPoint", p, -3, -1, 4);
-		pv.RocketSpawnPoint2 = Child("RocketSpawnPoint2", p, 3, -1, 4);
-		pv.TorpedoSpawnPoint = Child("TorpedoSpawnPoint", p, 0, -2, 2);
+		pv.RocketSpawnPoint = Child("RocketSpawnPoint", p, -5, -1, 4);
+		pv.RocketSpawnPoint2 = Child("RocketSpawnPoint2", p, 5, -1, 4);
+		pv.TorpedoSpawnPoint = Child("TorpedoSpawnPoint", p, 0, -5.5f, -2);
 		pv.CounterSpawnPoint = Child("CounterSpawnPoint", p, 0, -1, -8);
 		if (!heli) pv.landinggear = Child("LandingGear", p, 0, -1.5f, 0);
-		p.transform.position = start;
+		p.Add<SphereCollider>().isTrigger = true;
+		p.Add<Rigidbody>().isKinematic = true;
 		return p;
 	}
 
-	/// <summary>A player jet under the Player root: flight, damage, collider, ground trigger and sensors, lights and blob shadow.</summary>
-	static GameObject Level2Jet(string name, GameObject player, GameManager gm)
+	/// <summary>A player jet in the plane group: flight, damage, collider, ground trigger and sensors, lights and blob shadow.</summary>
+	static GameObject Level2Jet(string name, GameObject group, GameManager gm, Vector3 start)
 	{
-		var jet = Make(name, "PlayerJet", player);
-		jet.transform.position = player.transform.position;
+		var jet = Make(name, "PlayerJet", group);
+		jet.transform.position = start;
 		jet.Add<moveairplane>().Accelero = gm.accelero;
 		jet.Add<AudioSource>().clip = Clip("JetEngine");
 		Level2Body(jet, gm);
@@ -160,18 +177,21 @@ public static partial class Host
 		s.Add<SphereCollider>().isTrigger = true;
 	}
 
-	/// <summary>PoolingManager with a prefab and a small size for every pool a script draws from.</summary>
+	/// <summary>PoolingManager with a prefab for every pool a script draws from. A unit pool holds the most of its kind that one
+	/// mission's wave can hold (missions 1-90: enemy 29 at mission 29, enemy1 118 at 59, enemy2 180 at 90, patrol boats 9 at 9,
+	/// submarines 29 at 29, battleships 90 at 90; alien fighters 270 and cruisers 90 at 90), which is also more than 10 minutes
+	/// of Hard survival releases (60 enemy2, or 30 alien fighters); units without their AI stay up until killed.</summary>
 	static PoolingManager Level2Pools()
 	{
 		var pm = Make("PoolingManager", "PoolManager").Add<PoolingManager>();
-		pm.Enemy = Level2Unit("Enemy", "Enemy", 100, false).transform; pm.EnemyPoolSize = 4;
-		pm.Enemy1 = Level2Unit("Enemy1", "Enemy", 200, false).transform; pm.Enemy1PoolSize = 4;
-		pm.Enemy2 = Level2Unit("Enemy2", "Enemy", 300, false).transform; pm.Enemy2PoolSize = 4;
-		pm.PatrolBoat = Level2Unit("PatrolBoat", "EnemyNavy", 250, false).transform; pm.PatrolBoatPoolSize = 3;
-		pm.Submarine = Level2Unit("Submarine", "EnemyNavy", 500, false).transform; pm.SubmarinePoolSize = 3;
-		pm.Battleship = Level2Unit("Battleship", "EnemyNavy", 1000, false).transform; pm.BattleshipPoolSize = 3;
-		pm.AlienFighter = Level2Unit("AlienFighter", "Enemy", 300, true).transform; pm.AFPoolSize = 4;
-		pm.AlienCruiser = Level2Unit("AlienCruiser", "Enemy", 600, true).transform; pm.ACPoolSize = 3;
+		pm.Enemy = Level2Unit("Enemy", "Enemy", 100, false).transform; pm.EnemyPoolSize = 29;
+		pm.Enemy1 = Level2Unit("Enemy1", "Enemy", 200, false).transform; pm.Enemy1PoolSize = 118;
+		pm.Enemy2 = Level2Unit("Enemy2", "Enemy", 300, false).transform; pm.Enemy2PoolSize = 180;
+		pm.PatrolBoat = Level2Unit("PatrolBoat", "EnemyNavy", 250, false).transform; pm.PatrolBoatPoolSize = 9;
+		pm.Submarine = Level2Unit("Submarine", "EnemyNavy", 500, false).transform; pm.SubmarinePoolSize = 29;
+		pm.Battleship = Level2Unit("Battleship", "EnemyNavy", 1000, false).transform; pm.BattleshipPoolSize = 90;
+		pm.AlienFighter = Level2Unit("AlienFighter", "Enemy", 300, true).transform; pm.AFPoolSize = 270;
+		pm.AlienCruiser = Level2Unit("AlienCruiser", "Enemy", 600, true).transform; pm.ACPoolSize = 90;
 		pm.AlienBullet = Level2Tracer("AlienBullet"); pm.ABPoolSize = 8;
 		pm.Bullet = Level2Tracer("Bullet"); pm.BulletPoolSize = 8;
 		pm.AlienMissile = Level2Missile("AlienMissile"); pm.AMPoolSize = 4;
@@ -221,13 +241,13 @@ public static partial class Host
 		fl.lifetime = 1;
 		pm.BulletF = Engine.Prefab(flak).transform; pm.BulletFPoolSize = 10;
 
-		pm.BulletHit = Level2Effect("BulletHit"); pm.BulletHitPoolSize = 6;
-		pm.MuzzleFlash = Level2Effect("MuzzleFlash"); pm.MuzzleFlashPoolSize = 6;
-		pm.Explosion = Level2Effect("Explosion"); pm.ExplosionPoolSize = 6;
-		pm.OtherExplosion = Level2Effect("OtherExplosion"); pm.OtherExplosionPoolSize = 6;
-		pm.BigExplosion = Level2Effect("BigExplosion"); pm.BigExplosionPoolSize = 4;
-		pm.PlasmaExplosion = Level2Effect("PlasmaExplosion"); pm.PEPoolSize = 4;
-		pm.Splash = Level2Effect("Splash"); pm.SplashPoolSize = 4;
+		pm.BulletHit = Level2Effect("BulletHit", 0.5f); pm.BulletHitPoolSize = 6;
+		pm.MuzzleFlash = Level2Effect("MuzzleFlash", 0.1f); pm.MuzzleFlashPoolSize = 6;
+		pm.Explosion = Level2Effect("Explosion", 2); pm.ExplosionPoolSize = 6;
+		pm.OtherExplosion = Level2Effect("OtherExplosion", 2); pm.OtherExplosionPoolSize = 6;
+		pm.BigExplosion = Level2Effect("BigExplosion", 3); pm.BigExplosionPoolSize = 4;
+		pm.PlasmaExplosion = Level2Effect("PlasmaExplosion", 2); pm.PEPoolSize = 4;
+		pm.Splash = Level2Effect("Splash", 2); pm.SplashPoolSize = 4;
 		pm.Splash.gameObject.Add<OceanSplash>();
 		return pm;
 	}
@@ -259,11 +279,12 @@ public static partial class Host
 		return Level2Projectile(go, 1).transform;
 	}
 
-	static Transform Level2Effect(string name)
+	static Transform Level2Effect(string name, float playTime)
 	{
 		var go = Make(name);
 		go.Add<ParticleSystem>();
 		go.Add<ResetParticleEmit>();
+		go.Add<EffectPlayTime>().seconds = playTime;
 		return Engine.Prefab(go).transform;
 	}
 
@@ -421,8 +442,8 @@ public static partial class Host
 		pause.PauseMenu.active = false;
 	}
 
-	/// <summary>The carrier deck the player starts on, the fall-through reset under it, ocean, splash sound, level bounds and the scene's sounds and lights.</summary>
-	static void Level2World(GameManager gm, GameObject planePlayer)
+	/// <summary>The carrier deck the player starts on, the fall-through reset under it, ocean, splash sound and level bounds.</summary>
+	static void Level2World(GameManager gm, GameObject f16Player)
 	{
 		var deck = Make("Carrier", "Ground");
 		deck.Add<BoxCollider>().size = new Vector3(40, 2, 300);
@@ -437,7 +458,7 @@ public static partial class Host
 		var box = reset.Add<BoxCollider>();
 		box.size = new Vector3(40, 2, 300);
 		box.isTrigger = true;
-		reset.Add<FallThroughMeshReset>().Player = planePlayer;
+		reset.Add<FallThroughMeshReset>().Player = f16Player;
 
 		Make("Ocean").Add<FakeOceanHeight>();
 		var ocean = Make("OceanCollider", "OceanCollider");
@@ -449,39 +470,30 @@ public static partial class Host
 
 		var bounds = Make("LevelBounds");
 		bounds.Add<leavingLevelBounds>();
-		planePlayer.Add<SphereCollider>().isTrigger = true;	// the Player's hull, which the bounds watch
-		planePlayer.Add<Rigidbody>().isKinematic = true;
 		box = bounds.Add<BoxCollider>();
 		box.size = new Vector3(3000, 2000, 3000);
 		box.isTrigger = true;
-
-		var flyIn = Make("JetFlyInSound");
-		flyIn.Add<AudioSource>();
-		var sound = flyIn.Add<RandomJetFlyInSound>();
-		sound.JetFlyIn1 = Clip("JetFlyIn1");
-		sound.JetFlyIn2 = Clip("JetFlyIn2");
-		sound.JetFlyIn3 = Clip("JetFlyIn3");
-		sound.JetFlyIn4 = Clip("JetFlyIn4");
 	}
 
 	static string V(Vector3 v) { return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", v.x, v.y, v.z); }
 
-	/// <summary>The show lines of level 2: the vehicle, the waves and units up, the controls lit.</summary>
+	/// <summary>The show lines of level 2: the vehicle, the waves and units up, the controls lit (without the vehicle's parts once it is gone).</summary>
 	static string Level2Show()
 	{
-		if (Application.loadedLevel != 2 || !GameObject.FindWithTag("Player")) return "";
+		var gmo = GameObject.FindWithTag("GameManager");
+		if (Application.loadedLevel != 2 || !gmo) return "";
 		var o = new List<string>();
 		var p = GameObject.FindWithTag("Player");
-		var ia = p.GetComponent<ao>();
-		var pv = p.GetComponent<PlayerVehicle>();
-		var gm = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
+		var ia = p ? p.GetComponent<ao>() : null;
+		var pv = p ? p.GetComponent<PlayerVehicle>() : null;
+		var gm = gmo.GetComponent<GameManager>();
 		var target = Camera.main.GetComponent<CameraSmoothFollow>().target;
 		o.Add($"set-up: camo {gm.PlayerVehicleMaterial.mainTexture?.name}, camera follows {target?.name} of {target?.parent.name}, audio paused {AudioListener.pause}, tilt {gm.accelero.enabled}");
 		var jet = GameObject.FindWithTag("PlayerJet");
 		var heli = GameObject.FindWithTag("PlayerHeli");
-		if (jet)
+		if (jet && p)
 			o.Add($"jet {jet.name} at {V(jet.transform.position)} angles {V(jet.transform.eulerAngles)} speed {moveairplane.speed:0} uplift {jet.GetComponent<moveairplane>().uplift:0} ground {groundtrigger.triggered} gear {(pv.landinggear.active ? "down" : "up")} gyro {jet.GetComponent<moveairplane>().Gyro} stick {ia.axisH}/{ia.axisV}");
-		if (heli)
+		if (heli && p)
 		{
 			var hm = heli.GetComponent<HeliMove>();
 			o.Add($"heli at {V(heli.transform.position)} angles {V(heli.transform.eulerAngles)} throttle {hm.throttle} speed {hm.speed:0.0} rotor {((Rotor)GameObject.FindObjectsOfType(typeof(Rotor))[0]).turn:0.0} gyro {hm.Gyro} stick {ia.axisH}/{ia.axisV}");
@@ -490,25 +502,47 @@ public static partial class Host
 		o.Add($"waves: fighters {sm.AlienFighterToSpawn} cruisers {sm.AlienCruiserToSpawn} enemy1 {sm.EnemyLevel1ToSpawn} enemy2 {sm.EnemyLevel2ToSpawn} enemy3 {sm.EnemyLevel3ToSpawn} battleships {sm.BattleshipToSpawn} submarines {sm.SubmarineToSpawn} patrolboats {sm.PatrolBoatToSpawn} spawned {sm.TotalUnitsSpawned} every {sm.timeSpawn}s {(sm.Enabled ? "on" : "off")}; up: "
 			+ string.Join(" ", GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("EnemyNavy")).Select(u => u.name + V(u.transform.position))));
 		var lit = GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject.name).Where(n => n.Contains("Glow") || n.Contains("Reload"));
-		o.Add($"controls: {(Find("VirtualControlsL") ? "landscape" : "portrait")}{(Find("PauseMenu") ? ", pause menu" : "")}, weapon {(pv.SelectedWeapon ? pv.SelectedWeapon.name : "none")}, vehicle speed {pv.Speed:0.0}, lit: {string.Join(" ", lit)}");
+		o.Add($"controls: {(Find("VirtualControlsL") ? "landscape" : "portrait")}{(Find("PauseMenu") ? ", pause menu" : "")}{(pv ? $", weapon {(pv.SelectedWeapon ? pv.SelectedWeapon.name : "none")}, vehicle speed {pv.Speed:0.0}" : "")}, lit: {string.Join(" ", lit)}");
 		return string.Join(System.Environment.NewLine, o);
 	}
 
-	/// <summary>The show lines of the weapons: magazines and reload, the lock, what flies, hit points and the enemies' guns.</summary>
+	/// <summary>The show lines of the weapons: magazines and reload (while the vehicle is up), the lock, what flies, hit points and the enemies' guns.</summary>
 	static string Level2Weapons()
 	{
+		if (Application.loadedLevel != 2 || !GameObject.FindWithTag("GameManager")) return "";
 		var p = GameObject.FindWithTag("Player");
-		if (Application.loadedLevel != 2 || !p) return "";
-		var pv = p.GetComponent<PlayerVehicle>();
-		var ws = p.GetComponent<WeaponControl>();
 		var ts = Camera.main.GetComponent<TargetingSystem>();
 		var all = GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().ToList();
 		var flying = all.Where(b => b is PlayerBullet || b is Rocket || b is HomingMissile || b is cs || b is IRFlare || b is Flak || b is TracerBullet).Select(b => b.name + V(b.transform.position));
 		var hp = all.OfType<DamageManager>().Select(d => d.name + " " + d.HP).Concat(all.OfType<AIDamageSystem>().Select(d => d.name + " (collisions) " + d.HP));
 		var guns = all.OfType<Weaponry>().Where(w => w.target).Select(w => $"{w.name} at {w.target.name} missiles {w.MissileAmmo} rockets {w.RocketAmmo} reload {w.reloadTimer:0.0}s")
 			.Concat(all.OfType<AAGun>().Where(g => g.myTarget).Select(g => $"{g.name} at {g.myTarget.name} ammo {g.ammo} reload {g.reloadtimer:0.0}s"));
-		return $"weapons: fired bullets {pv.bulletsfired}/{pv.bulletsmagazine} rockets {pv.rocketsfired}/{pv.rocketsmagazine} missiles {pv.missilesfired}/{pv.missilesmagazine} torpedoes {pv.torpedofired}/{pv.torpedomagazine} flares {pv.counterfired}/{pv.countermagazine}, reloading {ws.Reloading} {ws.ReloadingTimer:0.0}s"
-			+ $"{System.Environment.NewLine}targeting: hud {ts.ShowHUD} target {(ts.target ? ts.target.name + V(ts.target.transform.position) : "none")} locked {ts.TARGETLOCKED} lock sound {ts.lockedsound.audio.isPlaying}"
-			+ $"{System.Environment.NewLine}in flight: {string.Join(" ", flying)}{System.Environment.NewLine}hit points: {string.Join(", ", hp)}; guns: {string.Join(", ", guns)}";
+		var o = new List<string>();
+		if (p)
+		{
+			var pv = p.GetComponent<PlayerVehicle>();
+			var ws = p.GetComponent<WeaponControl>();
+			o.Add($"weapons: fired bullets {pv.bulletsfired}/{pv.bulletsmagazine} rockets {pv.rocketsfired}/{pv.rocketsmagazine} missiles {pv.missilesfired}/{pv.missilesmagazine} torpedoes {pv.torpedofired}/{pv.torpedomagazine} flares {pv.counterfired}/{pv.countermagazine}, reloading {ws.Reloading} {ws.ReloadingTimer:0.0}s");
+		}
+		o.Add($"targeting: hud {ts.ShowHUD} target {(ts.target ? ts.target.name + V(ts.target.transform.position) : "none")} locked {ts.TARGETLOCKED} lock sound {ts.lockedsound.audio.isPlaying}");
+		o.Add($"in flight: {string.Join(" ", flying)}");
+		o.Add($"hit points: {string.Join(", ", hp)}; guns: {string.Join(", ", guns)}");
+		return string.Join(System.Environment.NewLine, o);
+	}
+}
+
+/// <summary>The host's blank effect art plays for its time: a pooled effect switches itself off once that time is over, and the pool's
+/// Reset, sent when it is handed out again, starts the time anew.</summary>
+public class EffectPlayTime : MonoBehaviour
+{
+	public float seconds;
+	float played;
+
+	public void Reset() { played = 0; }
+
+	public void Update()
+	{
+		played += Time.deltaTime;
+		if (played >= seconds) gameObject.active = false;
 	}
 }
