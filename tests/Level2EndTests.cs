@@ -65,7 +65,7 @@ public class Level2EndTests
 		Assert.Equal(0.1f, Time.timeScale);
 		Assert.Equal(("D1", "D0", "D0", "D1"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6"), Sprite("KillsNumber6")));
 		Assert.False(Shown("ScoreNumber3") || Shown("KillsNumber5"));
-		Assert.Equal("SetupSprite", Sprite("MedalLabel"));
+		Assert.Equal("AwardBronze", Sprite("MedalLabel"));
 		Assert.Contains("gui: label 100 |", Host.Show());
 		Assert.Equal("000100000001", Saved);
 
@@ -76,11 +76,11 @@ public class Level2EndTests
 	}
 
 	[Theory]
-	[InlineData(499, 5, "SetupSprite")]
-	[InlineData(500, 5, "AwardBronze")]
-	[InlineData(1499, 5, "AwardSilver")]
-	[InlineData(1500, 5, "AwardGold")]
-	[InlineData(1500, 101, "AwardSpecial1")]
+	[InlineData(99, 5, "SetupSprite")]
+	[InlineData(100, 5, "AwardBronze")]
+	[InlineData(299, 5, "AwardSilver")]
+	[InlineData(300, 5, "AwardGold")]
+	[InlineData(300, 101, "AwardSpecial1")]
 	[InlineData(0, 201, "AwardSpecial2")]
 	[InlineData(-1, 5, "AwardLose")]
 	public void TheMedalFollowsTheScoreBandsThenTheKillMedals(int score, int kills, string medal)
@@ -124,10 +124,24 @@ public class Level2EndTests
 		Assert.Equal("D2", Sprite("KillsNumber6"));
 	}
 
+	[Fact]
+	public void AKillAfterEveryExplosionWasUsedScoresOnceTheyHavePlayedAndTheyAreHandedOutAgain()
+	{
+		var gm = Play(1);
+		var pm = Get<PoolingManager>("PoolManager");
+		var unit = Wave(1).Single();
+		for (int i = 0; i < pm.OtherExplosionPoolSize; i++) pm.GetOtherExplosion(unit.transform);
+		Engine.Run(2.1f);
+		Assert.DoesNotContain(pm.OE, e => e.gameObject.active);
+		Hit(unit, 100);
+		Assert.Equal((100, 1), (gm.currentScore, gm.currentKills));
+		Assert.Contains(pm.OE, e => e.gameObject.active);
+	}
+
 	[Theory]
 	[InlineData(1, 20000, false)]
-	[InlineData(0, 5001, true)]
-	[InlineData(0, 5000, false)]
+	[InlineData(0, 1001, true)]
+	[InlineData(0, 1000, false)]
 	public void DeathShowsTheDeathScreenThenStopsTimeButSurvivalAboveBronzeIsAWin(int level, int score, bool won)
 	{
 		var gm = Play(level);
@@ -271,7 +285,7 @@ public class Level2EndTests
 	{
 		Play(1);
 		var bounds = Get<leavingLevelBounds>("LevelBounds");
-		Host.Find("Player").transform.position = new Vector3(2000, 900, 0);	// the Player flown out (the jet, sinking at speed 0, with it)
+		Host.Find("F16").transform.position = new Vector3(2000, 900, 0);	// the jet flown out, with the Player it carries
 		Engine.Frame();
 		Assert.True(bounds.PlayerLeftBounds && bounds.timer);
 		Assert.InRange(bounds.time, 7.9f, 8);
@@ -303,7 +317,7 @@ public class Level2EndTests
 	{
 		Play(1);
 		var enemy = Wave(1).Single();
-		enemy.transform.position = new Vector3(1000, 15, -100);	// far to the right, off the screen
+		enemy.transform.position = new Vector3(1000, 15, 0);	// far to the right, off the screen
 		Host.Tap("SpeedUp");
 		Host.Command("wait 3");
 		var gui = Host.Show();

@@ -55,7 +55,7 @@ public class Level2Tests
 		Load();
 		Assert.Equal(name, GameObject.FindWithTag(tag).name);
 		Assert.Equal(vehicle == 3, Get<PlayerVehicle>("Player").heli);
-		Assert.Equal(vehicle == 3 ? "HeliGroup" : "PlaneGroup", Host.Find("Player").transform.parent.name);
+		Assert.Equal(name, Host.Find("Player").transform.parent.name);
 		Assert.False(AudioListener.pause);
 		Assert.False(Get<GameManager>("GameManager").accelero.enabled);
 	}
@@ -111,7 +111,7 @@ public class Level2Tests
 		Load();
 		var sm = SM;
 		Assert.Equal((e1, e2, e3, interval), (sm.EnemyLevel1ToSpawn, sm.EnemyLevel2ToSpawn, sm.EnemyLevel3ToSpawn, sm.timeSpawn));
-		Assert.Equal(10000 * difficulty, Get<GameManager>("GameManager").ScoreForSilver);
+		Assert.Equal(2000 * difficulty, Get<GameManager>("GameManager").ScoreForSilver);
 	}
 
 	[Fact]
@@ -123,7 +123,7 @@ public class Level2Tests
 		var sm = SM;
 		Assert.InRange(sm.AlienFighterToSpawn, 1, 3);
 		Assert.Equal(0, sm.PatrolBoatToSpawn + sm.EnemyLevel1ToSpawn);
-		Assert.Equal((4, 3, 4), (PM.AF.Length, PM.AC.Length, PM.PE.Length));
+		Assert.Equal((270, 90, 4), (PM.AF.Length, PM.AC.Length, PM.PE.Length));
 
 		lsm.Missions = false;
 		(lsm.Survival, lsm.levelToLoad, lsm.difficulty) = (true, 0, 3);

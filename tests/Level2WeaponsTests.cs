@@ -55,7 +55,7 @@ public class Level2WeaponsTests
 
 		Fire("Rocket");
 		var rocket = Up(PM.R).Single();
-		Assert.Contains(rocket.position.x, new[] { -3f, 3f });
+		Assert.Contains(rocket.position.x, new[] { -5f, 5f });
 		Assert.True(WC.Reloading);
 		Assert.NotNull(Host.Find("ReloadingGroupL"));
 		Engine.Run(0.5f);
@@ -68,7 +68,7 @@ public class Level2WeaponsTests
 
 		Fire("Torpedo");
 		var torpedo = Up(PM.T).Single().position;
-		Assert.Equal((0f, -98f), (torpedo.x, torpedo.z));
+		Assert.Equal((0f, -102f), (torpedo.x, torpedo.z));
 		Fire("Counter");
 		Assert.Equal(-108f, Up(PM.IR).Single().position.z);
 		Assert.Equal((1, 1, 1), (PV.rocketsfired, PV.torpedofired, PV.counterfired));
@@ -90,7 +90,7 @@ public class Level2WeaponsTests
 		Assert.InRange(WC.ReloadingTimer, seconds - 0.65f, seconds - 0.55f);
 		Func<int> flying = () => GameObject.FindObjectsOfType(typeof(MonoBehaviour)).Count(b => b is PlayerBullet || b is Rocket || b is cs || b is IRFlare);
 		int before = flying();
-		Host.Tap("FireWeapon");
+		Host.Tap(Host.Find("FireWeapon"));
 		Assert.Equal(before, flying());
 		Assert.Equal(0, fired.GetValue(PV));
 	}
@@ -117,7 +117,28 @@ public class Level2WeaponsTests
 		Host.Tap("SelectRocket");
 		UnityEngine.Random.seed = 3;
 		var pods = Enumerable.Range(0, 4).Select(i => { Host.Tap(Host.Find("FireWeapon")); float x = PM.R[PM.RNum].position.x; Engine.Run(1.1f); return x; });
-		Assert.Equal(new[] { -3f, 3f }, pods.Distinct().OrderBy(x => x));
+		Assert.Equal(new[] { -5f, 5f }, pods.Distinct().OrderBy(x => x));
+	}
+
+	[Fact]
+	public void AfterTakeOffAndATurnTheCameraIsBehindTheJetAndARocketLeavesFromItWithoutHittingIt()
+	{
+		Start();
+		var jet = Jet.transform;
+		Host.Tap("SpeedUp");
+		Engine.Run(3.5f);
+		Host.Command("hold DpadRight 0.5");
+		Engine.Run(1);
+		Assert.True(jet.position.z > -20);
+		Assert.InRange(jet.eulerAngles.y, 5, 90);
+		var cam = Camera.main.transform;
+		Assert.InRange(Vector3.Dot(jet.position - cam.position, jet.forward), 10, 20);	// 10 behind, and lagging as it eases after the jet
+		Assert.InRange(Vector3.Dot(cam.forward, jet.forward), 0.9f, 1);
+		Host.Tap("SelectRocket");
+		Host.Tap(Host.Find("FireWeapon"));
+		Assert.InRange(Vector3.Distance(Up(PM.R).Single().position, jet.position), 5, 8);
+		Engine.Run(1.5f);
+		Assert.Equal(100, HP(jet.gameObject));
 	}
 
 	[Fact]
@@ -173,7 +194,7 @@ public class Level2WeaponsTests
 		var plane = Unit(PM.GetEnemy1, () => PM.E1, 0, 14.5f, 0);
 		var boat = Unit(PM.GetPatrolBoat, () => PM.PB, 0, 0, -40);
 		Fire("Bullets");
-		Engine.Run(1);
+		Engine.Run(0.6f);
 		Assert.Equal(100, HP(plane));
 		Assert.NotEmpty(Up(PM.BH));
 		Fire("Rocket");

@@ -7,7 +7,7 @@ using static Steps;
 [Collection("engine")]
 public class MenuTests
 {
-	// Level 1: 800 (Bronze), level 2: 2500 (Silver), level 3: 4600 (Gold); kills 4, 7, 10.
+	// Level 1: 800, level 2: 2500, level 3: 4600, each above its Gold (300, 600, 900); kills 4, 7, 10.
 	const string Played = "000800000004,002500000007,004600000010";
 
 	static void Boot(string saved = null)
@@ -84,12 +84,12 @@ public class MenuTests
 	{
 		Boot(Played);
 		Taps("Btn_Play", "Btn_Missions");
-		Assert.Equal(new[] { "Bronze", "Silver", "Gold", "Unlocked", "Locked" }, new[] { Sprite("MissionA"), Sprite("MissionB"), Sprite("MissionC"), Sprite("MissionD"), Sprite("MissionE") });
+		Assert.Equal(new[] { "Gold", "Gold", "Gold", "Unlocked", "Locked" }, new[] { Sprite("MissionA"), Sprite("MissionB"), Sprite("MissionC"), Sprite("MissionD"), Sprite("MissionE") });
 		Assert.Equal(("D0", "D1", "D1", "D0"), (Sprite("MissionAD1"), Sprite("MissionAD2"), Sprite("MissionJD1"), Sprite("MissionJD2")));
 		Host.Tap("MissionB");
 		Assert.Equal(("D0", "D0", "D5", "D2"), (Sprite("ScoreNumber6"), Sprite("ScoreNumber5"), Sprite("ScoreNumber4"), Sprite("ScoreNumber3")));
 		Assert.False(Shown("ScoreNumber2"));
-		Assert.Equal("Silver", Sprite("Badge"));
+		Assert.Equal("Gold", Sprite("Badge"));
 		Assert.True(Shown("Btn_Start"));
 		Assert.Equal(2, LSM.levelToLoad);
 		Taps("Btn_GoBack", "Btn_Next");
@@ -97,8 +97,8 @@ public class MenuTests
 	}
 
 	[Theory]
-	[InlineData("000999000001", "Locked", false)]
-	[InlineData("001000000001", "Unlocked", true)]
+	[InlineData("000199000001", "Locked", false)]
+	[InlineData("000200000001", "Unlocked", true)]
 	public void TheNextLevelUnlocksOnceThePreviousRecordReachesItsBronzeLimit(string saved, string tileB, bool startShown)
 	{
 		Boot(saved);
@@ -112,8 +112,8 @@ public class MenuTests
 	[Fact]
 	public void AMedalNeedsARecordAboveItsLimit()
 	{
-		// Level 1 exactly at Bronze (500), level 2 exactly at Silver (2000), level 3 above Gold (4500).
-		Boot("000500000000,002000000000,004501000000");
+		// Level 1 exactly at Bronze (100), level 2 exactly at Silver (400), level 3 above Gold (900).
+		Boot("000100000000,000400000000,000901000000");
 		Taps("Btn_Play", "Btn_Missions");
 		Assert.Equal(("Unlocked", "Bronze", "Gold"), (Sprite("MissionA"), Sprite("MissionB"), Sprite("MissionC")));
 		Host.Tap("MissionA");

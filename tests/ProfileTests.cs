@@ -68,10 +68,10 @@ public class ProfileTests
 		var lsm = new GameObject("LSM").AddComponent<LevelSetupManager>();
 		lsm.levelToLoad = 3;
 		lsm.UpdateScoreLimits();
-		Assert.Equal((1500, 3000, 4500), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
+		Assert.Equal((300, 600, 900), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
 		lsm.levelToLoad = 0;
 		lsm.difficulty = 2;
 		lsm.UpdateScoreLimits();
-		Assert.Equal((10000, 20000, 30000), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
+		Assert.Equal((2000, 4000, 6000), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
 	}
 }
