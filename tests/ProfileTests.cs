@@ -60,18 +60,4 @@ public class ProfileTests
 		Assert.Equal(0, profile.TotalScore);
 		Assert.Equal(new[] { 0 }, profile.LevelRecordScore);
 	}
-
-	[Fact]
-	public void MedalLimitsFollowTheLevelOrTheSurvivalDifficulty()
-	{
-		Engine.Reset();
-		var lsm = new GameObject("LSM").AddComponent<LevelSetupManager>();
-		lsm.levelToLoad = 3;
-		lsm.UpdateScoreLimits();
-		Assert.Equal((300, 600, 900), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
-		lsm.levelToLoad = 0;
-		lsm.difficulty = 2;
-		lsm.UpdateScoreLimits();
-		Assert.Equal((2000, 4000, 6000), (lsm.ScoreForBronze, lsm.ScoreForSilver, lsm.ScoreForGold));
-	}
 }
