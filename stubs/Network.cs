@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum NetworkPeerType { Disconnected, Server, Client }
-	public enum NetworkConnectionError { NoError, ConnectionFailed, AlreadyConnectedToAnotherServer }
+	public enum NetworkConnectionError { NoError }
 	public enum RPCMode { Server, Others, All }
 
 	[AttributeUsage(AttributeTargets.Method)]
@@ -98,7 +98,6 @@ namespace UnityEngine
 
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
 		{
-			if (peer != NetworkPeerType.Disconnected) { Debug.LogError("InitializeServer: already connected"); return NetworkConnectionError.AlreadyConnectedToAnotherServer; }
 			peer = NetworkPeerType.Server; me = new NetworkPlayer(0); serverPort = listenPort; limit = connections;
 			events.Add(("OnServerInitialized", null));
 			return NetworkConnectionError.NoError;
@@ -106,15 +105,13 @@ namespace UnityEngine
 
 		public static NetworkConnectionError Connect(HostData host)
 		{
-			if (host == null) { Debug.LogError("Connect: no host"); return NetworkConnectionError.ConnectionFailed; }
-			var error = Connect(host.ip?.FirstOrDefault() ?? "127.0.0.1", host.port);
-			if (error == NetworkConnectionError.NoError) { joined = host; host.connectedPlayers++; }
-			return error;
+			joined = host;
+			host.connectedPlayers++;
+			return Connect(host.ip?.FirstOrDefault() ?? "127.0.0.1", host.port);
 		}
 
 		public static NetworkConnectionError Connect(string ip, int port)
 		{
-			if (peer != NetworkPeerType.Disconnected) { Debug.LogError("Connect: already connected"); return NetworkConnectionError.AlreadyConnectedToAnotherServer; }
 			peer = NetworkPeerType.Client; me = new NetworkPlayer(++lastPlayer);
 			Debug.Log("Connected to " + ip + ":" + port + " as player " + me);
 			events.Add(("OnConnectedToServer", null));
