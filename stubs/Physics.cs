@@ -39,8 +39,8 @@ namespace UnityEngine
 		internal Vector3 Extent { get { return size * 0.5f; } }
 		/// <summary>The box's own axes in the world.</summary>
 		internal Vector3[] Axes { get { Quaternion r = transform.rotation; return new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward }; } }
-		/// <summary>Half the box's length along the world direction l.</summary>
-		internal float Reach(Vector3 l) { Vector3[] a = Axes; Vector3 e = Extent; return e.x * Mathf.Abs(Vector3.Dot(a[0], l)) + e.y * Mathf.Abs(Vector3.Dot(a[1], l)) + e.z * Mathf.Abs(Vector3.Dot(a[2], l)); }
+		/// <summary>Half the box's length along the world direction l, given its axes.</summary>
+		internal float Reach(Vector3[] a, Vector3 l) { Vector3 e = Extent; return e.x * Mathf.Abs(Vector3.Dot(a[0], l)) + e.y * Mathf.Abs(Vector3.Dot(a[1], l)) + e.z * Mathf.Abs(Vector3.Dot(a[2], l)); }
 		Vector3 Local(Vector3 v) { return Quaternion.Inverse(transform.rotation) * v; }
 		internal override bool Hits(Vector3 p, float margin)
 		{
@@ -127,7 +127,7 @@ namespace UnityEngine
 			Vector3[] u = p.Axes, v = q.Axes;
 			Vector3 d = q.transform.position - p.transform.position;
 			return u.Concat(v).Concat(u.SelectMany(x => v.Select(y => Vector3.Cross(x, y)))).Where(l => l.sqrMagnitude > 1e-6f)
-				.All(l => Mathf.Abs(Vector3.Dot(d, l)) <= p.Reach(l) + q.Reach(l));
+				.All(l => Mathf.Abs(Vector3.Dot(d, l)) <= p.Reach(u, l) + q.Reach(v, l));
 		}
 
 		/// <summary>One step: bodies move by their velocity (and gravity), then overlaps are reported.</summary>
