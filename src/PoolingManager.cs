@@ -156,9 +156,8 @@ public class PoolingManager : MonoBehaviour {
 
 		var doAlien = true;
 
-		// Every pool counter starts at -1 so a getter skips activation until its search has found
-		// a free copy at least once. The getters only ever set these to a found index and never
-		// back to -1, so after the first success the check stays true.
+		// Every pool counter starts at -1. Each getter sets its counter back to -1 when its search
+		// starts and to the found index when a copy is free, so the check reads that search alone.
 		PENum=-1;
 		ABNum=-1;
 		AMNum=-1;
@@ -371,13 +370,11 @@ public class PoolingManager : MonoBehaviour {
 		// The shared field i is left at the found index and read after the loop, so nothing may
 		// change it between the search and its use below. If no copy is free the loop ends with i
 		// equal to the pool size.
-		for (i=0;i < PEPoolSize;i++){
+		for (i=0, PENum=-1;i < PEPoolSize;i++){
 			if(!PE[i].active){PENum=i;break;}
 		}
 
-		// This tests the counter, not the search result, so it reads the index kept from the last
-		// successful search. For example, with a pool of 4, a free copy at 2 sets the counter to
-		// 2, and it stays 2 later.
+		// The counter is -1 unless this search found a free copy.
 		if (PENum >= 0){
 			PE[i].active=true;
 			// Position and rotation are set before Reset is sent so the copy's own scripts see the
@@ -392,7 +389,7 @@ public class PoolingManager : MonoBehaviour {
 	}
 
 	public void GetAlienFighter(Transform placeyouwantenemy){
-		for (i=0;i < AFPoolSize;i++){
+		for (i=0, AFNum=-1;i < AFPoolSize;i++){
 			if(!AF[i].active){AFNum=i;break;}
 		}
 
@@ -410,7 +407,7 @@ public class PoolingManager : MonoBehaviour {
 	/// Returns the copy it placed so the caller can steer or aim it further.
 	/// </summary>
 	public Transform GetPlasmaBullet(Transform placeyouwantenemy){
-		for (i = 0;i < ABPoolSize;i++){
+		for (i = 0, ABNum=-1;i < ABPoolSize;i++){
 			if(!AB[i].active){ABNum=i;break;}
 		}
 
@@ -421,12 +418,12 @@ public class PoolingManager : MonoBehaviour {
 			
 			AB[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
-		// The copy at the current value of i is returned whether or not the activation branch ran.
-		return AB[i];
+		// Null when every copy is in use.
+		return ABNum >= 0 ? AB[i] : null;
 	}
 
 	public Transform GetPlasmaMissile(Transform placeyouwantenemy){
-		for (i = 0;i < AMPoolSize;i++){
+		for (i = 0, AMNum=-1;i < AMPoolSize;i++){
 			if(!AM[i].active){AMNum=i;break;}
 		}
 
@@ -437,11 +434,11 @@ public class PoolingManager : MonoBehaviour {
 			
 			AM[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
-		return AM[i];
+		return AMNum >= 0 ? AM[i] : null;
 	}
 
 	public void GetAlienCruiser(Transform placeyouwantenemy){
-		for (i=0;i < ACPoolSize;i++){
+		for (i=0, ACNum=-1;i < ACPoolSize;i++){
 			if(!AC[i].active){ACNum=i;break;}
 		}
 		if (ACNum >= 0){
@@ -457,7 +454,7 @@ public class PoolingManager : MonoBehaviour {
 	/// Like the alien getters, this uses the shared field i as the loop index rather than a local.
 	/// </summary>
 	public void GetEnemy(Transform placeyouwantenemy){
-		for (i=0;i < EnemyPoolSize;i++){
+		for (i=0, ENum=-1;i < EnemyPoolSize;i++){
 			if(!E[i].active){ENum=i;break;}
 		}
 		if (ENum >= 0){
@@ -472,7 +469,7 @@ public class PoolingManager : MonoBehaviour {
 	public void GetEnemy1(Transform placeyouwantenemy){
 		// From here on the getters use a local index, so they do not touch the shared field i.
 		var j = 0;
-		for (j=0;j < Enemy1PoolSize;j++){
+		for (j=0, ENum1=-1;j < Enemy1PoolSize;j++){
 			if(!E1[j].active){ENum1=j;break;}
 		}
 		if (ENum1 >= 0){
@@ -486,7 +483,7 @@ public class PoolingManager : MonoBehaviour {
 
 	public void GetEnemy2(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < Enemy2PoolSize;j++){
+		for (j=0, ENum2=-1;j < Enemy2PoolSize;j++){
 			if(!E2[j].active){ENum2=j;break;}
 		}
 		if (ENum2 >= 0){
@@ -500,7 +497,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetFriendly(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < FriendlyPoolSize;j++){
+		for (j=0, FNum=-1;j < FriendlyPoolSize;j++){
 			if(!F[j].active){FNum=j;break;}
 		}
 		if (FNum >= 0){
@@ -513,11 +510,11 @@ public class PoolingManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Both branches return the copy at the index where the search stopped.
+	/// Returns the copy it placed, or null when every bullet is in use.
 	/// </summary>
 	public Transform GetBullet(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < BulletPoolSize;j++){
+		for (j=0, BNum=-1;j < BulletPoolSize;j++){
 			if(!B[j].active){BNum=j;break;}
 		}
 		if (BNum >= 0){
@@ -528,12 +525,12 @@ public class PoolingManager : MonoBehaviour {
 			B[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			return B[j];
 		}
-		else return B[j];
+		else return null;
 	}
 	
 	public void GetBulletFlak(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < BulletFPoolSize;j++){
+		for (j=0, BFNum=-1;j < BulletFPoolSize;j++){
 			if(!BF[j].active){BFNum=j;break;}
 		}
 		if (BFNum >= 0){
@@ -550,7 +547,7 @@ public class PoolingManager : MonoBehaviour {
 		// no hit effect is shown for that request.
 		try {
 			var j = 0;
-			for (j=0;j < BulletHitPoolSize;j++){
+			for (j=0, BHNum=-1;j < BulletHitPoolSize;j++){
 				if(!BH[j].active){BHNum=j;break;}
 			}
 			if (BHNum >= 0){
@@ -570,7 +567,7 @@ public class PoolingManager : MonoBehaviour {
 		// flash.
 		try {
 			var j = 0;
-			for (j=0;j < MuzzleFlashPoolSize;j++){
+			for (j=0, MFNum=-1;j < MuzzleFlashPoolSize;j++){
 				if(!MF[j].active){MFNum=j;break;}
 			}
 			if (MFNum >= 0){
@@ -589,7 +586,7 @@ public class PoolingManager : MonoBehaviour {
 		// told.
 		try {
 			var j = 0;
-			for (j=0;j < ExplosionPoolSize;j++){
+			for (j=0, EXNum=-1;j < ExplosionPoolSize;j++){
 				if(!EX[j].active){EXNum=j;break;}
 			}
 			if (EXNum >= 0){
@@ -605,7 +602,7 @@ public class PoolingManager : MonoBehaviour {
 
 	public void GetFlakExplosion(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < FlakExplosionPoolSize;j++){
+		for (j=0, FENum=-1;j < FlakExplosionPoolSize;j++){
 			if(!FE[j].active){FENum=j;break;}
 		}
 		if (FENum >= 0){
@@ -618,12 +615,12 @@ public class PoolingManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns the rocket at the index where the search stopped so the caller can keep a handle on
-	/// it.
+	/// Returns the rocket it placed so the caller can keep a handle on it, or null when every rocket
+	/// is in use.
 	/// </summary>
 	public Transform GetRocket(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < RocketPoolSize;j++){
+		for (j=0, RNum=-1;j < RocketPoolSize;j++){
 			if(!R[j].active){RNum=j;break;}
 		}
 		if (RNum >= 0){
@@ -640,16 +637,15 @@ public class PoolingManager : MonoBehaviour {
 			R[j].active=false;
 			R[j].active=true;
 		}
-		return R[j];
+		return RNum >= 0 ? R[j] : null;
 	}
 
 	/// <summary>
-	/// Returns null only while the missile counter is still -1, that is, until some call since
-	/// Start has found a free missile. Callers must check for null.
+	/// Returns null when every missile is in use. Callers must check for null.
 	/// </summary>
 	public Transform GetMissile(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < MissilePoolSize;j++){
+		for (j=0, MNum=-1;j < MissilePoolSize;j++){
 			if(!M[j].active){MNum=j;break;}
 		}
 		if (MNum >= 0){
@@ -665,7 +661,7 @@ public class PoolingManager : MonoBehaviour {
 
 	public void GetTorpedo(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < TorpedoPoolSize;j++){
+		for (j=0, TNum=-1;j < TorpedoPoolSize;j++){
 			if(!T[j].active){TNum=j;break;}
 		}
 		if (TNum >= 0){
@@ -679,7 +675,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetIRFlare(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < IRFlarePoolSize;j++){
+		for (j=0, IRNum=-1;j < IRFlarePoolSize;j++){
 			if(!IR[j].active){IRNum=j;break;}
 		}
 		if (IRNum >= 0){
@@ -693,7 +689,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetBigExplosion(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < BigExplosionPoolSize;j++){
+		for (j=0, BENum=-1;j < BigExplosionPoolSize;j++){
 			if(!BE[j].active){BENum=j;break;}
 		}
 		if (BENum >= 0){
@@ -707,7 +703,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetPatrolBoat(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < PatrolBoatPoolSize;j++){
+		for (j=0, PBNum=-1;j < PatrolBoatPoolSize;j++){
 			if(!PB[j].active){PBNum=j;break;}
 		}
 		if (PBNum >= 0){
@@ -721,7 +717,7 @@ public class PoolingManager : MonoBehaviour {
 
 	public void GetSubmarine(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < SubmarinePoolSize;j++){
+		for (j=0, SNum=-1;j < SubmarinePoolSize;j++){
 			if(!S[j].active){SNum=j;break;}
 		}
 		if (SNum >= 0){
@@ -735,7 +731,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetBattleship(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < BattleshipPoolSize;j++){
+		for (j=0, BSNum=-1;j < BattleshipPoolSize;j++){
 			if(!BS[j].active){BSNum=j;break;}
 		}
 		if (BSNum >= 0){
@@ -749,7 +745,7 @@ public class PoolingManager : MonoBehaviour {
 	
 	public void GetOtherExplosion(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < OtherExplosionPoolSize;j++){
+		for (j=0, OENum=-1;j < OtherExplosionPoolSize;j++){
 			if(!OE[j].active){OENum=j;break;}
 		}
 		if (OENum >= 0){
@@ -763,7 +759,7 @@ public class PoolingManager : MonoBehaviour {
 
 	public void GetSplash(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < SplashPoolSize;j++){
+		for (j=0, SPNum=-1;j < SplashPoolSize;j++){
 			if(!SP[j].active){SPNum=j;break;}
 		}
 		if (SPNum >= 0){
@@ -776,11 +772,11 @@ public class PoolingManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns null only while the counter is still -1 from Start; callers must check for null.
+	/// Returns null when every copy is in use; callers must check for null.
 	/// </summary>
 	public Transform GetBullet2(Transform placeyouwantenemy){
 		var j = 0;
-		for (j=0;j < Bullet2PoolSize;j++){
+		for (j=0, B2Num=-1;j < Bullet2PoolSize;j++){
 			if(!B2[j].active){B2Num=j;break;}
 		}
 		if (B2Num >= 0){

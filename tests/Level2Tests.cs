@@ -171,6 +171,23 @@ public class Level2Tests
 	}
 
 	[Fact]
+	public void AnExhaustedPoolHandsOutNothingAfterAnEarlierSuccessThenTheFreedCopy()
+	{
+		var lsm = Boot();
+		(lsm.AlienInvasion, lsm.AlienInvasionOption) = (true, true);
+		Load();
+		var pm = PM;
+		var spot = Host.Make("Spot").transform;
+		pm.GetBullet(spot); pm.GetMissile(spot); pm.GetPlasmaBullet(spot); pm.GetRocket(spot); pm.GetEnemy1(spot);
+		foreach (var t in pm.B.Concat(pm.M).Concat(pm.AB).Concat(pm.R).Concat(pm.E1)) t.active = true;
+		Assert.Equal((null, null, null, null), (pm.GetBullet(spot), pm.GetMissile(spot), pm.GetPlasmaBullet(spot), pm.GetRocket(spot)));
+		pm.GetEnemy1(spot);
+		pm.E1[2].active = false;
+		pm.GetEnemy1(spot);
+		Assert.True(pm.E1[2].active);
+	}
+
+	[Fact]
 	public void J11_TheJetTakesOffFromTheThrottleAndTurnsFromTheStick()
 	{
 		Boot();
