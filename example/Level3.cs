@@ -169,6 +169,7 @@ public static partial class Host
 		pv.BulletSpawnPoint = Spot("BulletSpawnPoint", ms.pt, 0, 0, 4);
 		pv.RocketSpawnPoint = Spot("RocketSpawnPoint", ms.pt, 1.5f, 0, 2);
 		pv.RocketSpawnPoint2 = Spot("RocketSpawnPoint2", ms.pt, -1.5f, 0, 2);
+		pv.TorpedoSpawnPoint = Spot("TorpedoSpawnPoint", ms.pt, 0, -2, -1);
 		pv.CounterSpawnPoint = Spot("CounterSpawnPoint", ms.pt, 0, -1, -4);
 		pv.Bullets = Rocket("Bullet", "", 10, 150, false, explosion);
 		pv.Rocket = Rocket("Rocket", "", 50, 80, true, explosion);

@@ -236,17 +236,16 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        // && binds tighter than ||. The dead and Player checks therefore only guard the Portrait
-        // case. PortraitUpsideDown, or a screen taller than wide whose width differs from
-        // ScreenWidth, calls SwitchP even with no living player. While the device reports
-        // Portrait, SwitchP runs every frame.
-        if (this.GM.dead == false && UnityEngine.GameObject.FindWithTag("Player") != null && UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.Portrait || (UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.PortraitUpsideDown || UnityEngine.Screen.width < UnityEngine.Screen.height && UnityEngine.Screen.width != this.ScreenWidth))
+        // A portrait device switches once, with a living player and the portrait pad hidden. A
+        // screen taller than wide switches once its width differs from ScreenWidth, with or
+        // without a player.
+        if (this.GM.dead == false && UnityEngine.GameObject.FindWithTag("Player") != null && this.VCP.active == false && (UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.Portrait || UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.PortraitUpsideDown) || (UnityEngine.Screen.width < UnityEngine.Screen.height && UnityEngine.Screen.width != this.ScreenWidth))
         {
             this.SwitchP();
         }
-        // Same precedence as above. LandscapeRight, or a wider screen with a changed width, calls
-        // SwitchL whether or not a player exists.
-        if (this.GM.dead == false && UnityEngine.GameObject.FindWithTag("Player") != null && UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.LandscapeLeft || (UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.LandscapeRight || UnityEngine.Screen.width > UnityEngine.Screen.height && UnityEngine.Screen.width != this.ScreenWidth))
+        // The same for landscape: a landscape device once with a living player and the landscape
+        // pad hidden, a wider screen once its width changes.
+        if (this.GM.dead == false && UnityEngine.GameObject.FindWithTag("Player") != null && this.VCL.active == false && (UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.LandscapeLeft || UnityEngine.Input.deviceOrientation == UnityEngine.DeviceOrientation.LandscapeRight) || (UnityEngine.Screen.width > UnityEngine.Screen.height && UnityEngine.Screen.width != this.ScreenWidth))
         {
             this.SwitchL();
         }

@@ -27,11 +27,11 @@ public class MultiplayerMachineGunAudio : MonoBehaviour
                 timer = timer + Time.deltaTime;
                 // While firing, the pitch rises 0.05 per second and returns to 1 on each restart.
                 audio.pitch = audio.pitch + .05f * Time.deltaTime;
-                mySound.audio.Play();
             }
             if (!audio.isPlaying)
             {
                 mySound.audio.Play();
+                timer = 0;
                 audio.pitch = 1;
             }
             if (timer >= clipLength)

@@ -21,7 +21,7 @@ public class MultiplayerPlaneMove : MonoBehaviour
     public float positionx;
     public static float positiony;
     public float positionz;
-    public static float speed;
+    public float speed;
     public float uplift;
 
     public float pseudogravitation = -0.3f;
@@ -76,8 +76,7 @@ public class MultiplayerPlaneMove : MonoBehaviour
 
 	public void Awake()
     {
-	    // This sets the baseline for the first syncDelay. speed is static and shared by every
-	    // instance of this class, so this line resets it for all planes.
+	    // This sets the baseline for the first syncDelay and this plane's starting speed.
 	    lastSynchronizationTime = Time.time;
 		speed = 700;
 	}
@@ -121,7 +120,7 @@ public class MultiplayerPlaneMove : MonoBehaviour
 		//here comes radar stuff
 		airplaneangley = transform.eulerAngles.y;
 
-		// speed is static, so it is zeroed before scene 0 reloads.
+		// speed is zeroed before scene 0 reloads.
 		if(Input.GetKey("f2")) 
 		{
 	        speed = 0;

@@ -239,8 +239,9 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 			
 		}
 		
+		// The burst is over, so the next one counts its shots from 0 again.
 		if(bulletsfirecount > 0)
-			bulletsfirecount -= Time.deltaTime;
+			bulletsfirecount = 0;
 		else
 			firingbullets = false;
 		
@@ -341,9 +342,9 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 		
 		if(SelectedWeapon == Torpedo && ws.Reloading == false) 
 		{			
-           	// Torpedoes leave from the countermeasure spawn point and reload only when the
-           	// magazine is spent.
-           	GameObject counter1 = (GameObject)Network.Instantiate(SelectedWeapon, CounterSpawnPoint.transform.position, CounterSpawnPoint.transform.rotation, 1);
+           	// Torpedoes leave from the torpedo spawn point and reload only when the magazine is
+           	// spent.
+           	GameObject counter1 = (GameObject)Network.Instantiate(SelectedWeapon, TorpedoSpawnPoint.transform.position, TorpedoSpawnPoint.transform.rotation, 1);
             counter1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
 			
 			torpedofired += 1;

@@ -23,14 +23,15 @@ public class MultiplayerRotor : MonoBehaviour {
             if (turn > maxspeed) turn = maxspeed;
             else if (turn < minspeed) turn = minspeed;
             if (!SpinY) {
-                transform.Rotate(turn, 0, (0) * Time.deltaTime);
                 // Pitch rises with spin, e.g. turn 20 gives 0.5 + 1.6 = 2.1.
                 this.audio.pitch = 0.5f + Mathf.Abs(turn) * 0.08f;
+                transform.Rotate(turn, 0, (0) * Time.deltaTime);
             }
             else transform.Rotate(0, turn, (0) * Time.deltaTime);
         } catch (Exception) {
-            // If hm or the audio is missing, the rotor still spins.
-            transform.Rotate(turn, 0, (0) * Time.deltaTime);
+            // If hm or the audio is missing, the rotor still spins, once, about its own axis.
+            if (!SpinY) transform.Rotate(turn, 0, (0) * Time.deltaTime);
+            else transform.Rotate(0, turn, (0) * Time.deltaTime);
         }
     }
     public virtual void Main() {

@@ -296,7 +296,7 @@ public class MultiplayerTests
 		Engine.Run(0.3f);
 		Host.Tap("SpeedUp");
 		Assert.True(me.pm.SpeedUp);
-		Assert.True(MultiplayerPlaneMove.speed > 700);
+		Assert.True(me.pm.speed > 700);
 		Assert.Equal("SpeedUp", Sprite("Speedometer"));
 		Host.Tap("SelectBullets");
 		Assert.Same(me.pv.Bullets, me.pv.SelectedWeapon);
@@ -313,6 +313,55 @@ public class MultiplayerTests
 		Assert.All(bullets, b => Assert.True(b.Owner == me.gameObject && b.networkView.isMine));
 		Engine.Run(1);
 		Assert.False(me.pv.firingbullets);
+		// The gun sound was started once for the burst, so its (1 s) clip is over.
+		Assert.False(gun.isPlaying);
+	}
+
+	/// <summary>Turning the device switches the pad once per turn, not every frame it is held.</summary>
+	[Fact]
+	public void TurningTheDeviceSwitchesThePadOncePerTurn()
+	{
+		HostLan();
+		var bc = GameObject.FindWithTag("BC").GetComponent<MultiplayerControlsManager>();
+		Host.Tap("SelectRocket");
+		Engine.Log.Clear();
+		Input.deviceOrientation = DeviceOrientation.Portrait;
+		Engine.Run(0.5f);
+		Assert.Single(Engine.Log, l => l == "portrait mode");
+		Assert.True(bc.VCP.active && bc.RocketGlowP.active && !bc.VCL.active);
+		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+		Engine.Run(0.5f);
+		Assert.Single(Engine.Log, l => l == "landscape mode");
+		Assert.True(bc.VCL.active && bc.RocketGlowL.active && !bc.VCP.active);
+	}
+
+	/// <summary>After a long hold of the fire button a single tap still fires a whole burst.</summary>
+	[Fact]
+	public void AFullBurstFollowsALongHoldOfFire()
+	{
+		HostLan();
+		Host.Tap("SelectBullets");
+		Host.Command("hold FireWeapon 4");
+		Engine.Run(4.5f);
+		Assert.Empty(GameObject.FindObjectsOfType(typeof(MultiplayerRocket)));
+		Host.Tap("FireWeapon");
+		Engine.Run(0.2f);
+		Assert.Equal(4, GameObject.FindObjectsOfType(typeof(MultiplayerRocket)).Length);
+	}
+
+	/// <summary>Another player's plane spawning leaves the own plane's speed as it was.</summary>
+	[Fact]
+	public void AnotherPlaneSpawningKeepsTheOwnSpeed()
+	{
+		HostLan();
+		var me = Mine();
+		Host.Command("join");
+		Engine.Run(GM.spawnDelay - 1);
+		Host.Command("hold SpeedUp 0.8");
+		Assert.Single(Players());
+		Assert.Equal(800, me.pm.speed);
+		while (Players().Length < 2) Engine.Frame();
+		Assert.Equal(800, me.pm.speed);
 	}
 
 	[Fact]
