@@ -457,9 +457,9 @@ public class MenuControl : MonoBehaviour
         }
         if (button == "Btn_Quit")
             Application.Quit();
-        // Each active group is checked in turn and swaps to its parent screen. Because later
-        // checks see groups that earlier steps just turned on, one tap can move up more than one
-        // level.
+        // Each active group is checked in turn and swaps to its parent screen. A parent is checked
+        // before its child screens, and the type screen only when neither online nor LAN just
+        // turned it on, so one tap moves up one level.
         if (button == "Btn_GoBack")
         {
             if (this.Group_Play.active == i)
@@ -507,12 +507,12 @@ public class MenuControl : MonoBehaviour
                 this.Group_MultiplayerOnline.active = false;
                 this.Group_MultiplayerType.active = true;
             }
-            if (this.Group_MultiplayerLAN.active)
+            else if (this.Group_MultiplayerLAN.active)
             {
                 this.Group_MultiplayerLAN.active = false;
                 this.Group_MultiplayerType.active = true;
             }
-            if (this.Group_MultiplayerType.active)
+            else if (this.Group_MultiplayerType.active)
             {
                 this.Group_MultiplayerType.active = false;
                 this.Group_Play.active = true;

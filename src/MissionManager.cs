@@ -311,7 +311,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             }
             // A score exactly equal to ScoreForBronze shows the badge but sends no medal, since
             // the tests below use strict comparisons. A score exactly equal to the Silver or Gold
-            // limit also gets no medal message.
+            // limit gets the medal below it, as its tile does.
             if ((recordScore < this.LSM.ScoreForBronze)) {
                 this.Badge.gameObject.active = false;
             }
@@ -319,11 +319,11 @@ public class MissionManager : UnityEngine.MonoBehaviour {
                 this.Badge.gameObject.active = true;
             }
             if (((recordScore > this.LSM.ScoreForBronze) 
-                        && (recordScore < this.LSM.ScoreForSilver))) {
+                        && (recordScore <= this.LSM.ScoreForSilver))) {
                 this.Badge.BroadcastMessage("Bronze");
             }
             if (((recordScore > this.LSM.ScoreForSilver) 
-                        && (recordScore < this.LSM.ScoreForGold))) {
+                        && (recordScore <= this.LSM.ScoreForGold))) {
                 this.Badge.BroadcastMessage("Silver");
             }
             if ((recordScore > this.LSM.ScoreForGold)) {
@@ -334,16 +334,15 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             this.ScoreGroup.active = false;
         }
 
-        // The Start button follows the same unlock rules as the tiles: the level has been
-        // completed, or the level before it has at least Bronze.
-        if ((levelNumber > this.RGP.LevelComplete)) {
+        // The Start button follows the same unlock rules as the tiles: level 1 is always
+        // playable, the level has been completed, or the level before it has at least Bronze.
+        if (((levelNumber > this.RGP.LevelComplete) && (levelNumber > 1))) {
             this.MissionStart.active = false;
         }
         else {
             this.MissionStart.active = true;
         }
-        // For level 1 the index is -1, which throws, so the button would stay off here. The level
-        // 1 rule in CheckLevels is not repeated for this button.
+        // Level 1 never gets here, so the index below is at least 0.
         if (!this.MissionStart.active) {
             try {
                 if ((this.RGP.LevelRecordScore[(levelNumber - 2)] >= this.LSM.ScoreForBronze)) {

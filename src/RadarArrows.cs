@@ -93,8 +93,8 @@ public class RadarArrows : MonoBehaviour
 
 				if (TargetXYZ.z < 0)	//does all rotations such that the edges of the screen line up with 0's and 1's (without this the screen will be mirrored.)
 				{
-					TargetXYZ.x *= -1;
-					TargetXYZ.y *= -1;
+					TargetXYZ.x = 1 - TargetXYZ.x;
+					TargetXYZ.y = 1 - TargetXYZ.y;
 				}
 
 				// Example: blindSpot 0.5 gives a box from 0.25 to 0.75 on both axes; targets

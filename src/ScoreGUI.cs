@@ -62,7 +62,7 @@ public class ScoreGUI : MonoBehaviour
 		// Update the Current Skin
 		GUI.skin.font = MyFont;
 		// Draw a label that contains the score to the screen.
-		GUI.Label(new Rect(400, 10, 230, 50), Score.ToString(), myStyle);
+		GUI.Label(new Rect(160, 10, 230, 50), Score.ToString(), myStyle);
 		// Restore old GUImatrix
 		GUI.matrix = svMat;
 	}

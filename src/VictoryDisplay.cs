@@ -48,7 +48,7 @@ public void OnGUI ()
 	boldStyle.fontSize = 26;
 	
 	// Compute how much we need to scale the GUI.
-	scale.x = Screen.width/originalWidth; // calculate hor scale
+	scale.x = Screen.width/(float)originalWidth; // calculate hor scale
 	scale.y = Screen.height/originalHeight; // calculate vert scale
 	scale.z = 1;
 
@@ -60,7 +60,7 @@ public void OnGUI ()
 
 	GUI.skin.font = MyFont;
 	// The score is placed in the 320 by 480 layout and then scaled up to the real screen.
-	GUI.Label(new Rect(400, 10, 230, 50), Score.ToString (), boldStyle);
+	GUI.Label(new Rect(80, 10, 230, 50), Score.ToString (), boldStyle);
 	
 	GUI.matrix = svMat; // restore matrix
 	// Restore the Cached the GUI Matrix

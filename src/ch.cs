@@ -33,10 +33,10 @@ public class ch : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			// A level one past the last record gets a new entry holding the level index, which the
-			// checks below then raise.
-			LevelRecordScore.Add(currentlevel);
-			LevelRecordKills.Add(currentlevel);
+			// A level one past the last record gets a new entry of 0, which the checks below then
+			// raise.
+			LevelRecordScore.Add(0);
+			LevelRecordKills.Add(0);
 			ogscore = LevelRecordScore[currentlevel];
 			ogkills = LevelRecordKills[currentlevel];
 		}
@@ -210,8 +210,8 @@ public class ch : MonoBehaviour
 		PopulateScore();
 
 		PopulateKills();
-		// An empty message still splits into one empty word, which becomes a level with score 0
-		// and kills 0, so this counts 1.
+		// An empty message still splits into one empty word, which is skipped, so a new profile
+		// counts 0.
 		LevelComplete = LevelRecordScore.Count;
 		TotalTheScores();
 		TotalTheKills();
@@ -223,7 +223,7 @@ public class ch : MonoBehaviour
 		{
 			foreach (string s in words)
 			{
-				if (s != null || s != String.Empty)
+				if (s != null && s != String.Empty)
 				{
 					string t;
 					try
@@ -249,7 +249,7 @@ public class ch : MonoBehaviour
 			print(words);
 			foreach (string s in words)
 			{
-				if (s != null || s != String.Empty)
+				if (s != null && s != String.Empty)
 				{
 					print(s);
 					string t;

@@ -17,9 +17,11 @@ namespace UnityEngine
 			Vector3 d = p - transform.position;
 			return new Vector3(Vector3.Dot(d, transform.right) + Screen.width / 2f, Vector3.Dot(d, transform.up) + Screen.height / 2f, Vector3.Dot(d, transform.forward));
 		}
+		/// <summary>Behind the camera the point comes out mirrored around the centre, as through Unity's perspective camera.</summary>
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
 			Vector3 s = WorldToScreenPoint(p);
+			if (s.z < 0) return new Vector3(1 - s.x / Screen.width, 1 - s.y / Screen.height, s.z);
 			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
 		}
 		public Ray ScreenPointToRay(Vector3 s)

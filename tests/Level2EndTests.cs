@@ -154,7 +154,7 @@ public class Level2EndTests
 		Assert.Equal(won ? 0.1f : 1, Time.timeScale);
 		Engine.Run(0.2f);
 		Assert.Equal(0.1f, Time.timeScale);
-		Assert.Equal(won ? "000000000000" : null, Saved);
+		Assert.Equal(won ? "" : null, Saved);
 	}
 
 	[Fact]
@@ -167,7 +167,7 @@ public class Level2EndTests
 		Assert.True(Shown("VictoryScreen"));
 		Assert.Equal("AwardSpecial2", Sprite("MedalLabel"));
 		Assert.Equal(("D3", "D0", "D0"), (Sprite("KillsNumber4"), Sprite("KillsNumber5"), Sprite("KillsNumber6")));
-		Assert.Equal("000000000000", Saved);
+		Assert.Equal("", Saved);	// a new profile still holds no level
 	}
 
 	[Fact]

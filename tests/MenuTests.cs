@@ -40,6 +40,8 @@ public class MenuTests
 		Assert.False(Shown("Group_Play"));
 		Taps("Btn_GoBack", "Btn_Multiplayer", "Btn_Lan");
 		Assert.True(Shown("Group_MultiplayerLAN"));
+		Host.Tap("Btn_GoBack");
+		Assert.True(Shown("Group_MultiplayerType"));
 		Taps("Btn_GoBack", "Btn_GoBack", "Btn_Awards");
 		Assert.True(Shown("Group_Awards"));
 		Taps("Btn_GoBack", "Btn_Quit");
@@ -55,8 +57,8 @@ public class MenuTests
 	[InlineData("Btn_Play,Btn_Missions,MissionA", "Group_Missions")]
 	[InlineData("Btn_Play,Btn_Survival", "Group_Play")]
 	[InlineData("Btn_Play,Btn_Multiplayer", "Group_Play")]
-	[InlineData("Btn_Play,Btn_Multiplayer,Btn_Online", "Group_Play")]
-	public void GoBackLeadsEachScreenToItsParentAndTheMultiplayerScreensOnToPlay(string path, string parent)
+	[InlineData("Btn_Play,Btn_Multiplayer,Btn_Online", "Group_MultiplayerType")]
+	public void GoBackLeadsEachScreenToItsParent(string path, string parent)
 	{
 		Boot();
 		Taps(path.Split(','));
@@ -169,7 +171,7 @@ public class MenuTests
 		Taps("Btn_Play", "Btn_Multiplayer", "Btn_Online", "Btn_Raptor");
 		Assert.True(Shown("RaptorBtnGlowMPO"));
 		Assert.Equal(2, LSM.Vehicle);
-		Taps("Btn_GoBack", "Btn_Missions", "MissionA", "Btn_Raptor", "Btn_Camo", "Btn_GoBack", "MissionA");
+		Taps("Btn_GoBack", "Btn_GoBack", "Btn_Missions", "MissionA", "Btn_Raptor", "Btn_Camo", "Btn_GoBack", "MissionA");
 		Assert.Equal((1, 1), (LSM.Vehicle, LSM.CamoTex));
 		Assert.True(Shown("F16BtnGlowM"));
 		Assert.False(Shown("RaptorBtnGlowM"));

@@ -50,14 +50,17 @@ public class ProfileTests
 		profile.UpdateLevel(2, 50, 2);
 		Assert.Equal(new[] { 120, 50 }, profile.LevelRecordScore);
 		Assert.Equal(new[] { 9, 2 }, profile.LevelRecordKills);
+		profile.UpdateLevel(3, 1, 0);	// below the level's index: the new entry starts from 0
+		Assert.Equal(new[] { 120, 50, 1 }, profile.LevelRecordScore);
+		Assert.Equal(new[] { 9, 2, 0 }, profile.LevelRecordKills);
 	}
 
 	[Fact]
-	public void AnEmptyProfileCountsAsOneLevelWithScoreZero()
+	public void AnEmptyProfileHoldsNoLevel()
 	{
 		var profile = Profile(null);
-		Assert.Equal(1, profile.LevelComplete);
+		Assert.Equal(0, profile.LevelComplete);
 		Assert.Equal(0, profile.TotalScore);
-		Assert.Equal(new[] { 0 }, profile.LevelRecordScore);
+		Assert.Empty(profile.LevelRecordScore);
 	}
 }

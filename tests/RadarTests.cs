@@ -60,6 +60,21 @@ public class RadarTests
 	}
 
 	[Fact]
+	public void AnEnemyBehindAndToOneSideGetsItsArrowOnThatSide()
+	{
+		Demo(1);
+		var enemy = GameObject.FindGameObjectsWithTag("Enemy").Single();
+		foreach (var (x, edge) in new[] { (80, "770"), (-80, "0") })
+		{
+			enemy.transform.position = new Vector3(x, 0, -50);	// behind the camera; its arrow aims 20 above it
+			Host.Command("wait 0.02");
+			var xy = Arrows().Single().Split(' ').Last().Split(',');
+			Assert.Equal(edge, xy[0]);
+			Assert.InRange(float.Parse(xy[1]), 100, 224);	// above the middle row (225)
+		}
+	}
+
+	[Fact]
 	public void ButtonsStepBlindSpotAndDistanceByRoundedTenthsAndSizeByTwo()
 	{
 		var r = Demo(0);
