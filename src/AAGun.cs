@@ -64,17 +64,17 @@ public class AAGun : MonoBehaviour
 		UnityEngine.Random.seed = UnityEngine.Random.Range(0, 200);
 		// The int overload excludes the upper bound, so num is a whole number from 1 to 11.
 		float num = UnityEngine.Random.Range(1, 12);
-		if (num < 3)
+		if (num <= 3)
 		{
 			PM.GetMuzzleFlash(gmuzspot1.transform);
 			firespot = gmuzspot1;
 		}
-		if (num > 3 && num < 6)
+		if (num > 3 && num <= 6)
 		{
 			PM.GetMuzzleFlash(gmuzspot2.transform);
 			firespot = gmuzspot2;
 		}
-		if (num > 6 && num < 9)
+		if (num > 6 && num <= 9)
 		{
 			PM.GetMuzzleFlash(gmuzspot3.transform);
 			firespot = gmuzspot3;

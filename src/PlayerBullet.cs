@@ -122,9 +122,7 @@ public class PlayerBullet : MonoBehaviour {
 			PM.GetBulletHit(transform);
 			Deactive();
 		}
-		
-		// A "Ground" hit also meets the check above, so it calls GetBulletHit and Deactive twice.
-		if(other.transform.tag == "Ground" || other.transform.tag == "Ocean" || other.transform.tag == "EnemyBoat") {
+		else if(other.transform.tag == "Ground" || other.transform.tag == "Ocean" || other.transform.tag == "EnemyBoat") {
 			PM.GetBulletHit(transform);
 			Deactive();
 		}

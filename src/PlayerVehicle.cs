@@ -147,15 +147,15 @@ public class PlayerVehicle : MonoBehaviour {
 		if(firingbullets== FireBullets && SelectedWeapon == Bullets){
 			Instantiate(SelectedWeapon,BulletSpawnPoint.transform.position,BulletSpawnPoint.transform.rotation);
 			yield return new WaitForSeconds(0.15f);
-			if(bulletsfirecount<=1){
+			if(bulletsfirecount>=1){
 				Instantiate(SelectedWeapon,BulletSpawnPoint.transform.position,BulletSpawnPoint.transform.rotation);
 				yield return new WaitForSeconds(0.15f);
 			}
-			if(bulletsfirecount<=2){
+			if(bulletsfirecount>=2){
 				Instantiate(SelectedWeapon,BulletSpawnPoint.transform.position,BulletSpawnPoint.transform.rotation);
 				yield return new WaitForSeconds(0.15f);
 			}
-			if(bulletsfirecount<=3){
+			if(bulletsfirecount>=3){
 				Instantiate(SelectedWeapon,BulletSpawnPoint.transform.position,BulletSpawnPoint.transform.rotation);
 				yield return new WaitForSeconds(0.15f);
 			}
@@ -177,7 +177,7 @@ public class PlayerVehicle : MonoBehaviour {
 				// running add 0.25 each, lengthening the burst.
 				bulletsfirecount+=0.2f;
 				StartCoroutine("GunFire");
-			}if(firingbullets == true && bulletsfirecount>0){
+			}else if(firingbullets == true && bulletsfirecount>0){
 			bulletsfirecount+=0.25f;
 			}
 			bulletsfired+=1;

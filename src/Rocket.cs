@@ -138,7 +138,7 @@ public class Rocket : MonoBehaviour
             Deactive();
         }
         // Ocean, EnemyBoat and Player contacts detonate without sending damage.
-        if (other.transform.tag == "Ground" || other.transform.tag == "Ocean" || other.transform.tag == "EnemyBoat" || other.transform.tag == "Player") {
+        else if (other.transform.tag == "Ground" || other.transform.tag == "Ocean" || other.transform.tag == "EnemyBoat" || other.transform.tag == "Player") {
             PM.GetExplosion(transform);
             Deactive();
         }

@@ -143,22 +143,22 @@ public class WeaponSystem : MonoBehaviour
 				}
 				if (hit.transform.tag == "Enemy")
 				{
-					GameObject hitea = (GameObject) Instantiate (metalHit, hit.transform.position, hit.transform.rotation);
+					GameObject hitea = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
 					Destroy(hitea, 1.8f);
 				}
 				if (hit.transform.tag == "Ocean")
 				{
-					GameObject hitea = (GameObject) Instantiate (waterSplash, hit.transform.position, hit.transform.rotation);
+					GameObject hitea = (GameObject) Instantiate (waterSplash, hit.point, hit.transform.rotation);
 					Destroy(hitea, 1);
 				}
 				if (hit.transform.tag == "Ground")
 				{
-					GameObject hitea = (GameObject) Instantiate (dirtHit, hit.transform.position, hit.transform.rotation);
+					GameObject hitea = (GameObject) Instantiate (dirtHit, hit.point, hit.transform.rotation);
 					Destroy(hitea, 0.8f);
 				}
 				if (hit.transform.tag == "EnemyBoat")
 				{
-					GameObject hitea = (GameObject) Instantiate (metalHit, hit.transform.position, hit.transform.rotation);
+					GameObject hitea = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
 					Destroy(hitea, 0.7f);
 				}
 			}

@@ -38,8 +38,8 @@ public class Weaponry : MonoBehaviour
 		if (IRFlare == checkLimit && IRFlareAmmo > 0)
 		{
 			PM.GetIRFlare(DropSpot.transform);
+			IRFlareAmmo -= 1;
 		}
-		IRFlareAmmo -= 1;
 		return;
 	}
 
@@ -176,7 +176,7 @@ public class Weaponry : MonoBehaviour
 		}
 		if (num > 5)
 		{
-			var transform2 = PM.GetMissile(RocketSpawn2.transform);
+			var transform2 = PM.GetRocket(RocketSpawn2.transform);
 			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform2.transform.GetComponent<Collider>());
 		}
 		return;

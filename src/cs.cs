@@ -123,9 +123,9 @@ public void Torpedo(){
 	
 	TorpedoObject.active = false;
 	TorpedoSplash.active = true;
+    // A surface torpedo then runs for 50 seconds of lifetime, counted from its first touch of the water.
+    if(!torpedo) lifetime = 50;
     torpedo = true;
-    // A surface torpedo then runs for 50 seconds of lifetime.
-    lifetime = 50;
     
     Vector3 position = gameObject.transform.position;
     // Pins the torpedo to the water surface at y = 0.

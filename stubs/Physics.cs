@@ -94,6 +94,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
+		public Vector3 point;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
@@ -185,7 +186,7 @@ namespace UnityEngine
 			{
 				if (c.Hits(origin, 0)) continue;	// as in Unity, a collider around the origin is not hit
 				float? t = c.Cast(ray);
-				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c }; }
+				if (t.HasValue && t.Value <= best) { best = t.Value; hit = new RaycastHit { collider = c, point = origin + ray.direction * t.Value }; }
 			}
 			return hit.collider != null;
 		}

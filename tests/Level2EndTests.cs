@@ -56,8 +56,8 @@ public class Level2EndTests
 		var enemy = Wave(1).Single();
 		enemy.transform.position = new Vector3(0, 14.5f, -40);	// flown into the guns, as its absent flight AI would
 		Taps("SelectBullets");
-		Host.Tap(Host.Find("FireWeapon"));
-		Engine.Run(1);
+		Host.Command("hold FireWeapon 1.6");	// one round a tap until held fire builds the burst
+		Engine.Run(3);	// the last tap's cooldown runs out at a tenth
 		var gm = GM;
 		Assert.Equal((100, 1), (gm.currentScore, gm.currentKills));
 		Assert.False(enemy.active);

@@ -49,7 +49,7 @@ public class Level2WeaponsTests
 	{
 		Start();
 		Fire("Bullets");
-		Assert.Equal(4, GameObject.FindObjectsOfType(typeof(PlayerBullet)).Length);
+		Assert.Single(GameObject.FindObjectsOfType(typeof(PlayerBullet)));	// a tap starts a burst of one
 		Assert.Equal(1, PV.bulletsfired);
 		Assert.False(WC.Reloading);
 
@@ -73,6 +73,18 @@ public class Level2WeaponsTests
 		Assert.Equal(-108f, Up(PM.IR).Single().position.z);
 		Assert.Equal((1, 1, 1), (PV.rocketsfired, PV.torpedofired, PV.counterfired));
 		Assert.Contains("weapons: fired bullets 1/30 rockets 1/8 missiles 0/4 torpedoes 1/2 flares 1/6, reloading True", Host.Show());
+	}
+
+	[Fact]
+	public void HeldFireLengthensTheGunsBurst()
+	{
+		Start();
+		Host.Tap("SelectBullets");
+		Host.Command("hold FireWeapon 4");
+		Engine.Run(1);
+		Host.Tap("FireWeapon");
+		Engine.Run(0.1f);
+		Assert.Equal(2, GameObject.FindObjectsOfType(typeof(PlayerBullet)).Length);	// a tap alone fires one (J13)
 	}
 
 	[Theory]
@@ -194,12 +206,12 @@ public class Level2WeaponsTests
 		var plane = Unit(PM.GetEnemy1, () => PM.E1, 0, 14.5f, 0);
 		var boat = Unit(PM.GetPatrolBoat, () => PM.PB, 0, 0, -40);
 		Fire("Bullets");
-		Engine.Run(0.6f);
-		Assert.Equal(100, HP(plane));
+		Engine.Run(0.2f);
+		Assert.Equal(175, HP(plane));
 		Assert.NotEmpty(Up(PM.BH));
 		Fire("Rocket");
 		Engine.Run(1.5f);
-		Assert.Equal(50, HP(plane));
+		Assert.Equal(125, HP(plane));
 		Assert.Empty(Up(PM.R));
 		Fire("Torpedo");
 		Engine.Run(3);
@@ -211,6 +223,18 @@ public class Level2WeaponsTests
 		Assert.Single(Up(PM.BE));
 		Assert.False(lsm.NuclearTorpedo);
 		Assert.Null(Host.Find("Nuke(Clone)"));
+	}
+
+	[Fact]
+	public void ATorpedoOnTheSeaRunsOutItsLifetimeAndReturnsToThePool()
+	{
+		Start();
+		Fire("Torpedo");
+		var torpedo = Up(PM.T).Single().GetComponent<cs>();
+		Engine.Run(2);
+		Assert.True(torpedo.torpedo);
+		Engine.Run(48);
+		Assert.False(torpedo.gameObject.active);
 	}
 
 	[Fact]
@@ -290,6 +314,30 @@ public class Level2WeaponsTests
 		Assert.False(missile.gameObject.active);
 		Assert.Equal(0, HP(jet));
 		Assert.Empty(Up(PM.M));
+	}
+
+	[Fact]
+	public void AnEnemyMissileTurnsOntoTheHeliByDegrees()
+	{
+		Start(vehicle: 3);
+		var heli = Host.Find("Heli");
+		var enemy = Unit(PM.GetEnemy1, () => PM.E1, 150, 14.5f, -100);
+		enemy.SendMessage("GotTarget", heli);
+		Engine.Frame();
+		var missile = Up(PM.M).Single();
+		Engine.Frame();
+		Assert.InRange(Vector3.Angle(missile.forward, heli.transform.position - missile.position), 30, 90);	// not snapped onto it from 150 away
+	}
+
+	[Fact]
+	public void EnemyRocketsAreRockets()
+	{
+		Start();
+		var ws = new[] { -60, -20, 20, 60 }.Select(x => Unit(PM.GetEnemy2, () => PM.E2, x, 14.5f, 150, 180).GetComponent<Weaponry>()).ToArray();
+		foreach (var w in ws) { w.MissileAmmo = 0; w.gameObject.SendMessage("GotTarget", Jet); }
+		Engine.Frame();
+		Assert.Equal((4, 0), (Up(PM.R).Length, Up(PM.M).Length));
+		Assert.All(ws, w => Assert.Equal(3, w.RocketAmmo));
 	}
 
 	[Theory]

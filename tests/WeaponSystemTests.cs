@@ -101,7 +101,7 @@ public class WeaponSystemTests
 		hit.transform.position = new Vector3(0, 0, 50);
 		hit.AddComponent<BoxCollider>().size = new Vector3(10, 10, 10);
 		w.ShootMachineGun();
-		Assert.Equal(hit.transform.position, Clones(effect).Single().transform.position);
+		Assert.Equal(45, Clones(effect).Single().transform.position.z, 3);	// where the ray meets the box, not its centre
 		Engine.Run(life - 0.1f);
 		Assert.Single(Clones(effect));
 		Engine.Run(0.2f);
