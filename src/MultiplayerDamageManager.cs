@@ -30,10 +30,11 @@ public class MultiplayerDamageManager : UnityEngine.MonoBehaviour
         original_HP = HP;
     }
 
-    public virtual void Damage(int damage, UnityEngine.GameObject owner)
+    [UnityEngine.RPC]
+    public virtual void Damage(int damage, UnityEngine.NetworkViewID owner)
     {
-        // Only negative HP stops a hit. A hit at exactly 0 is still processed.
-        if (HP < 0)
+        // A dead object (HP 0 or below) takes no more hits.
+        if (HP <= 0)
         {
             return;
         }
@@ -47,14 +48,14 @@ public class MultiplayerDamageManager : UnityEngine.MonoBehaviour
         {
             // Awards the kill to the attacker. DontRequireReceiver avoids an error when owner has
             // no UpdateScore.
-            owner.BroadcastMessage("UpdateScore", 1, UnityEngine.SendMessageOptions.DontRequireReceiver);
+            UnityEngine.NetworkView.Find(owner).gameObject.BroadcastMessage("UpdateScore", 1, UnityEngine.SendMessageOptions.DontRequireReceiver);
             Dead();
         }
     }
 
     public virtual void Damage(int damage)
     {
-        if (HP < 0)
+        if (HP <= 0)
         {
             return;
         }

@@ -104,7 +104,7 @@ public class MultiplayerGameManager : MonoBehaviour
                 {
                     rankings.RemoveAt(index);
                     rankings.Sort();
-                    networkView.RPC("RefreshRankings", RPCMode.Others, rankings);
+                    networkView.RPC("RefreshRankings", RPCMode.Others, string.Join(",", rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
                     break;
                 }
 
@@ -114,9 +114,13 @@ public class MultiplayerGameManager : MonoBehaviour
     }
 
     [RPC]
-    public virtual void RefreshRankings(List<MultiplayerScore> r)
+    public virtual void RefreshRankings(string r)
     {
-        rankings = r;
+        // r lists the ranked players in order (an RPC cannot carry the list): each is looked up here.
+        rankings = new List<MultiplayerScore>();
+        foreach (string o in r.Split(','))
+            foreach (MultiplayerScore s in FindObjectsOfType(typeof(MultiplayerScore)))
+                if (s.Owner.ToString() == o) rankings.Add(s);
     }
 
     public virtual void Start()
@@ -231,12 +235,12 @@ public class MultiplayerGameManager : MonoBehaviour
         yield return new WaitForSeconds(spawnDelay);
         try
         {
-            foreach (NetworkPlayer p in SpawnList)
+            foreach (NetworkPlayer p in SpawnList.ToArray())
             {
                 RandomSpawn();
                 GameObject spawnedplayer = (GameObject)Network.Instantiate(playerPrefab, RndmT.transform.position, RndmT.transform.rotation, 0);
                 spawnedplayer.networkView.RPC("SetOwner", RPCMode.All, p);
-                SpawnList.RemoveAt(index);
+                SpawnList.Remove(p);
                 SpawnList.Sort();
                 index++;
             }

@@ -13,7 +13,7 @@ public class MultiplayerManager : MonoBehaviour {
 	public string gameName;
 	
 	private bool isRefreshingHostList = false;
-	private HostData[] hostList;
+	private HostData[] hostList = new HostData[0];
 	
 	public GameObject playerPrefab;
 	public GameObject PersistentParent;

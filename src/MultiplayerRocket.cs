@@ -40,9 +40,8 @@ public class MultiplayerRocket : MonoBehaviour {
     }
     [RPC]
     public virtual void HitDestroyed() {
-        if (explosive)
-            Explode();
-            Destroyed();
+        // Destroyed spawns the explosion of an explosive rocket.
+        Destroyed();
     }
     [RPC]
     public virtual Transform SyncPosition() {
@@ -70,7 +69,7 @@ public class MultiplayerRocket : MonoBehaviour {
         if (Network.isServer)
             if (other.transform.tag == "Player" || other.transform.tag == "Enemy")
                 if (Owner != other.transform.parent.gameObject) {
-                    other.transform.parent.transform.networkView.RPC("Damage", RPCMode.All, Damage, Owner);
+                    other.transform.parent.transform.networkView.RPC("Damage", RPCMode.All, Damage, Owner.networkView.viewID);
                     networkView.RPC("HitDestroyed", RPCMode.All);
                 }
     }

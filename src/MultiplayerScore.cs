@@ -47,12 +47,12 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 	[RPC]
 	public virtual void GetRankings()
 	{
-		networkView.RPC("RefreshRankings", RPCMode.Others, GM.rankings);
+		networkView.RPC("RefreshRankings", RPCMode.Others, string.Join(",", GM.rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
 	}
 	[RPC]
-	public virtual void RefreshRankings(List<MultiplayerScore> r)
+	public virtual void RefreshRankings(string r)
 	{
-		GM.rankings = r;
+		GM.RefreshRankings(r);
 	}
 
 	public virtual void Destroyed(bool explode)
@@ -248,7 +248,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 				// Rank is the zero-based position in the sorted list.
 				rank = counter;
 				ScoreGui.BroadcastMessage("DisplayScore", rank);
-				networkView.RPC("RefreshRankings", RPCMode.Server, GM.rankings);
+				networkView.RPC("RefreshRankings", RPCMode.Server, string.Join(",", GM.rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
 				
 
 			}
@@ -334,8 +334,7 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 	[RPC]
 	public virtual void HitDestroyed()
 	{
-		if(explosive)
-			Explode();
+		// Destroyed spawns the explosion of an explosive missile.
 		Destroyed();
 	}
 	
@@ -375,7 +374,7 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 				// launched it; the collider must have a parent.
 				if(Owner != other.transform.parent.gameObject){
 
-					other.transform.parent.networkView.RPC("Damage", RPCMode.All, Damage, Owner); 
+					other.transform.parent.networkView.RPC("Damage", RPCMode.All, Damage, Owner.networkView.viewID); 
 					networkView.RPC("HitDestroyed",RPCMode.All);
 				}
 				
@@ -411,9 +410,10 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 								warningsent = true;
 						}
 						// WarningOff is sent every step while the target is beyond 200, not just
-						// once.
+						// once; closing in again sends WarningOn again.
 						if(distance > 200){
 							Camera.main.BroadcastMessage("WarningOff",gameObject, SendMessageOptions.DontRequireReceiver);
+							warningsent = false;
 						}
 				}
 				if(target && target.tag == "Enemy"){
@@ -437,7 +437,7 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 					Explode();
 					
 					if(target.transform.gameObject.tag == "PlayerHeli" || target.transform.gameObject.tag == "Enemy" || target.transform.gameObject.tag == "Player"){
-						target.transform.networkView.RPC("Damage", RPCMode.All, Damage, Owner); 
+						target.transform.parent.networkView.RPC("Damage", RPCMode.All, Damage, Owner.networkView.viewID); 
 						networkView.RPC("HitDestroyed",RPCMode.All);
 
 					}
@@ -560,8 +560,7 @@ public class Multiplayer_IRFlare : MonoBehaviour {
 	public virtual void HitDestroyed()
 	{
 		
-		if(explosive)
-			Explode();
+		// Destroyed spawns the explosion of an explosive flare.
 		Destroyed();
 	}
 	
@@ -578,6 +577,7 @@ public class Multiplayer_IRFlare : MonoBehaviour {
 		
 	}
 	
+	[RPC]
 	public virtual void Destroyed()
 	{
 	

@@ -50,26 +50,39 @@ namespace UnityEngine
 		internal bool instantiated;
 		public bool isMine { get { return owner == Network.player; } }
 
+		/// <summary>The argument types an RPC can carry; with any other, Unity sends nothing and logs an error.</summary>
+		static readonly Type[] sendable = { typeof(int), typeof(float), typeof(bool), typeof(string), typeof(NetworkPlayer), typeof(NetworkViewID), typeof(Vector3), typeof(Quaternion) };
+		static bool Sendable(string name, object[] args)
+		{
+			var bad = (args ?? new object[0]).FirstOrDefault(a => a != null && !sendable.Contains(a.GetType()));
+			if (bad != null) Debug.LogError("RPC " + name + " failed: " + bad.GetType().Name + " is not a valid RPC parameter");
+			return bad == null;
+		}
+
+		public static NetworkView Find(NetworkViewID viewID) { return Network.Views().FirstOrDefault(v => v.viewID.id == viewID.id); }
+
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
+			if (!Sendable(name, args)) return;
 			if (mode == RPCMode.All || mode == RPCMode.Server && Network.isServer) Run(name, args);
 			else Debug.Log("RPC " + name + " sent to " + mode.ToString().ToLower());
 		}
 
 		public void RPC(string name, NetworkPlayer target, params object[] args)
 		{
+			if (!Sendable(name, args)) return;
 			if (target == Network.player) Run(name, args);
 			else Debug.Log("RPC " + name + " sent to player " + target);
 		}
 
-		/// <summary>Calls the method on every script of this object, picked by argument count.</summary>
+		/// <summary>Calls the [RPC] method on every script of this object, picked by argument count.</summary>
 		void Run(string name, object[] args)
 		{
 			args = args ?? new object[0];
 			bool found = false;
 			foreach (var b in gameObject.components.OfType<MonoBehaviour>().ToList())
 			{
-				if (b.destroyed) continue;
+				if (b.destroyed || !(Engine.Find(b.GetType(), name, args.Length)?.IsDefined(typeof(RPC), true) ?? false)) continue;
 				if (Engine.Call(b, name, args)) found = true;
 			}
 			if (!found) Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + gameObject.name + "'");
@@ -187,7 +200,7 @@ namespace UnityEngine
 			try { serverPart(); } finally { peer = was; }
 		}
 
-		static IEnumerable<NetworkView> Views()
+		internal static IEnumerable<NetworkView> Views()
 		{
 			return Engine.Scene.ToList().SelectMany(g => g.components.OfType<NetworkView>()).Where(v => !v.destroyed).ToList();
 		}

@@ -57,6 +57,7 @@ public class MultiplayerTests
 		Engine.Run(5);
 		Assert.Equal("No", Sprite("MultiplayerTick"));
 		Assert.Null(Host.Find("Btn_QuickJoin"));
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception"));
 		Host.Tap("Btn_StartServer");
 		Engine.Run(0.6f);
 		Assert.Equal(3, Application.loadedLevel);
@@ -181,7 +182,7 @@ public class MultiplayerTests
 		Assert.Equal(Vector3.zero, other.transform.position);
 
 		// The other's rocket hits: the own aircraft explodes, the respawning screen shows, then it comes back.
-		me.networkView.RPC("Damage", RPCMode.All, 100, other.gameObject);
+		me.networkView.RPC("Damage", RPCMode.All, 100, other.networkView.viewID);
 		Engine.Frame();
 		Assert.Equal(1, other.score);
 		Assert.Same(other, Players().Single());
@@ -236,6 +237,19 @@ public class MultiplayerTests
 		Assert.Same(Mine(), Players().Single());
 	}
 
+	/// <summary>A player who joins while another waits to be spawned is spawned with that one.</summary>
+	[Fact]
+	public void PlayersWaitingTogetherAreSpawnedTogether()
+	{
+		HostLan();
+		Host.Command("join");
+		Engine.Run(GM.spawnDelay - 1);
+		Host.Command("join");
+		Engine.Run(1.1f);
+		Assert.Empty(GM.SpawnList);
+		Assert.Equal(3, Players().Length);
+	}
+
 	[Fact]
 	public void RankingsPutTheHighestScoreFirstAndDropALeavingPlayer()
 	{
@@ -251,6 +265,8 @@ public class MultiplayerTests
 		me.UpdateScore(3);
 		Assert.Equal(new[] { others[0], me, others[1] }, GM.rankings);
 		Assert.Equal(1, gui.Score);
+		Assert.True(Logged("RPC RefreshRankings sent to others"));
+		Assert.False(Logged("is not a valid RPC parameter"));
 		me.UpdateScore(3);
 		Assert.Equal(new[] { me, others[0], others[1] }, GM.rankings);
 		Assert.Equal(0, gui.Score);
@@ -260,13 +276,14 @@ public class MultiplayerTests
 		Assert.True(Logged("RPC RefreshRankings sent to others"));
 	}
 
-	/// <summary>The RPCs no script calls: SetupVehicle through VehicleSetupManager, UpdateSpawnInfo and SetupGame.</summary>
+	/// <summary>The RPCs no script calls: SetupVehicle through VehicleSetupManager, UpdateSpawnInfo and SetupGame (whose
+	/// GameObject and list arguments no RPC can carry).</summary>
 	[Fact]
 	public void UncalledRpcsSetUpAVehicleChangeTheSpawnPrefabAndSendTheGame()
 	{
 		HostLan();
 		var me = Mine();
-		GM.networkView.RPC("SetupVehicle", RPCMode.All, 2, me.gameObject);
+		GM.SetupVehicle(2, me.gameObject);
 		Assert.True(me.Raptor.active && me.pm.enabled);
 		Assert.False(me.F16.active || me.Heli.active || me.hm.enabled);
 		Assert.False(me.GetComponent<VehicleSetupManager>().enabled);
@@ -274,13 +291,13 @@ public class MultiplayerTests
 
 		var variant = (GameObject)Object.Instantiate(GM.playerPrefab, Vector3.zero, Quaternion.identity);
 		variant.name = "Variant";
-		GM.networkView.RPC("UpdateSpawnInfo", RPCMode.All, Engine.Prefab(variant), 3);
+		GM.UpdateSpawnInfo(Engine.Prefab(variant), 3);
 		Assert.Equal("Variant(Clone)", Join().gameObject.name);
 
 		GM.players.Add(me.gameObject);
 		GM.SetupGame();
-		Assert.True(Logged("RPC SpawnPlayer sent to others"));
-		Assert.True(Logged("RPC UpdatePlayerList sent to others"));
+		Assert.True(Logged("RPC SpawnPlayer failed: GameObject is not a valid RPC parameter"));
+		Assert.True(Logged("RPC UpdatePlayerList failed: List`1 is not a valid RPC parameter"));
 	}
 
 	// ---- J24 flying and controls ----
@@ -367,7 +384,7 @@ public class MultiplayerTests
 		Engine.Run(1.1f);
 		Assert.Equal(50, hp.HP);
 		Assert.Equal(100, me.GetComponent<MultiplayerDamageManager>().HP);
-		Assert.NotNull(Host.Find("Explosion(Clone)"));
+		Assert.Single(GameObject.FindObjectsOfType(typeof(Multiplayer_Explode)));
 
 		Aim(me, new Vector3(0, 30, -30), Vector3.zero);
 		Host.Tap("FireWeapon");
@@ -376,6 +393,10 @@ public class MultiplayerTests
 		Assert.Equal(new[] { me }, GM.rankings);
 		// The other copy is told Destroyed; its own peer removes it (here the copy has no game manager).
 		Assert.True(Logged("MultiplayerScore.Destroyed"));
+		// Until then the wreck takes no more hits.
+		other.networkView.RPC("Damage", RPCMode.All, 50, me.networkView.viewID);
+		Assert.Equal(0, hp.HP);
+		Assert.Equal(1, me.score);
 		Engine.Run(2);
 		Assert.Null(Host.Find("Explosion(Clone)"));
 	}
@@ -407,6 +428,28 @@ public class MultiplayerTests
 		Engine.Frame();
 		var flare = GameObject.FindObjectsOfType(typeof(Multiplayer_IRFlare)).Cast<Multiplayer_IRFlare>().Single();
 		Assert.Same(flare.transform, theirs.GetComponent<Multiplayer_HomingMissile>().target);
+		// The missile reaching the flare's centre removes the flare.
+		theirs.GetComponent<Multiplayer_HomingMissile>().enabled = false;
+		theirs.rigidbody.velocity = Vector3.zero;
+		theirs.transform.position = flare.transform.position;
+		Engine.Frame();
+		Assert.True(flare == null);
+	}
+
+	/// <summary>A missile at its target's centre deals its damage there, to the aircraft the collider belongs to.</summary>
+	[Fact]
+	public void AMissileAtItsTargetsCentreDamagesIt()
+	{
+		HostLan();
+		var me = Mine();
+		var other = Join();
+		var missile = (GameObject)Network.Instantiate(me.pv.Missile, other.pt.transform.position, Quaternion.identity, 1);
+		missile.BroadcastMessage("CreatedBy", me.gameObject);
+		missile.BroadcastMessage("SetTarget", other.pt.transform);
+		Engine.Frame();
+		Assert.Equal(0, other.GetComponent<MultiplayerDamageManager>().HP);
+		Assert.Equal(1, me.score);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("HomingMissile.FixedUpdate") || l.Contains("not a valid RPC parameter"));
 	}
 
 	[Fact]
