@@ -6,9 +6,9 @@ using UnityEngine;
 /// <summary>
 /// Level 2, the mission and survival level: spawning, the jet fly-in sound, GameManager, timer, pools,
 /// the plane and heli groups, the camera with the HUD and the on-screen controls, pause, the carrier
-/// deck, ocean and bounds. SpawnManager's Start seeds Random with the clock, RandomJetFlyInSound's Start
-/// then with the date, and only then does GameManager's Start draw the mission's wave: so the wave and
-/// the spawn spots drawn after it are the same all day for the same commands. GameManager comes before
+/// deck, ocean and bounds. SpawnManager's Start and RandomJetFlyInSound's Start seed Random with the clock
+/// before GameManager's Start draws the mission's wave: so the wave and the spawn spots drawn after it
+/// change from one start to the next. GameManager comes before
 /// the rest, so its Start picks the vehicle group (each vehicle carries its own Player) before the
 /// other scripts start and look for the Player.
 /// The controls come before the vehicle groups, so on the first frame ControlsManager's switch to
@@ -436,6 +436,7 @@ public static partial class Host
 		cm.AudioBtn.Add<SpriteDisplay>();
 		cm.GyroBtn = Control("GyroMenu", pause.MenuLevel);
 		cm.GyroBtn.Add<SpriteDisplay>();
+		Control("Gyro", pause.MenuLevel);
 		pause.GyroLevel = cm.GyroLevel = Make("GyroLevel", "", pause.PauseMenu);
 		Control("Menu", pause.GyroLevel);
 		pause.GyroLevel.active = false;

@@ -10,7 +10,7 @@ public class AIDamageSystem : MonoBehaviour
 
 	public virtual void ApplyDamage( int damage, GameObject killer )
 	{
-		if (HP < 0)
+		if (HP <= 0)
 		{
 			return;
 		}

@@ -331,6 +331,12 @@ public class ControlsManager : MonoBehaviour
             GyroLevel.gameObject.active = false;
         }
 
+        if (button == "Gyro")
+        {
+            GyroLevel.gameObject.active = true;
+            MenuLevel.gameObject.active = false;
+        }
+
         if (button == "Restart")
             Application.LoadLevel(2);
 

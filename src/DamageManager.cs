@@ -33,8 +33,8 @@ public class DamageManager : MonoBehaviour
 
     public virtual void Damage(int damage)
     {
-        // Hits are ignored once HP is below zero.
-        if (HP < 0)
+        // Hits are ignored once HP is zero or below.
+        if (HP <= 0)
             return;
         if (HitSound.Length > 0)
             AudioSource.PlayClipAtPoint(HitSound[UnityEngine.Random.Range(0, HitSound.Length)], transform.position);

@@ -359,8 +359,8 @@ public class GameManager : MonoBehaviour {
 	
 	public virtual void CheckLevelComplete () {
 		// A mission is won only when kills reach the spawned total, the death screen is not up,
-		// and no ship or level-1..3 enemy is still queued; alien counts are not checked here.
-		if (!Survival && currentKills >= SM.TotalUnitsSpawned && !DeathScreen.gameObject.active && SM.BattleshipToSpawn == 0 && SM.SubmarineToSpawn == 0 && SM.PatrolBoatToSpawn == 0 && SM.EnemyLevel1ToSpawn == 0 && SM.EnemyLevel2ToSpawn == 0 && SM.EnemyLevel3ToSpawn == 0) {
+		// and no ship, level-1..3 enemy or alien is still queued.
+		if (!Survival && currentKills >= SM.TotalUnitsSpawned && !DeathScreen.gameObject.active && SM.BattleshipToSpawn == 0 && SM.SubmarineToSpawn == 0 && SM.PatrolBoatToSpawn == 0 && SM.EnemyLevel1ToSpawn == 0 && SM.EnemyLevel2ToSpawn == 0 && SM.EnemyLevel3ToSpawn == 0 && SM.AlienFighterToSpawn == 0 && SM.AlienCruiserToSpawn == 0) {
 			LevelComplete () ;
 			DisplayVictoryScreen () ;
 		}

@@ -10,17 +10,22 @@ public class groundtrigger : MonoBehaviour
 	{
 		triggered = 0;
 	}
+	// Colliders inside this trigger, so an exit clears the flag only when none is left.
+	int inside;
+	
 	/// <summary>
-	/// There is one static flag for all instances. Any exit clears it, even while another collider
-	/// still overlaps.
+	/// There is one static flag for all instances.
 	/// </summary>
 	public virtual void OnTriggerEnter (Collider other) 
 	{
+		inside++;
 		triggered = 1;
 	}
 	
 	public  virtual void OnTriggerExit (Collider other) 
 	{
+		if (--inside > 0)
+			return;
 		triggered = 0;
 	}
 }

@@ -18,6 +18,8 @@ public class OceanCollider : MonoBehaviour {
 		
 		try {
 			player = GameObject.FindWithTag("PlayerJet");
+			if(!player)
+				player = GameObject.FindWithTag("PlayerHeli");
 		} catch (System.Exception e) {
 			player = GameObject.FindWithTag("PlayerHeli");
 		}

@@ -17,7 +17,7 @@ public class RandomJetFlyInSound : MonoBehaviour
 	{
 		//Cast Random number generator 	
 
-		Random.seed = (int)System.DateTime.Today.Ticks;
+		Random.seed = (int)System.DateTime.Now.Ticks;
 		// Integer range gives 1..99, so the last clip covers 76..99, one value fewer than the
 		// others.
 		var i = Random.Range(1, 100);

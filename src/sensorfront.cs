@@ -15,13 +15,19 @@ public class sensorfront : MonoBehaviour
 		iy = 0;
 	}
 	
+	// Colliders inside this trigger, so an exit clears the flag only when none is left.
+	int inside;
+	
 	public  virtual void OnTriggerEnter(Collider other)
 	{
+		inside++;
 		iy = 1;
 		test = 1;
 	}
 	public virtual void OnTriggerExit(Collider other)
 	{
+		if (--inside > 0)
+			return;
 		iy = 0;
 		test = 0;
 	}

@@ -25,7 +25,9 @@ public class Level2EndTests
 		var lsm = Boot(saved);
 		(lsm.Missions, lsm.Survival, lsm.levelToLoad) = (level > 0, level == 0, level);
 		Host.Command("load 2");
-		Engine.Run(0.5f);
+		Engine.Frame();
+		Random.seed = 4;	// as in Level2Tests.Load
+		Engine.Run(0.48f);
 		return GM;
 	}
 
@@ -53,6 +55,7 @@ public class Level2EndTests
 		Boot();
 		Taps("Btn_Play", "Btn_Missions", "MissionA", "Btn_Start");
 		Engine.Run(2.5f);
+		Random.seed = 4;	// as in Play
 		var enemy = Wave(1).Single();
 		enemy.transform.position = new Vector3(0, 14.5f, -40);	// flown into the guns, as its absent flight AI would
 		Taps("SelectBullets");
@@ -136,6 +139,35 @@ public class Level2EndTests
 		Hit(unit, 100);
 		Assert.Equal((100, 1), (gm.currentScore, gm.currentKills));
 		Assert.Contains(pm.OE, e => e.gameObject.active);
+	}
+
+	[Fact]
+	public void AUnitKilledAtExactlyZeroScoresOnce()
+	{
+		var gm = Play(1);
+		var units = Wave(2);
+		var dm = units[0].GetComponent<DamageManager>();
+		dm.MasterObj = new GameObject("Model");
+		dm.MasterObj.transform.parent = units[0].transform;	// a unit that hides only its model on death stays hittable
+		Hit(units[0], 100);
+		Hit(units[0], 50);
+		Assert.Equal((100, 1), (gm.currentScore, gm.currentKills));
+		Assert.False(Shown("VictoryScreen"));
+	}
+
+	[Fact]
+	public void AnAlienMissionIsWonOnlyOnceNoAlienIsStillToCome()
+	{
+		var lsm = Boot();
+		(lsm.AlienInvasion, lsm.AlienInvasionOption, lsm.Missions, lsm.levelToLoad) = (true, true, true, 1);
+		Host.Command("load 2");
+		Engine.Run(0.5f);
+		Get<SpawnManager>("SpawnManager").AlienCruiserToSpawn = 1;
+		Hit(Wave(1, "AlienFighter").Single(), 300);
+		Assert.False(Shown("VictoryScreen"));	// the cruiser is still to come
+		Engine.Run(0.6f);
+		Hit(GameObject.FindGameObjectsWithTag("Enemy").Single(), 600);
+		Assert.True(Shown("VictoryScreen"));
 	}
 
 	[Theory]
@@ -313,6 +345,18 @@ public class Level2EndTests
 	}
 
 	[Fact]
+	public void TheDeckKeepsTheSensorsSetWhenAnotherBodyUnderTheJetLeaves()
+	{
+		Play(1);
+		var unit = Wave(1).Single();
+		unit.transform.position = new Vector3(0, 9.6f, -100);	// sunk into the deck under the jet, as its absent flight AI could
+		Engine.Frame();
+		unit.transform.position = new Vector3(0, 120, 0);
+		Engine.Frame();
+		Assert.Equal((1, 1, 1), (groundtrigger.triggered, sensorfront.iy, sensorrear.ja));
+	}
+
+	[Fact]
 	public void J20_TheDialsRadarAndShadowFollowTheFlight()
 	{
 		Play(1);
@@ -403,6 +447,15 @@ public class Level2EndTests
 		var explosion = Get<PoolingManager>("PoolManager").OE.First(e => e.gameObject.active);
 		Assert.Equal(1, explosion.particleSystem.clears);
 		Assert.True(explosion.particleSystem.isPlaying);
+	}
+
+	[Fact]
+	public void EachStartOfTheLevelDrawsTheFlyInSoundFromAFreshSeed()
+	{
+		Boot();
+		var draws = new float[2];
+		for (int i = 0; i < 2; i++) { Host.Command("load 2"); Engine.Frame(); draws[i] = Random.Range(0f, 1f); }
+		Assert.NotEqual(draws[0], draws[1]);	// a seed from the date alone gave every start of the day the same clip and draws
 	}
 
 	[Theory]

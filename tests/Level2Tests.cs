@@ -21,7 +21,9 @@ public class Level2Tests
 	internal static void Load()
 	{
 		Host.Command("load 2");
-		Engine.Run(1);
+		Engine.Frame();
+		Random.seed = 4;	// the level's scripts seed Random from the clock as they start; the tests draw from a fixed seed
+		Engine.Run(0.98f);
 	}
 
 	static SpawnManager SM { get { return Get<SpawnManager>("SpawnManager"); } }
@@ -56,6 +58,7 @@ public class Level2Tests
 		Assert.Equal(name, GameObject.FindWithTag(tag).name);
 		Assert.Equal(vehicle == 3, Get<PlayerVehicle>("Player").heli);
 		Assert.Equal(name, Host.Find("Player").transform.parent.name);
+		Assert.Equal(-100, Host.Find("OceanCollider").transform.position.z);	// the sea trigger follows the vehicle at the start
 		Assert.False(AudioListener.pause);
 		Assert.False(Get<GameManager>("GameManager").accelero.enabled);
 	}
@@ -278,6 +281,10 @@ public class Level2Tests
 		Host.Tap("GyroMenu");
 		Assert.True(AudioListener.pause && !lsm.Sound && gm.gyro && lsm.Gyro && Get<moveairplane>("F16").Gyro);
 		Assert.Equal("ChangeSprite", Get<SpriteDisplay>("Audio").sprite);
+		Host.Tap("Gyro");
+		Assert.True(Shown("GyroLevel") && !Shown("MenuLevel"));
+		Host.Tap("Menu");
+		Assert.True(Shown("MenuLevel") && !Shown("GyroLevel"));
 		Host.Tap("UnPause");
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("PauseMenu"));
