@@ -81,7 +81,7 @@ public class HomingMissile : MonoBehaviour
                 Camera.main.BroadcastMessage("Warning" , gameObject , SendMessageOptions.DontRequireReceiver);
                 warningsent = true;
             }
-            if (distance < 8 && rand > 5 && (target.tag == "PlayerJet" || target.tag == "PlayerHeli" || target.tag == "Player" || (target.tag == "Enemy" && aliveTimer < timeDrop)))
+            if (distance < 8 && rand > 5 && (target.tag == "PlayerJet" || target.tag == "PlayerHeli" || target.tag == "Player") || (target.tag == "Enemy" && aliveTimer < timeDrop))
             {
                 rigidbody.transform.LookAt(target);
             }

@@ -178,6 +178,19 @@ public class Level2WeaponsTests
 	}
 
 	[Fact]
+	public void APlayerMissileTurnsStraightOntoALockedUnitHighAboveAndAside()
+	{
+		Start(vehicle: 3);
+		var unit = Unit(PM.GetEnemy1, () => PM.E1, -40, 70, 40);
+		Engine.Run(1);
+		Host.Tap("SelectMissile");
+		Assert.Same(unit, TS.target);
+		Host.Tap("FireWeapon");
+		Engine.Run(4);
+		Assert.Equal(100, HP(unit));	// until its drop it looks straight at an enemy it chases, from any distance
+	}
+
+	[Fact]
 	public void ALockNeedsRangeAndConeAndReturnsOnlyTimeToLockAfterItWasLost()
 	{
 		Start();
