@@ -104,7 +104,7 @@ public class MultiplayerGameManager : MonoBehaviour
                 {
                     rankings.RemoveAt(index);
                     rankings.Sort();
-                    networkView.RPC("RefreshRankings", RPCMode.Others, string.Join(",", rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
+                    networkView.RPC("RefreshRankings", RPCMode.Others, RankedOwners());
                     break;
                 }
 
@@ -113,10 +113,16 @@ public class MultiplayerGameManager : MonoBehaviour
         }
     }
 
+    /// <summary>The ranked players' owners in order, as RefreshRankings reads them (an RPC cannot carry the list).</summary>
+    public virtual string RankedOwners()
+    {
+        return string.Join(",", rankings.ConvertAll(e => e.Owner.ToString()).ToArray());
+    }
+
     [RPC]
     public virtual void RefreshRankings(string r)
     {
-        // r lists the ranked players in order (an RPC cannot carry the list): each is looked up here.
+        // r is RankedOwners() of the sender: each owner is looked up here.
         rankings = new List<MultiplayerScore>();
         foreach (string o in r.Split(','))
             foreach (MultiplayerScore s in FindObjectsOfType(typeof(MultiplayerScore)))

@@ -47,7 +47,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 	[RPC]
 	public virtual void GetRankings()
 	{
-		networkView.RPC("RefreshRankings", RPCMode.Others, string.Join(",", GM.rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
+		networkView.RPC("RefreshRankings", RPCMode.Others, GM.RankedOwners());
 	}
 	[RPC]
 	public virtual void RefreshRankings(string r)
@@ -248,7 +248,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 				// Rank is the zero-based position in the sorted list.
 				rank = counter;
 				ScoreGui.BroadcastMessage("DisplayScore", rank);
-				networkView.RPC("RefreshRankings", RPCMode.Server, string.Join(",", GM.rankings.ConvertAll(e => e.Owner.ToString()).ToArray()));
+				networkView.RPC("RefreshRankings", RPCMode.Server, GM.RankedOwners());
 				
 
 			}
