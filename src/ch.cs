@@ -165,7 +165,7 @@ public class ch : MonoBehaviour
 			Total = Total + v;
 		GP.loadMessage = Total;
 		GP.Save();
-		GP.Load();
+		Restart();
 	}
 
 	public void AddLevel(int currentscore, int currentkills)

@@ -56,26 +56,28 @@ public class Level2EndTests
 		Taps("Btn_Play", "Btn_Missions", "MissionA", "Btn_Start");
 		Engine.Run(2.5f);
 		Random.seed = 4;	// as in Play
-		var enemy = Wave(1).Single();
+		var enemy = Wave(1, "EnemyLevel2").Single();	// 200: a record above the tile's Bronze
 		enemy.transform.position = new Vector3(0, 14.5f, -40);	// flown into the guns, as its absent flight AI would
 		Taps("SelectBullets");
-		Host.Command("hold FireWeapon 1.6");	// one round a tap until held fire builds the burst
+		Host.Command("hold FireWeapon 3.6");	// one round a tap until held fire builds the burst; 200 takes eight rounds
 		Engine.Run(3);	// the last tap's cooldown runs out at a tenth
 		var gm = GM;
-		Assert.Equal((100, 1), (gm.currentScore, gm.currentKills));
+		Assert.Equal((200, 1), (gm.currentScore, gm.currentKills));
 		Assert.False(enemy.active);
 		Assert.True(Shown("VictoryScreen") && !Shown("DeathScreen"));
 		Assert.Equal(0.1f, Time.timeScale);
-		Assert.Equal(("D1", "D0", "D0", "D1"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6"), Sprite("KillsNumber6")));
+		Assert.Equal(("D2", "D0", "D0", "D1"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6"), Sprite("KillsNumber6")));
 		Assert.False(Shown("ScoreNumber3") || Shown("KillsNumber5"));
-		Assert.Equal("AwardBronze", Sprite("MedalLabel"));
-		Assert.Contains("gui: label 100 |", Host.Show());
-		Assert.Equal("000100000001", Saved);
+		Assert.Equal("AwardSilver", Sprite("MedalLabel"));
+		Assert.Contains("gui: label 200 |", Host.Show());
+		Assert.Equal("000200000001", Saved);
 
 		Taps("BackToMenu");
 		Engine.Run(1);
-		Taps("Btn_Play", "Btn_Missions", "MissionA");
-		Assert.Equal(("D1", "D0", "D0"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6")));
+		Taps("Btn_Play", "Btn_Missions");
+		Assert.Equal((1, "Bronze"), (Get<ch>("GP").LevelComplete, Sprite("MissionA")));	// as a new start reads the saved profile
+		Taps("MissionA");
+		Assert.Equal(("D2", "D0", "D0"), (Sprite("ScoreNumber4"), Sprite("ScoreNumber5"), Sprite("ScoreNumber6")));
 	}
 
 	[Theory]
