@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class JetLight : MonoBehaviour

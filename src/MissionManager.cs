@@ -262,7 +262,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             // Numbers 1 and 2 are hidden. A score of seven or more digits matches none of these
             // branches, so all six objects stay on with their old sprites.
             if ((scoreText.Length == 1)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", ((object)(scoreText[0])))));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[0]);
                 this.ScoreNumber5.active = false;
                 this.ScoreNumber4.active = false;
                 this.ScoreNumber3.active = false;
@@ -270,44 +270,44 @@ public class MissionManager : UnityEngine.MonoBehaviour {
                 this.ScoreNumber1.active = false;
             }
             if ((scoreText.Length == 2)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[1].ToString())));
-                this.ScoreNumber5.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[0].ToString())));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[1].ToString());
+                this.ScoreNumber5.BroadcastMessage("ChangeSpriteD" + scoreText[0].ToString());
                 this.ScoreNumber4.active = false;
                 this.ScoreNumber3.active = false;
                 this.ScoreNumber2.active = false;
                 this.ScoreNumber1.active = false;
             }
             if ((scoreText.Length == 3)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[2].ToString())));
-                this.ScoreNumber5.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[1].ToString())));
-                this.ScoreNumber4.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[0].ToString())));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[2].ToString());
+                this.ScoreNumber5.BroadcastMessage("ChangeSpriteD" + scoreText[1].ToString());
+                this.ScoreNumber4.BroadcastMessage("ChangeSpriteD" + scoreText[0].ToString());
                 this.ScoreNumber3.active = false;
                 this.ScoreNumber2.active = false;
                 this.ScoreNumber1.active = false;
             }
             if ((scoreText.Length == 4)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[3].ToString())));
-                this.ScoreNumber5.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[2].ToString())));
-                this.ScoreNumber4.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[1].ToString())));
-                this.ScoreNumber3.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[0].ToString())));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[3].ToString());
+                this.ScoreNumber5.BroadcastMessage("ChangeSpriteD" + scoreText[2].ToString());
+                this.ScoreNumber4.BroadcastMessage("ChangeSpriteD" + scoreText[1].ToString());
+                this.ScoreNumber3.BroadcastMessage("ChangeSpriteD" + scoreText[0].ToString());
                 this.ScoreNumber2.active = false;
                 this.ScoreNumber1.active = false;
             }
             if ((scoreText.Length == 5)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[4].ToString())));
-                this.ScoreNumber5.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[3].ToString())));
-                this.ScoreNumber4.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[2].ToString())));
-                this.ScoreNumber3.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[1].ToString())));
-                this.ScoreNumber2.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[0].ToString())));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[4].ToString());
+                this.ScoreNumber5.BroadcastMessage("ChangeSpriteD" + scoreText[3].ToString());
+                this.ScoreNumber4.BroadcastMessage("ChangeSpriteD" + scoreText[2].ToString());
+                this.ScoreNumber3.BroadcastMessage("ChangeSpriteD" + scoreText[1].ToString());
+                this.ScoreNumber2.BroadcastMessage("ChangeSpriteD" + scoreText[0].ToString());
                 this.ScoreNumber1.active = false;
             }
             if ((scoreText.Length == 6)) {
-                this.ScoreNumber6.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[5].ToString())));
-                this.ScoreNumber5.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[4].ToString())));
-                this.ScoreNumber4.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[3].ToString())));
-                this.ScoreNumber3.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[2].ToString())));
-                this.ScoreNumber2.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[1].ToString())));
-                this.ScoreNumber1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", scoreText[0].ToString())));
+                this.ScoreNumber6.BroadcastMessage("ChangeSpriteD" + scoreText[5].ToString());
+                this.ScoreNumber5.BroadcastMessage("ChangeSpriteD" + scoreText[4].ToString());
+                this.ScoreNumber4.BroadcastMessage("ChangeSpriteD" + scoreText[3].ToString());
+                this.ScoreNumber3.BroadcastMessage("ChangeSpriteD" + scoreText[2].ToString());
+                this.ScoreNumber2.BroadcastMessage("ChangeSpriteD" + scoreText[1].ToString());
+                this.ScoreNumber1.BroadcastMessage("ChangeSpriteD" + scoreText[0].ToString());
             }
             // A score exactly equal to ScoreForBronze shows the badge but sends no medal, since
             // the tests below use strict comparisons. A score exactly equal to the Silver or Gold
@@ -412,16 +412,16 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             int tensDigit;
             tensDigit = default(int);
             tensDigit = (this.levelGroup - 1);
-            this.MissionAD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionBD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionCD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionDD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionED1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionFD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionGD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionHD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionID1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", tensDigit.ToString())));
-            this.MissionJD1.BroadcastMessage((Boo.Lang.Runtime.RuntimeServices.op_Addition("ChangeSpriteD", this.levelGroup.ToString())));
+            this.MissionAD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionBD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionCD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionDD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionED1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionFD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionGD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionHD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionID1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
+            this.MissionJD1.BroadcastMessage("ChangeSpriteD" + this.levelGroup.ToString());
             this.MissionAD2.BroadcastMessage("ChangeSpriteD1");
             this.MissionBD2.BroadcastMessage("ChangeSpriteD2");
             this.MissionCD2.BroadcastMessage("ChangeSpriteD3");

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class MultiplayerGameManager : MonoBehaviour
@@ -94,7 +92,7 @@ public class MultiplayerGameManager : MonoBehaviour
     [RPC]
     public virtual void RemoveFromRankings(NetworkPlayer p)
     {
-        if (Network.isServer && !RuntimeServices.EqualityOperator(rankings, null))
+        if (Network.isServer && rankings != null)
         {
             int index = 0;
             foreach (object entry in rankings)
