@@ -55,7 +55,7 @@ public class ch : MonoBehaviour
 	{
 		string Total = null;
 		var CurrentNumbers = new List<string>();
-		var mozartwashere = 0;
+		var levelIndex = 0;
 
 		string NumbersUsed = null;
 		string z = null;
@@ -68,97 +68,85 @@ public class ch : MonoBehaviour
 
 			if (NumbersUsed.Length == 1)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 2)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 3)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 4)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 5)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 6)
 			{
-				var y = l.ToString("D6");
-				z = y;
+				z = l.ToString("D6");
 			}
 			print(z);
 			CurrentNumbers.Add(z);
 		}
 		print(NumbersUsed);
-		mozartwashere = 0;
+		levelIndex = 0;
 		foreach (int i in LevelRecordKills)
 		{
 			NumbersUsed = i.ToString();
 			print(NumbersUsed);
 			if (NumbersUsed.Length == 1)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 2)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 3)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 4)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 5)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 
 			if (NumbersUsed.Length == 6)
 			{
-				var y = i.ToString("D6");
-				z = y;
+				z = i.ToString("D6");
 			}
 			print(z);
 			print(NumbersUsed);
 			// A comma goes after every level except the last one.
-			if (CurrentNumbers.Count > mozartwashere + 1)
+			if (CurrentNumbers.Count > levelIndex + 1)
 			{
-				print(CurrentNumbers[mozartwashere]);
-				CurrentNumbers[mozartwashere] = CurrentNumbers[mozartwashere] + z + ",";
+				print(CurrentNumbers[levelIndex]);
+				CurrentNumbers[levelIndex] = CurrentNumbers[levelIndex] + z + ",";
 			}
 			else
 			{
-				CurrentNumbers[mozartwashere] = CurrentNumbers[mozartwashere] + z;
+				CurrentNumbers[levelIndex] = CurrentNumbers[levelIndex] + z;
 			}
 
-			mozartwashere += 1;
+			levelIndex += 1;
 		}
 
 		foreach (string v in CurrentNumbers)
