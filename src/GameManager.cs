@@ -144,13 +144,13 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad < 10 && LSM.levelToLoad >= 5) {
-				for (int I_1 = 0; I_1 < LSM.levelToLoad; I_1++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					if (SM.AlienCruiserToSpawn == 0 || SM.AlienFighterToSpawn == 0) SM.AlienFighterToSpawn = SM.AlienFighterToSpawn + 1 ;
 					if (UnityEngine.Random.Range (0, 100) > 50) SM.AlienCruiserToSpawn = SM.AlienCruiserToSpawn + 1 ;
 				}
 			}
 			if (LSM.levelToLoad >= 10 && LSM.levelToLoad < 30) {
-				for (int I_2 = 0; I_2 < LSM.levelToLoad; I_2++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					if (SM.AlienCruiserToSpawn == 0 || SM.AlienFighterToSpawn == 0) SM.AlienFighterToSpawn = SM.AlienFighterToSpawn + 1 ;
 					if (UnityEngine.Random.Range (0, 100) > 40) {
 						SM.AlienCruiserToSpawn = SM.AlienCruiserToSpawn + 1 ;
@@ -160,7 +160,7 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad >= 30) {
-				for (int I_3 = 0; I_3 < LSM.levelToLoad; I_3++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					// From level 30 on, each pass adds two aliens: a cruiser and a fighter (70%)
 					// or two fighters.
 					if (SM.AlienCruiserToSpawn == 0 || SM.AlienFighterToSpawn == 0) SM.AlienFighterToSpawn = SM.AlienFighterToSpawn + 1 ;
@@ -174,7 +174,7 @@ public class GameManager : MonoBehaviour {
 			}
 		} else {
 			if (LSM.levelToLoad < 5) {
-				for (int I_4 = 0; I_4 < LSM.levelToLoad; I_4++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					// Counts a patrol boat only while one of the three ship types is still zero,
 					// which in practice is every pass, since submarines and battleships never grow
 					// in this band.
@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad < 10 && LSM.levelToLoad >= 5) {
-				for (int I_5 = 0; I_5 < LSM.levelToLoad; I_5++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					if (SM.BattleshipToSpawn == 0 || SM.PatrolBoatToSpawn == 0 || SM.SubmarineToSpawn == 0) {
 						SM.PatrolBoatToSpawn = SM.PatrolBoatToSpawn + 1 ;
 					} else if (UnityEngine.Random.Range (0, 100) > 30) {
@@ -194,7 +194,7 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad >= 10 && LSM.levelToLoad < 30) {
-				for (int I_6 = 0; I_6 < LSM.levelToLoad; I_6++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					// Unlike the lower bands, this test is true once any ship count is above zero,
 					// so after the first pass every iteration adds a submarine and the other
 					// branches run only while all three are zero.
@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad >= 30 && LSM.levelToLoad < 60) {
-				for (int I_7 = 0; I_7 < LSM.levelToLoad; I_7++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					// Same as the band below: once any ship exists, every further pass adds a
 					// battleship.
 					if (SM.BattleshipToSpawn > 0 || SM.PatrolBoatToSpawn > 0 || SM.SubmarineToSpawn > 0) {
@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if (LSM.levelToLoad >= 60 && LSM.levelToLoad < 100) {
-				for (int I_8 = 0; I_8 < LSM.levelToLoad; I_8++) {
+				for (int I = 0; I < LSM.levelToLoad; I++) {
 					if (SM.BattleshipToSpawn > 0 || SM.PatrolBoatToSpawn > 0 || SM.SubmarineToSpawn > 0) {
 						SM.BattleshipToSpawn = SM.BattleshipToSpawn + 1 ;
 					} else if (UnityEngine.Random.Range (0, 100) > 30) {
@@ -318,13 +318,11 @@ public class GameManager : MonoBehaviour {
 			// The cast to UnityEngine.Object uses Unity's implicit bool test, so it is false when
 			// no object has the tag.
 			if ((UnityEngine.Object)(GameObject.FindWithTag("PlayerHeli"))) {
-				HeliMove HM = default (HeliMove);
-				HM = (HeliMove)((GameObject.FindWithTag("PlayerHeli")).GetComponent(typeof(HeliMove)));
+				HeliMove HM = (HeliMove)((GameObject.FindWithTag("PlayerHeli")).GetComponent(typeof(HeliMove)));
 				HM.Gyro = true ;
 			}
 			if ((UnityEngine.Object)(GameObject.FindWithTag("PlayerJet"))) {
-				moveairplane MAP = default (moveairplane);
-				MAP = (moveairplane)((GameObject.FindWithTag("PlayerJet")).GetComponent(typeof(moveairplane)));
+				moveairplane MAP = (moveairplane)((GameObject.FindWithTag("PlayerJet")).GetComponent(typeof(moveairplane)));
 				MAP.Gyro = true ;
 			}
 		} else {
@@ -332,14 +330,12 @@ public class GameManager : MonoBehaviour {
 			accelero.enabled = false ;
 			LSM.Gyro = false ;
 			if ((UnityEngine.Object)(GameObject.FindWithTag("PlayerHeli"))) {
-				HeliMove HM_1 = default (HeliMove);
-				HM_1 = (HeliMove)((GameObject.FindWithTag("PlayerHeli")).GetComponent(typeof(HeliMove)));
-				HM_1.Gyro = false ;
+				HeliMove HM = (HeliMove)((GameObject.FindWithTag("PlayerHeli")).GetComponent(typeof(HeliMove)));
+				HM.Gyro = false ;
 			}
 			if ((UnityEngine.Object)(GameObject.FindWithTag("PlayerJet"))) {
-				moveairplane MAP_1 = default (moveairplane);
-				MAP_1 = (moveairplane)((GameObject.FindWithTag("PlayerJet")).GetComponent(typeof(moveairplane)));
-				MAP_1.Gyro = false ;
+				moveairplane MAP = (moveairplane)((GameObject.FindWithTag("PlayerJet")).GetComponent(typeof(moveairplane)));
+				MAP.Gyro = false ;
 			}
 		}
 	}
