@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public virtual void CheckTimerPenalty () {
 		TimerLimit = (int)(TimerLimitMax);
-		TimerLimit = (int)(TimerLimit - LSM.levelToLoad);
+		TimerLimit = TimerLimit - LSM.levelToLoad;
 		if (Timer.timer > TimerLimit) {
 			if (LSM.levelToLoad < 30) {
 				currentScore -= 1500;
@@ -251,9 +251,9 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public virtual void UpdateScoreLimits () {
-		ScoreForBronze = (int)(LSM.ScoreForBronze);
-		ScoreForSilver = (int)(LSM.ScoreForSilver);
-		ScoreForGold = (int)(LSM.ScoreForGold);
+		ScoreForBronze = LSM.ScoreForBronze;
+		ScoreForSilver = LSM.ScoreForSilver;
+		ScoreForGold = LSM.ScoreForGold;
 	}
 	
 	/// <summary>
@@ -579,7 +579,7 @@ public class GameManager : MonoBehaviour {
 		if (currentLevel > GPP.LevelComplete) {
 			GPP.AddLevel (currentScore, currentKills) ;
 		} else if (!Survival) {
-			GPP.UpdateLevel((int)(LSM.levelToLoad), currentScore, currentKills);
+			GPP.UpdateLevel(LSM.levelToLoad, currentScore, currentKills);
 		}
 		GPP.SaveBackToString () ;
 	}
