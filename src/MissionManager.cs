@@ -111,7 +111,6 @@ public class MissionManager : UnityEngine.MonoBehaviour {
         this.RGP = ((ch)(UnityEngine.GameObject.FindWithTag("GP").GetComponent("ch")));
         this.LSM = ((LevelSetupManager)(UnityEngine.GameObject.FindWithTag("LSM").GetComponent("LevelSetupManager")));
         int lastLevel;
-        lastLevel = default(int);
         UnityEngine.GameObject mission = null;
         lastLevel = (this.levelGroup * 10);
         this.LSM.Multiplayer = false;
@@ -164,8 +163,8 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             // LevelComplete is the highest level finished. A level above it is locked unless one
             // of the rules further down unlocks it again.
             if ((this.RGP.LevelComplete < i)) {
-                UnityEngine.MonoBehaviour.print(((object)(i)));
-                UnityEngine.MonoBehaviour.print(((object)(this.RGP.LevelComplete)));
+                UnityEngine.MonoBehaviour.print(i);
+                UnityEngine.MonoBehaviour.print(this.RGP.LevelComplete);
                 mission.BroadcastMessage("Locked");
                 this.UnlockedNextLevel = false;
             }
@@ -175,7 +174,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
                 // entry i-1.
                 recordScore = this.RGP.LevelRecordScore[(i - 1)];
                 if ((this.RGP.LevelComplete >= i)) {
-                    UnityEngine.MonoBehaviour.print(((object)(recordScore)));
+                    UnityEngine.MonoBehaviour.print(recordScore);
                     // The medal messages pile up: a score above Gold also sends Bronze and Silver
                     // first. The receiver must let the last message win. The tests use strictly
                     // greater, so a score equal to a limit does not earn that medal.
@@ -230,9 +229,8 @@ public class MissionManager : UnityEngine.MonoBehaviour {
     public virtual void GotoMissionDetails(int level) {
         this.ScoreGroup.active = true;
         int levelNumber;
-        levelNumber = default(int);
         levelNumber = (((this.levelGroup - 1) * 10) + level);
-        UnityEngine.MonoBehaviour.print(((object)(levelNumber)));
+        UnityEngine.MonoBehaviour.print(levelNumber);
         this.LSM.Multiplayer = false;
         this.LSM.Survival = false;
         this.LSM.Missions = true;
@@ -241,12 +239,11 @@ public class MissionManager : UnityEngine.MonoBehaviour {
         // them.
         this.LSM.UpdateScoreLimits();
         int recordScore;
-        recordScore = default(int);
         // If the level has no record entry, the lookup throws and the catch hides the whole score
         // panel.
         try {
             recordScore = this.RGP.LevelRecordScore[(levelNumber - 1)];
-            UnityEngine.MonoBehaviour.print(((object)(recordScore)));
+            UnityEngine.MonoBehaviour.print(recordScore);
             string scoreText = null;
             scoreText = recordScore.ToString();
             // All six digit objects are turned back on first, because an earlier choice of a
@@ -410,7 +407,6 @@ public class MissionManager : UnityEngine.MonoBehaviour {
         }
         if ((this.levelGroup > 1)) {
             int tensDigit;
-            tensDigit = default(int);
             tensDigit = (this.levelGroup - 1);
             this.MissionAD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
             this.MissionBD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
