@@ -45,13 +45,13 @@ public class DamageManager : MonoBehaviour
 
     public virtual void Dead()
     {
-        float num;
+        float explosionRoll;
         // Integer Range(0, 10) gives 0 to 9. Values 0 to 5 (six in ten) use the regular explosion
         // and 6 to 9 the other one.
-        num = UnityEngine.Random.Range(0, 10);
+        explosionRoll = UnityEngine.Random.Range(0, 10);
         if (BigExplosions == true)
             PM.GetPlasmaExplosion(transform);
-        else if ((double)num <= 5.0)
+        else if ((double)explosionRoll <= 5.0)
             PM.GetExplosion(transform);
         else
             PM.GetOtherExplosion(transform);
