@@ -194,7 +194,6 @@ public class MenuControl : MonoBehaviour
             this.ButtonCooler = (float)0.5;
             this.ButtonCount += 1 * 1;
             RaycastHit hit;
-            hit = default(RaycastHit);
             // Buttons are told apart by the collider's tag alone, so each tappable menu object
             // needs a collider and a tag that matches one of the strings in Do.
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.tag != null)
