@@ -88,9 +88,7 @@ public class MultiplayerManager : MonoBehaviour {
 		// Appending the host count keeps the name apart from listed games, e.g. three hosts turn
 		// "Game" into "Game3".
 		if(hostList != null && hostList.Length > 0){
-			int x;
-			x = hostList.Length;
-			gameName += x;
+			gameName += hostList.Length;
 			}
 			
 		NetworkLoad();
