@@ -127,39 +127,39 @@ public class WeaponSystem : MonoBehaviour
 				Physics.IgnoreCollision(tracer.collider, this.collider);
 			}
 		
-			Vector3 fwd1 = transform.forward;
-			fwd1.x += Random.Range(-spreadFactor,spreadFactor);
-			fwd1.y += Random.Range(-spreadFactor,spreadFactor);
-			fwd1.z += Random.Range(-spreadFactor,spreadFactor);
+			Vector3 shotDir = transform.forward;
+			shotDir.x += Random.Range(-spreadFactor,spreadFactor);
+			shotDir.y += Random.Range(-spreadFactor,spreadFactor);
+			shotDir.z += Random.Range(-spreadFactor,spreadFactor);
 		
 		
 		
 			RaycastHit hit;
 			float dist = Mathf.Infinity ;
-			if (Physics.Raycast (transform.position, fwd1, out hit, dist))
+			if (Physics.Raycast (transform.position, shotDir, out hit, dist))
 			{ 
 				if (hit.transform.tag == "Player")
 				{
 				}
 				if (hit.transform.tag == "Enemy")
 				{
-					GameObject hitea = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
-					Destroy(hitea, 1.8f);
+					GameObject hitEffect = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
+					Destroy(hitEffect, 1.8f);
 				}
 				if (hit.transform.tag == "Ocean")
 				{
-					GameObject hitea = (GameObject) Instantiate (waterSplash, hit.point, hit.transform.rotation);
-					Destroy(hitea, 1);
+					GameObject hitEffect = (GameObject) Instantiate (waterSplash, hit.point, hit.transform.rotation);
+					Destroy(hitEffect, 1);
 				}
 				if (hit.transform.tag == "Ground")
 				{
-					GameObject hitea = (GameObject) Instantiate (dirtHit, hit.point, hit.transform.rotation);
-					Destroy(hitea, 0.8f);
+					GameObject hitEffect = (GameObject) Instantiate (dirtHit, hit.point, hit.transform.rotation);
+					Destroy(hitEffect, 0.8f);
 				}
 				if (hit.transform.tag == "EnemyBoat")
 				{
-					GameObject hitea = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
-					Destroy(hitea, 0.7f);
+					GameObject hitEffect = (GameObject) Instantiate (metalHit, hit.point, hit.transform.rotation);
+					Destroy(hitEffect, 0.7f);
 				}
 			}
 			// Each shot adds 1 heat. Without cooling, 33 shots trip overheat in Update.
@@ -175,7 +175,7 @@ public class WeaponSystem : MonoBehaviour
 	//if too many rounds fired, gun goes into cooldown
 	public virtual void Update () 
 	{
-		bool avk = true;
+		bool overheated = true;
 		// Cooling is applied per frame, not per second, so it depends on frame rate.
 		if(MGheat >= 33f)
 		{
@@ -189,8 +189,8 @@ public class WeaponSystem : MonoBehaviour
 			MGheat -= 0.15f;
 		}
 		
-		// avk is always true, so this fires only while overheated, once heat falls into (0, 1].
-		if(MGheat > 0 && MGheat <= 1 && overheat == avk)
+		// overheated is always true, so this fires only while overheated, once heat falls into (0, 1].
+		if(MGheat > 0 && MGheat <= 1 && overheat == overheated)
 		{
 			overheat = false;
 			MGheat = 0;
