@@ -210,12 +210,12 @@ public class PlayerVehicle : MonoBehaviour {
 			if(TargetSystem.TARGETLOCKED == FireMissile){
 			float s; 
 			s = Random.Range(0.0f,10.0f);
-			Transform Misssile;
-			if(s<5)Misssile = PM.GetMissile(RocketSpawnPoint.transform);
-			else Misssile = PM.GetMissile(RocketSpawnPoint2.transform);
+			Transform missile;
+			if(s<5)missile = PM.GetMissile(RocketSpawnPoint.transform);
+			else missile = PM.GetMissile(RocketSpawnPoint2.transform);
 			missilesfired+=1;
 			ws.Reload(1.0f);
-			Misssile.BroadcastMessage("SetTarget", TargetSystem.target.transform);
+			missile.BroadcastMessage("SetTarget", TargetSystem.target.transform);
 			if(missilesfired==missilesmagazine){
 				missilesfired = 0;
 				ws.Reload(6.0f);
