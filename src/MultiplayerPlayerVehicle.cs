@@ -59,8 +59,7 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 		if(TargetSystem == null)
 		{
 			
-			ControlHolder control = null;
-			control = (ControlHolder)GameObject.FindWithTag("MainCamera").GetComponent("ControlHolder");
+			ControlHolder control = (ControlHolder)GameObject.FindWithTag("MainCamera").GetComponent("ControlHolder");
 			TargetSystem = control.T;
 		}
 		
@@ -252,7 +251,7 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 	
 	public void FireWeapon() 
 	{         
-		var ben = true;
+		var FireMissile = true;
 		
 		if(SelectedWeapon == Bullets && ws.Reloading == false) 
 		{
@@ -282,12 +281,11 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 
 		if(SelectedWeapon == Rocket && ws.Reloading == false) 
 		{	
-			float rndList = 0;
 			// A roll of 5 or more uses the first launcher, otherwise the second.
-			rndList = UnityEngine.Random.Range(0f, 10f);		
+			float roll = UnityEngine.Random.Range(0f, 10f);		
 			GameObject rocket1 = null;
 			
-			if(rndList >= 5) 
+			if(roll >= 5) 
 			{
 				rocket1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint.transform.position, RocketSpawnPoint.transform.rotation, 1);
             	rocket1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
@@ -309,14 +307,13 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 			}
 		}
 		
-		// ben is always true, so missiles fire only with a target lock.
-		if(SelectedWeapon == Missile && ws.Reloading == false && TargetSystem.TARGETLOCKED == ben) 
+		// FireMissile is always true, so missiles fire only with a target lock.
+		if(SelectedWeapon == Missile && ws.Reloading == false && TargetSystem.TARGETLOCKED == FireMissile) 
 		{
-			float rndList = 0;
-			rndList = UnityEngine.Random.Range(0f, 10f);		
+			float roll = UnityEngine.Random.Range(0f, 10f);		
 			GameObject rocket1 = null;
 			
-			if(rndList >= 5) 
+			if(roll >= 5) 
 			{
 				rocket1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint.transform.position, RocketSpawnPoint.transform.rotation, 1);
             	rocket1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
@@ -344,8 +341,8 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 		{			
            	// Torpedoes leave from the torpedo spawn point and reload only when the magazine is
            	// spent.
-           	GameObject counter1 = (GameObject)Network.Instantiate(SelectedWeapon, TorpedoSpawnPoint.transform.position, TorpedoSpawnPoint.transform.rotation, 1);
-            counter1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
+           	GameObject torpedo1 = (GameObject)Network.Instantiate(SelectedWeapon, TorpedoSpawnPoint.transform.position, TorpedoSpawnPoint.transform.rotation, 1);
+            torpedo1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
 			
 			torpedofired += 1;
 
