@@ -19,8 +19,8 @@ public class MultiplayerMachineGunAudio : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var MSA = true;
-        if (pv.firingbullets == MSA)
+        var firing = true;
+        if (pv.firingbullets == firing)
         {
             if (audio.isPlaying)
             {
