@@ -264,25 +264,25 @@ public class ControlsManager : MonoBehaviour
             ButtonCount++;
         }
 
-        RaycastHit hits = new RaycastHit();
+        RaycastHit hit;
         // Buttons must be colliders hit by a ray from Camera.main. Hits on any tag not listed
         // below do nothing.
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hits))
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
         {
-            if (hits.collider.tag == "SpeedUp" || (hits.collider.tag == "SpeedDown" || (hits.collider.tag == "SelectBullets" || (hits.collider.tag == "SelectRocket" || (hits.collider.tag == 
-            "SelectMissile" || (hits.collider.tag == "SelectTorpedo" || (hits.collider.tag == "SelectCounter" || (hits.collider.tag == "DpadUpLeft" || (hits.collider.tag == "DpadUpRight" || (hits.collider.tag == 
-            "DpadDownLeft" || (hits.collider.tag == "DpadUp" || (hits.collider.tag == "DpadDown" || (hits.collider.tag == "DpadLeft" || (hits.collider.tag == "DpadRight" || (hits.collider.tag == "DpadDownRight" || (hits.collider.tag == 
-            "FireWeapon" || (hits.collider.tag == "Restart" || (hits.collider.tag == "BackToMenu" || (hits.collider.tag == "UnPause" || (hits.collider.tag == "Audio" || (hits.collider.tag == "GyroMenu" || (hits.collider.tag == "Menu" || ((Component)hits.collider).tag == "Gyro"))))))))))))))))))))))
+            if (hit.collider.tag == "SpeedUp" || (hit.collider.tag == "SpeedDown" || (hit.collider.tag == "SelectBullets" || (hit.collider.tag == "SelectRocket" || (hit.collider.tag == 
+            "SelectMissile" || (hit.collider.tag == "SelectTorpedo" || (hit.collider.tag == "SelectCounter" || (hit.collider.tag == "DpadUpLeft" || (hit.collider.tag == "DpadUpRight" || (hit.collider.tag == 
+            "DpadDownLeft" || (hit.collider.tag == "DpadUp" || (hit.collider.tag == "DpadDown" || (hit.collider.tag == "DpadLeft" || (hit.collider.tag == "DpadRight" || (hit.collider.tag == "DpadDownRight" || (hit.collider.tag == 
+            "FireWeapon" || (hit.collider.tag == "Restart" || (hit.collider.tag == "BackToMenu" || (hit.collider.tag == "UnPause" || (hit.collider.tag == "Audio" || (hit.collider.tag == "GyroMenu" || (hit.collider.tag == "Menu" || hit.collider.tag == "Gyro"))))))))))))))))))))))
             {
                 // The collider's tag is used directly as the button name in Do.
-                clicked = ((Component)hits.collider).tag.ToString();
+                clicked = hit.collider.tag.ToString();
                 try
                 {
-                    StartCoroutine("Do", (object)clicked);
+                    StartCoroutine("Do", clicked);
                 }
                 catch (Exception exception)
                 {
-                    Debug.Log((object)exception);
+                    Debug.Log(exception);
                 }
             }
         }

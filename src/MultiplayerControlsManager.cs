@@ -298,25 +298,25 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
     {
         this.ButtonCooler = 0.5f;
         this.ButtonCount++;
-        UnityEngine.RaycastHit a = default(UnityEngine.RaycastHit);
+        UnityEngine.RaycastHit hit;
         // Casts a ray from Camera.main through the pointer. This needs a camera tagged MainCamera
         // and a collider on each button.
-        if (UnityEngine.Physics.Raycast(UnityEngine.Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition), out a))
+        if (UnityEngine.Physics.Raycast(UnityEngine.Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition), out hit))
         {
             // Only these tags become actions. Any other collider hit is ignored.
-            if (a.collider.tag == "SpeedUp" || a.collider.tag == "SpeedDown" || a.collider.tag == "SelectBullets" || a.collider.tag == "SelectRocket" || a.collider.tag == "SelectMissile" || a.collider.tag == "SelectTorpedo" || a.collider.tag == "SelectCounter" || a.collider.tag == "DpadUpLeft" || a.collider.tag == "DpadUpRight" || a.collider.tag == "DpadDownLeft" || a.collider.tag == "DpadUp" || a.collider.tag == "DpadDown"
-                || a.collider.tag == "DpadLeft" || a.collider.tag == "DpadRight" || a.collider.tag == "DpadDownRight" || a.collider.tag == "FireWeapon" || a.collider.tag == "Restart" || a.collider.tag == "BackToMenu"
-                || a.collider.tag == "UnPause" || a.collider.tag == "Audio" || a.collider.tag == "GyroMenu" 
-                || a.collider.tag == "Menu" || a.collider.tag == "Gyro")
+            if (hit.collider.tag == "SpeedUp" || hit.collider.tag == "SpeedDown" || hit.collider.tag == "SelectBullets" || hit.collider.tag == "SelectRocket" || hit.collider.tag == "SelectMissile" || hit.collider.tag == "SelectTorpedo" || hit.collider.tag == "SelectCounter" || hit.collider.tag == "DpadUpLeft" || hit.collider.tag == "DpadUpRight" || hit.collider.tag == "DpadDownLeft" || hit.collider.tag == "DpadUp" || hit.collider.tag == "DpadDown"
+                || hit.collider.tag == "DpadLeft" || hit.collider.tag == "DpadRight" || hit.collider.tag == "DpadDownRight" || hit.collider.tag == "FireWeapon" || hit.collider.tag == "Restart" || hit.collider.tag == "BackToMenu"
+                || hit.collider.tag == "UnPause" || hit.collider.tag == "Audio" || hit.collider.tag == "GyroMenu" 
+                || hit.collider.tag == "Menu" || hit.collider.tag == "Gyro")
             {
-                this.clicked = a.collider.tag.ToString();
+                this.clicked = hit.collider.tag.ToString();
                 try
                 {
                     this.StartCoroutine("Do", this.clicked);
                 }
-                catch (System.Exception h)
+                catch (System.Exception exception)
                 {
-                    UnityEngine.Debug.Log(h);
+                    UnityEngine.Debug.Log(exception);
                 }
             }
         }
@@ -359,7 +359,7 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator Do(string button)
     {
-        var act = true;
+        var paused = true;
         bpcount += UnityEngine.Time.deltaTime;
         if (button == "UnPause")
             this.Pause.UnPause();
@@ -385,7 +385,7 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
         {
             // Unpauses before the waits below. WaitForSeconds uses scaled time and would not
             // finish while timeScale is zero.
-            if (Pause.pauseEnabled == act)
+            if (Pause.pauseEnabled == paused)
                 Pause.UnPause();
             // Scene 3 is the only scene in which a network session is closed.
             if ((UnityEngine.Application.loadedLevel == 3) && UnityEngine.GameObject.FindWithTag("LAN"))
