@@ -57,17 +57,17 @@ public class TargetingSystem : MonoBehaviour
 			TargetTag = GameObject.FindGameObjectsWithTag(EnemyTag);
 			if (TargetTag != null){
 				
-			GameObject[] targets = GameObject.FindGameObjectsWithTag(EnemyTag) as GameObject[];
+			GameObject[] targets = GameObject.FindGameObjectsWithTag(EnemyTag);
 
 			float smallestDistance = Mathf.Infinity;
 				
 				for(int j = 0; j < targets.Length; j++){
 					if (targets[j]){
 						//Get Direction
-						Vector3 targetPos = (targets[j].transform.position  - transform.position).normalized;
+						Vector3 targetDir = (targets[j].transform.position  - transform.position).normalized;
 						
 						//Find Dot
-						float directionDot = Vector3.Dot(targetPos, transform.forward);
+						float directionDot = Vector3.Dot(targetDir, transform.forward);
 						float distance = (Vector3.Distance(targets[j].transform.position, transform.position));
 
 						
@@ -92,8 +92,8 @@ public class TargetingSystem : MonoBehaviour
 		// The lock is dropped as soon as the target leaves DistanceLock or falls outside the
 		// AimDirection cone, which restarts the lock delay.
 		float distance = Vector3.Distance(transform.position, target.transform.position);	
-		Vector3 targetPos = (target.transform.position  - transform.position).normalized;
-		float directionDot = Vector3.Dot(targetPos, transform.forward);
+		Vector3 targetDir = (target.transform.position  - transform.position).normalized;
+		float directionDot = Vector3.Dot(targetDir, transform.forward);
 		
 		//if target out of distance or targret not in your direction
 		if(distance > DistanceLock || directionDot < AimDirection) Unlock();
@@ -151,14 +151,14 @@ public class TargetingSystem : MonoBehaviour
 			TargetTag = GameObject.FindGameObjectsWithTag(EnemyTag);
 			if (TargetTag != null){
 				
-			GameObject[] targets = GameObject.FindGameObjectsWithTag(EnemyTag) as GameObject[];
+			GameObject[] targets = GameObject.FindGameObjectsWithTag(EnemyTag);
 				for(int j = 0; j < targets.Length; j++){
 					if (targets[j]){
 				
 						//Get Direction
-						Vector3 targetPos = (targets[j].transform.position  - transform.position).normalized; 
+						Vector3 targetDir = (targets[j].transform.position  - transform.position).normalized; 
 						//Find Dot
-						float directionDot = Vector3.Dot(targetPos, transform.forward);
+						float directionDot = Vector3.Dot(targetDir, transform.forward);
 						
 						// Every enemy inside the cone and range gets the unlocked reticle,
 						// including the one already locked.
