@@ -366,7 +366,7 @@ public class PoolingManager : MonoBehaviour {
 
 	//Below is all the various functions for enabling pooled objects
 
-	public void GetPlasmaExplosion(Transform placeyouwantenemy){
+	public void GetPlasmaExplosion(Transform spawnPoint){
 		// The shared field i is left at the found index and read after the loop, so nothing may
 		// change it between the search and its use below. If no copy is free the loop ends with i
 		// equal to the pool size.
@@ -379,8 +379,8 @@ public class PoolingManager : MonoBehaviour {
 			PE[i].active=true;
 			// Position and rotation are set before Reset is sent so the copy's own scripts see the
 			// spawn point when they reset.
-			PE[i].position = placeyouwantenemy.transform.position;
-			PE[i].rotation = placeyouwantenemy.transform.rotation;
+			PE[i].position = spawnPoint.transform.position;
+			PE[i].rotation = spawnPoint.transform.rotation;
 
 			// DontRequireReceiver lets prefabs with no Reset method be pooled without an error;
 			// Reset reaches every component on the copy and its children.
@@ -388,15 +388,15 @@ public class PoolingManager : MonoBehaviour {
 		}
 	}
 
-	public void GetAlienFighter(Transform placeyouwantenemy){
+	public void GetAlienFighter(Transform spawnPoint){
 		for (i=0, AFNum=-1;i < AFPoolSize;i++){
 			if(!AF[i].active){AFNum=i;break;}
 		}
 
 		if (AFNum >= 0){
 			AF[i].active=true;
-			AF[i].position = placeyouwantenemy.transform.position;
-			AF[i].rotation = placeyouwantenemy.transform.rotation;
+			AF[i].position = spawnPoint.transform.position;
+			AF[i].rotation = spawnPoint.transform.rotation;
 
 			AF[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -406,15 +406,15 @@ public class PoolingManager : MonoBehaviour {
 	/// <summary>
 	/// Returns the copy it placed so the caller can steer or aim it further.
 	/// </summary>
-	public Transform GetPlasmaBullet(Transform placeyouwantenemy){
+	public Transform GetPlasmaBullet(Transform spawnPoint){
 		for (i = 0, ABNum=-1;i < ABPoolSize;i++){
 			if(!AB[i].active){ABNum=i;break;}
 		}
 
 		if (ABNum >= 0){
 			AB[i].active=true;
-			AB[i].position = placeyouwantenemy.transform.position;
-			AB[i].rotation = placeyouwantenemy.transform.rotation;
+			AB[i].position = spawnPoint.transform.position;
+			AB[i].rotation = spawnPoint.transform.rotation;
 			
 			AB[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -422,29 +422,29 @@ public class PoolingManager : MonoBehaviour {
 		return ABNum >= 0 ? AB[i] : null;
 	}
 
-	public Transform GetPlasmaMissile(Transform placeyouwantenemy){
+	public Transform GetPlasmaMissile(Transform spawnPoint){
 		for (i = 0, AMNum=-1;i < AMPoolSize;i++){
 			if(!AM[i].active){AMNum=i;break;}
 		}
 
 		if (AMNum >= 0){
 			AM[i].active=true;
-			AM[i].position = placeyouwantenemy.transform.position;
-			AM[i].rotation = placeyouwantenemy.transform.rotation;
+			AM[i].position = spawnPoint.transform.position;
+			AM[i].rotation = spawnPoint.transform.rotation;
 			
 			AM[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 		return AMNum >= 0 ? AM[i] : null;
 	}
 
-	public void GetAlienCruiser(Transform placeyouwantenemy){
+	public void GetAlienCruiser(Transform spawnPoint){
 		for (i=0, ACNum=-1;i < ACPoolSize;i++){
 			if(!AC[i].active){ACNum=i;break;}
 		}
 		if (ACNum >= 0){
 			AC[i].active=true;
-			AC[i].position = placeyouwantenemy.transform.position;
-			AC[i].rotation = placeyouwantenemy.transform.rotation;
+			AC[i].position = spawnPoint.transform.position;
+			AC[i].rotation = spawnPoint.transform.rotation;
 			
 			AC[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -453,20 +453,20 @@ public class PoolingManager : MonoBehaviour {
 	/// <summary>
 	/// Like the alien getters, this uses the shared field i as the loop index rather than a local.
 	/// </summary>
-	public void GetEnemy(Transform placeyouwantenemy){
+	public void GetEnemy(Transform spawnPoint){
 		for (i=0, ENum=-1;i < EnemyPoolSize;i++){
 			if(!E[i].active){ENum=i;break;}
 		}
 		if (ENum >= 0){
 			E[i].active=true;
-			E[i].position = placeyouwantenemy.transform.position;
-			E[i].rotation = placeyouwantenemy.transform.rotation;
+			E[i].position = spawnPoint.transform.position;
+			E[i].rotation = spawnPoint.transform.rotation;
 			
 			E[i].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetEnemy1(Transform placeyouwantenemy){
+	public void GetEnemy1(Transform spawnPoint){
 		// From here on the getters use a local index, so they do not touch the shared field i.
 		var j = 0;
 		for (j=0, ENum1=-1;j < Enemy1PoolSize;j++){
@@ -474,36 +474,36 @@ public class PoolingManager : MonoBehaviour {
 		}
 		if (ENum1 >= 0){
 			E1[j].active=true;
-			E1[j].position = placeyouwantenemy.transform.position;
-			E1[j].rotation = placeyouwantenemy.transform.rotation;
+			E1[j].position = spawnPoint.transform.position;
+			E1[j].rotation = spawnPoint.transform.rotation;
 			
 			E1[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	public void GetEnemy2(Transform placeyouwantenemy){
+	public void GetEnemy2(Transform spawnPoint){
 		var j = 0;
 		for (j=0, ENum2=-1;j < Enemy2PoolSize;j++){
 			if(!E2[j].active){ENum2=j;break;}
 		}
 		if (ENum2 >= 0){
 			E2[j].active=true;
-			E2[j].position = placeyouwantenemy.transform.position;
-			E2[j].rotation = placeyouwantenemy.transform.rotation;
+			E2[j].position = spawnPoint.transform.position;
+			E2[j].rotation = spawnPoint.transform.rotation;
 			
 			E2[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetFriendly(Transform placeyouwantenemy){
+	public void GetFriendly(Transform spawnPoint){
 		var j = 0;
 		for (j=0, FNum=-1;j < FriendlyPoolSize;j++){
 			if(!F[j].active){FNum=j;break;}
 		}
 		if (FNum >= 0){
 			F[j].active=true;
-			F[j].position = placeyouwantenemy.transform.position;
-			F[j].rotation = placeyouwantenemy.transform.rotation;
+			F[j].position = spawnPoint.transform.position;
+			F[j].rotation = spawnPoint.transform.rotation;
 			
 			F[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -512,15 +512,15 @@ public class PoolingManager : MonoBehaviour {
 	/// <summary>
 	/// Returns the copy it placed, or null when every bullet is in use.
 	/// </summary>
-	public Transform GetBullet(Transform placeyouwantenemy){
+	public Transform GetBullet(Transform spawnPoint){
 		var j = 0;
 		for (j=0, BNum=-1;j < BulletPoolSize;j++){
 			if(!B[j].active){BNum=j;break;}
 		}
 		if (BNum >= 0){
 			B[j].active=true;
-			B[j].position = placeyouwantenemy.transform.position;
-			B[j].rotation = placeyouwantenemy.transform.rotation;
+			B[j].position = spawnPoint.transform.position;
+			B[j].rotation = spawnPoint.transform.rotation;
 			
 			B[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			return B[j];
@@ -528,21 +528,21 @@ public class PoolingManager : MonoBehaviour {
 		else return null;
 	}
 	
-	public void GetBulletFlak(Transform placeyouwantenemy){
+	public void GetBulletFlak(Transform spawnPoint){
 		var j = 0;
 		for (j=0, BFNum=-1;j < BulletFPoolSize;j++){
 			if(!BF[j].active){BFNum=j;break;}
 		}
 		if (BFNum >= 0){
 			BF[j].active=true;
-			BF[j].position = placeyouwantenemy.transform.position;
-			BF[j].rotation = placeyouwantenemy.transform.rotation;
+			BF[j].position = spawnPoint.transform.position;
+			BF[j].rotation = spawnPoint.transform.rotation;
 			
 			BF[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	public void GetBulletHit(Transform placeyouwantenemy){
+	public void GetBulletHit(Transform spawnPoint){
 		// Any exception in the search or the placement is swallowed, so the caller carries on and
 		// no hit effect is shown for that request.
 		try {
@@ -552,8 +552,8 @@ public class PoolingManager : MonoBehaviour {
 			}
 			if (BHNum >= 0){
 				BH[j].active=true;
-				BH[j].position = placeyouwantenemy.transform.position;
-				BH[j].rotation = placeyouwantenemy.transform.rotation;
+				BH[j].position = spawnPoint.transform.position;
+				BH[j].rotation = spawnPoint.transform.rotation;
 				
 				BH[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			}
@@ -562,7 +562,7 @@ public class PoolingManager : MonoBehaviour {
 
 	}
 
-	public void GetMuzzleFlash(Transform placeyouwantenemy){
+	public void GetMuzzleFlash(Transform spawnPoint){
 		// Any exception is swallowed here as well, so a failed request simply shows no muzzle
 		// flash.
 		try {
@@ -572,8 +572,8 @@ public class PoolingManager : MonoBehaviour {
 			}
 			if (MFNum >= 0){
 				MF[j].active=true;
-				MF[j].position = placeyouwantenemy.transform.position;
-				MF[j].rotation = placeyouwantenemy.transform.rotation;
+				MF[j].position = spawnPoint.transform.position;
+				MF[j].rotation = spawnPoint.transform.rotation;
 				
 				MF[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			}
@@ -581,7 +581,7 @@ public class PoolingManager : MonoBehaviour {
 
 	}
 	
-	public void GetExplosion(Transform placeyouwantenemy){
+	public void GetExplosion(Transform spawnPoint){
 		// Any exception is swallowed, so a failed request shows no explosion and the caller is not
 		// told.
 		try {
@@ -591,8 +591,8 @@ public class PoolingManager : MonoBehaviour {
 			}
 			if (EXNum >= 0){
 				EX[j].active=true;
-				EX[j].position = placeyouwantenemy.transform.position;
-				EX[j].rotation = placeyouwantenemy.transform.rotation;
+				EX[j].position = spawnPoint.transform.position;
+				EX[j].rotation = spawnPoint.transform.rotation;
 				
 				EX[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			}
@@ -600,15 +600,15 @@ public class PoolingManager : MonoBehaviour {
 
 	}
 
-	public void GetFlakExplosion(Transform placeyouwantenemy){
+	public void GetFlakExplosion(Transform spawnPoint){
 		var j = 0;
 		for (j=0, FENum=-1;j < FlakExplosionPoolSize;j++){
 			if(!FE[j].active){FENum=j;break;}
 		}
 		if (FENum >= 0){
 			FE[j].active=true;
-			FE[j].position = placeyouwantenemy.transform.position;
-			FE[j].rotation = placeyouwantenemy.transform.rotation;
+			FE[j].position = spawnPoint.transform.position;
+			FE[j].rotation = spawnPoint.transform.rotation;
 			
 			FE[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -618,7 +618,7 @@ public class PoolingManager : MonoBehaviour {
 	/// Returns the rocket it placed so the caller can keep a handle on it, or null when every rocket
 	/// is in use.
 	/// </summary>
-	public Transform GetRocket(Transform placeyouwantenemy){
+	public Transform GetRocket(Transform spawnPoint){
 		var j = 0;
 		for (j=0, RNum=-1;j < RocketPoolSize;j++){
 			if(!R[j].active){RNum=j;break;}
@@ -628,8 +628,8 @@ public class PoolingManager : MonoBehaviour {
 			// Here Reset is sent before the copy is moved, unlike the other pools, so anything
 			// Reset reads from the transform still sees the previous spot.
 			R[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
-			R[j].position = placeyouwantenemy.transform.position;
-			R[j].rotation = placeyouwantenemy.transform.rotation;
+			R[j].position = spawnPoint.transform.position;
+			R[j].rotation = spawnPoint.transform.rotation;
 
 			// Switching the copy off and on again makes Unity run OnDisable and OnEnable once
 			// more, so its components start from the position and rotation set just above rather
@@ -643,15 +643,15 @@ public class PoolingManager : MonoBehaviour {
 	/// <summary>
 	/// Returns null when every missile is in use. Callers must check for null.
 	/// </summary>
-	public Transform GetMissile(Transform placeyouwantenemy){
+	public Transform GetMissile(Transform spawnPoint){
 		var j = 0;
 		for (j=0, MNum=-1;j < MissilePoolSize;j++){
 			if(!M[j].active){MNum=j;break;}
 		}
 		if (MNum >= 0){
 			M[j].active=true;
-			M[j].position = placeyouwantenemy.transform.position;
-			M[j].rotation = placeyouwantenemy.transform.rotation;
+			M[j].position = spawnPoint.transform.position;
+			M[j].rotation = spawnPoint.transform.rotation;
 
 			M[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			return M[j];
@@ -659,113 +659,113 @@ public class PoolingManager : MonoBehaviour {
 		else return null;
 	}
 
-	public void GetTorpedo(Transform placeyouwantenemy){
+	public void GetTorpedo(Transform spawnPoint){
 		var j = 0;
 		for (j=0, TNum=-1;j < TorpedoPoolSize;j++){
 			if(!T[j].active){TNum=j;break;}
 		}
 		if (TNum >= 0){
 			T[j].active=true;
-			T[j].position = placeyouwantenemy.transform.position;
-			T[j].rotation = placeyouwantenemy.transform.rotation;
+			T[j].position = spawnPoint.transform.position;
+			T[j].rotation = spawnPoint.transform.rotation;
 
 			T[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetIRFlare(Transform placeyouwantenemy){
+	public void GetIRFlare(Transform spawnPoint){
 		var j = 0;
 		for (j=0, IRNum=-1;j < IRFlarePoolSize;j++){
 			if(!IR[j].active){IRNum=j;break;}
 		}
 		if (IRNum >= 0){
 			IR[j].active=true;
-			IR[j].position = placeyouwantenemy.transform.position;
-			IR[j].rotation = placeyouwantenemy.transform.rotation;
+			IR[j].position = spawnPoint.transform.position;
+			IR[j].rotation = spawnPoint.transform.rotation;
 
 			IR[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetBigExplosion(Transform placeyouwantenemy){
+	public void GetBigExplosion(Transform spawnPoint){
 		var j = 0;
 		for (j=0, BENum=-1;j < BigExplosionPoolSize;j++){
 			if(!BE[j].active){BENum=j;break;}
 		}
 		if (BENum >= 0){
 			BE[j].active=true;
-			BE[j].position = placeyouwantenemy.transform.position;
-			BE[j].rotation = placeyouwantenemy.transform.rotation;
+			BE[j].position = spawnPoint.transform.position;
+			BE[j].rotation = spawnPoint.transform.rotation;
 
 			BE[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetPatrolBoat(Transform placeyouwantenemy){
+	public void GetPatrolBoat(Transform spawnPoint){
 		var j = 0;
 		for (j=0, PBNum=-1;j < PatrolBoatPoolSize;j++){
 			if(!PB[j].active){PBNum=j;break;}
 		}
 		if (PBNum >= 0){
 			PB[j].active=true;
-			PB[j].position = placeyouwantenemy.transform.position;
-			PB[j].rotation = placeyouwantenemy.transform.rotation;
+			PB[j].position = spawnPoint.transform.position;
+			PB[j].rotation = spawnPoint.transform.rotation;
 
 			PB[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	public void GetSubmarine(Transform placeyouwantenemy){
+	public void GetSubmarine(Transform spawnPoint){
 		var j = 0;
 		for (j=0, SNum=-1;j < SubmarinePoolSize;j++){
 			if(!S[j].active){SNum=j;break;}
 		}
 		if (SNum >= 0){
 			S[j].active=true;
-			S[j].position = placeyouwantenemy.transform.position;
-			S[j].rotation = placeyouwantenemy.transform.rotation;
+			S[j].position = spawnPoint.transform.position;
+			S[j].rotation = spawnPoint.transform.rotation;
 
 			S[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetBattleship(Transform placeyouwantenemy){
+	public void GetBattleship(Transform spawnPoint){
 		var j = 0;
 		for (j=0, BSNum=-1;j < BattleshipPoolSize;j++){
 			if(!BS[j].active){BSNum=j;break;}
 		}
 		if (BSNum >= 0){
 			BS[j].active=true;
-			BS[j].position = placeyouwantenemy.transform.position;
-			BS[j].rotation = placeyouwantenemy.transform.rotation;
+			BS[j].position = spawnPoint.transform.position;
+			BS[j].rotation = spawnPoint.transform.rotation;
 
 			BS[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
-	public void GetOtherExplosion(Transform placeyouwantenemy){
+	public void GetOtherExplosion(Transform spawnPoint){
 		var j = 0;
 		for (j=0, OENum=-1;j < OtherExplosionPoolSize;j++){
 			if(!OE[j].active){OENum=j;break;}
 		}
 		if (OENum >= 0){
 			OE[j].active=true;
-			OE[j].position = placeyouwantenemy.transform.position;
-			OE[j].rotation = placeyouwantenemy.transform.rotation;
+			OE[j].position = spawnPoint.transform.position;
+			OE[j].rotation = spawnPoint.transform.rotation;
 
 			OE[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	public void GetSplash(Transform placeyouwantenemy){
+	public void GetSplash(Transform spawnPoint){
 		var j = 0;
 		for (j=0, SPNum=-1;j < SplashPoolSize;j++){
 			if(!SP[j].active){SPNum=j;break;}
 		}
 		if (SPNum >= 0){
 			SP[j].active=true;
-			SP[j].position = placeyouwantenemy.transform.position;
-			SP[j].rotation = placeyouwantenemy.transform.rotation;
+			SP[j].position = spawnPoint.transform.position;
+			SP[j].rotation = spawnPoint.transform.rotation;
 			
 			SP[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 		}
@@ -774,15 +774,15 @@ public class PoolingManager : MonoBehaviour {
 	/// <summary>
 	/// Returns null when every copy is in use; callers must check for null.
 	/// </summary>
-	public Transform GetBullet2(Transform placeyouwantenemy){
+	public Transform GetBullet2(Transform spawnPoint){
 		var j = 0;
 		for (j=0, B2Num=-1;j < Bullet2PoolSize;j++){
 			if(!B2[j].active){B2Num=j;break;}
 		}
 		if (B2Num >= 0){
 			B2[j].active=true;
-			B2[j].position = placeyouwantenemy.transform.position;
-			B2[j].rotation = placeyouwantenemy.transform.rotation;
+			B2[j].position = spawnPoint.transform.position;
+			B2[j].rotation = spawnPoint.transform.rotation;
 			
 			B2[j].BroadcastMessage("Reset",SendMessageOptions.DontRequireReceiver);
 			return B2[j];
