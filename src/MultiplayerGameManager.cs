@@ -8,7 +8,7 @@ public class MultiplayerGameManager : MonoBehaviour
 {
     public GameObject playerPrefab;
 
-    private GameObject RndmT;
+    private GameObject spawnPoint;
 
     public GameObject SP1;
 
@@ -242,7 +242,7 @@ public class MultiplayerGameManager : MonoBehaviour
             foreach (NetworkPlayer p in SpawnList.ToArray())
             {
                 RandomSpawn();
-                GameObject spawnedplayer = (GameObject)Network.Instantiate(playerPrefab, RndmT.transform.position, RndmT.transform.rotation, 0);
+                GameObject spawnedplayer = (GameObject)Network.Instantiate(playerPrefab, spawnPoint.transform.position, spawnPoint.transform.rotation, 0);
                 spawnedplayer.networkView.RPC("SetOwner", RPCMode.All, p);
                 SpawnList.Remove(p);
                 SpawnList.Sort();
@@ -261,7 +261,7 @@ public class MultiplayerGameManager : MonoBehaviour
     public virtual void SpawnPlayer(NetworkPlayer p)
     {
         RandomSpawn();
-        GameObject spawnedplayer = (GameObject)Network.Instantiate(playerPrefab, RndmT.transform.position, RndmT.transform.rotation, 0);
+        GameObject spawnedplayer = (GameObject)Network.Instantiate(playerPrefab, spawnPoint.transform.position, spawnPoint.transform.rotation, 0);
         spawnedplayer.networkView.RPC("SetOwner", RPCMode.All, p);
     }
 
@@ -299,20 +299,19 @@ public class MultiplayerGameManager : MonoBehaviour
 
     public virtual void RandomSpawn()
     {
-        int RndmNmbr = default(int);
-        RndmNmbr = UnityEngine.Random.Range(1, 125);
-        if (RndmNmbr < 15)
-            RndmT = SP1;
-        if (RndmNmbr >= 15 && RndmNmbr < 35)
-            RndmT = SP2;
-        if (RndmNmbr >= 35 && RndmNmbr < 55)
-            RndmT = SP3;
-        if (RndmNmbr >= 55 && RndmNmbr < 75)
-            RndmT = SP4;
-        if (RndmNmbr >= 75 && RndmNmbr < 95)
-            RndmT = SP5;
-        if (RndmNmbr >= 95 && RndmNmbr < 125)
-            RndmT = SP6;
+        int roll = UnityEngine.Random.Range(1, 125);
+        if (roll < 15)
+            spawnPoint = SP1;
+        if (roll >= 15 && roll < 35)
+            spawnPoint = SP2;
+        if (roll >= 35 && roll < 55)
+            spawnPoint = SP3;
+        if (roll >= 55 && roll < 75)
+            spawnPoint = SP4;
+        if (roll >= 75 && roll < 95)
+            spawnPoint = SP5;
+        if (roll >= 95 && roll < 125)
+            spawnPoint = SP6;
     }
 
     [RPC]
