@@ -62,24 +62,24 @@ public class AAGun : MonoBehaviour
 		// Reseeds Unity's shared generator, so every later Random call anywhere in the game
 		// follows from this seed.
 		UnityEngine.Random.seed = UnityEngine.Random.Range(0, 200);
-		// The int overload excludes the upper bound, so num is a whole number from 1 to 11.
-		float num = UnityEngine.Random.Range(1, 12);
-		if (num <= 3)
+		// The int overload excludes the upper bound, so roll is a whole number from 1 to 11.
+		float roll = UnityEngine.Random.Range(1, 12);
+		if (roll <= 3)
 		{
 			PM.GetMuzzleFlash(gmuzspot1.transform);
 			firespot = gmuzspot1;
 		}
-		if (num > 3 && num <= 6)
+		if (roll > 3 && roll <= 6)
 		{
 			PM.GetMuzzleFlash(gmuzspot2.transform);
 			firespot = gmuzspot2;
 		}
-		if (num > 6 && num <= 9)
+		if (roll > 6 && roll <= 9)
 		{
 			PM.GetMuzzleFlash(gmuzspot3.transform);
 			firespot = gmuzspot3;
 		}
-		if (num > 9)
+		if (roll > 9)
 		{
 			PM.GetMuzzleFlash(gmuzspot4.transform);
 			firespot = gmuzspot4;
@@ -97,11 +97,11 @@ public class AAGun : MonoBehaviour
 				RandomFireSpot();
 				// With the Start values this is 1 × 40 × 33 × 45 × randomAccuracy, giving 59,400
 				// to 148,500.
-				var num = baseUnit * baseAccuracy * randomAccuracy * damagedAccuracy * playerMoveAccuracy;
-				var num2 = UnityEngine.Random.Range(myTarget.position.x - num, myTarget.position.x + num);
-				var num3 = UnityEngine.Random.Range(myTarget.position.y - num, myTarget.position.y + num);
+				var spread = baseUnit * baseAccuracy * randomAccuracy * damagedAccuracy * playerMoveAccuracy;
+				var aimX = UnityEngine.Random.Range(myTarget.position.x - spread, myTarget.position.x + spread);
+				var aimY = UnityEngine.Random.Range(myTarget.position.y - spread, myTarget.position.y + spread);
 				var position = myTarget.position;
-				var vector = new Vector3(num2, num3, position.z);
+				var vector = new Vector3(aimX, aimY, position.z);
 				// If no spot was picked, this call only picks one and fires nothing, but the round
 				// is still spent.
 				if ((bool)firespot)
