@@ -59,7 +59,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 	{
 		
 		// Only explode == true spawns the networked explosion.
-		bool me = true;
+		bool yes = true;
 
 		// The respawn request goes out before this object is destroyed; a client has to ask the
 		// server over RPC.
@@ -73,7 +73,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 		// Clears this view's buffered RPCs so players who join later do not replay calls for a
 		// destroyed object.
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explode == me){
+		if(explode == yes){
 			GameObject exp = (GameObject)Network.Instantiate(expPrefab, transform.position, transform.rotation, 1);
 		}
 		if(Owner == Network.player)
@@ -354,9 +354,9 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 	public virtual void Destroyed()
 	{
 
-		bool me = true;
+		bool yes = true;
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explosive == me)
+		if(explosive == yes)
 			Explode();
 
 		Network.Destroy(gameObject);
@@ -446,12 +446,12 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 				if(target && aliveTimer < timeDrop){
 					
 					Vector3 targetDir = target.position - transform.position;
-					// Despite the name, this is the angle in degrees (0 to 180), so the turning
+					// This is the angle in degrees (0 to 180), so the turning
 					// torque grows with how far off target the nose points, e.g. 90 degrees gives
 					// 9 times the cross product.
-					float dotProduct =  Vector3.Angle(transform.forward, targetDir);
+					float angle =  Vector3.Angle(transform.forward, targetDir);
 					Vector3 crossProduct = Vector3.Cross(transform.forward, targetDir);
-					rigidbody.AddTorque(crossProduct * (dotProduct * force));
+					rigidbody.AddTorque(crossProduct * (angle * force));
 							
 				}
 				// Acceleration ramps per physics step: +0.23 up to 4 (from 0, past 4 after 18
@@ -581,9 +581,9 @@ public class Multiplayer_IRFlare : MonoBehaviour {
 	public virtual void Destroyed()
 	{
 	
-		bool me = true;
+		bool yes = true;
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explosive == me)
+		if(explosive == yes)
 			Explode();
 
 		Network.Destroy(gameObject);
