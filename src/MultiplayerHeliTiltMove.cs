@@ -17,8 +17,8 @@ public class MultiplayerHeliTiltMove : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        bool MSA = true;
-        bool t = MS.Activated == MSA;
+        bool yes = true;
+        bool t = MS.Activated == yes;
 
         if (t)
         {

@@ -53,11 +53,11 @@ public class MultiplayerRocket : MonoBehaviour {
         GameObject Exp = (GameObject)Instantiate(expPrefab, transform.position, transform.rotation);
     }
     public virtual void Destroyed(){
-        bool _exp=true;
+        bool yes=true;
         // Clears this view's buffered RPCs so players joining later do not replay them for a
         // removed rocket.
         Network.RemoveRPCs(transform.GetComponent<NetworkView>().viewID);
-        if (explosive == _exp)
+        if (explosive == yes)
             Explode();
         Network.Destroy(gameObject);
     }
