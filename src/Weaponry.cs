@@ -136,22 +136,22 @@ public class Weaponry : MonoBehaviour
 		var checkLimit = true;
 		if ((bool)target && reloading == false)
 		{
-			var num = Vector3.Distance(transform.position, target.transform.position);
+			var distance = Vector3.Distance(transform.position, target.transform.position);
 			// Missiles and rockets engage within 350 units, the gun within 200. Targets tagged
 			// BattleCenter are never engaged. reloading is not rechecked between branches, so
 			// several weapons can fire in one step and each adds 18 s, for example 54 s when all
 			// three fire.
-			if (Missile && num < 350 && Missile == checkLimit && (bool)target && target.tag != "BattleCenter" && MissileAmmo > 0)
+			if (Missile && distance < 350 && Missile == checkLimit && (bool)target && target.tag != "BattleCenter" && MissileAmmo > 0)
 			{
 				MissileLaunch();
 				Reload();
 			}
-			if (Rocket && num < 350 && Rocket == checkLimit && (bool)target && target.tag != "BattleCenter" && RocketAmmo > 0)
+			if (Rocket && distance < 350 && Rocket == checkLimit && (bool)target && target.tag != "BattleCenter" && RocketAmmo > 0)
 			{
 				RocketLaunch();
 				Reload();
 			}
-			if (MG && num < 200 && MG == checkLimit && (bool)target && target.tag != "BattleCenter")
+			if (MG && distance < 200 && MG == checkLimit && (bool)target && target.tag != "BattleCenter")
 			{
 				// Started by name, so the coroutine must keep the name GunFire.
 				StartCoroutine("GunFire");
@@ -164,17 +164,16 @@ public class Weaponry : MonoBehaviour
 	public virtual void RocketLaunch()
 	{
 		RocketAmmo -= 1;
-		float num = default(float);
 		// A whole number from 1 to 9: values 1 to 5 use RocketSpawn1, and 6 to 9 use RocketSpawn2.
-		num = UnityEngine.Random.Range(1, 10);
-		if (num <= 5)
+		float roll = UnityEngine.Random.Range(1, 10);
+		if (roll <= 5)
 		{
 			var transform = PM.GetRocket(RocketSpawn1.transform);
 			// Keeps the projectile from colliding with the aircraft that launched it. Both objects
 			// need a Collider.
 			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform.transform.GetComponent<Collider>());
 		}
-		if (num > 5)
+		if (roll > 5)
 		{
 			var transform2 = PM.GetRocket(RocketSpawn2.transform);
 			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform2.transform.GetComponent<Collider>());
@@ -186,9 +185,8 @@ public class Weaponry : MonoBehaviour
 	{
 		var checkLimit = true;
 		MissileAmmo -= 1;
-		float num = default(float);
-		num = UnityEngine.Random.Range(1, 10);
-		if (num <= 5)
+		float roll = UnityEngine.Random.Range(1, 10);
+		if (roll <= 5)
 		{
 			Transform transform = default(Transform);
 			if (Alien == checkLimit)
@@ -204,7 +202,7 @@ public class Weaponry : MonoBehaviour
 			transform.transform.BroadcastMessage("SetTargetE", target);
 			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform.transform.GetComponent<Collider>());
 		}
-		if (num > 5)
+		if (roll > 5)
 		{
 			Transform transform2 = default(Transform);
 			if (Alien == checkLimit)
