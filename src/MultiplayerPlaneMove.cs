@@ -366,10 +366,10 @@ public class MultiplayerPlaneMove : MonoBehaviour
 		// Key 1 resets altitude to 200 and speed to 700.
 		if( Input.GetKey("1")) 
 		{
-			var ekk = 200;
-			var ell = transform.position;
-			ell.y = ekk;
-			transform.position = ell;
+			var resetaltitude = 200;
+			var resetposition = transform.position;
+			resetposition.y = resetaltitude;
+			transform.position = resetposition;
 	        speed = 700;
 	    }
 		
@@ -377,10 +377,10 @@ public class MultiplayerPlaneMove : MonoBehaviour
 		// late.
 		if(positiony > 1000) 
 		{
-			var emm = 1000;
-			var enn = transform.position;
-			enn.y = emm;
-			transform.position = enn;
+			var ceiling = 1000;
+			var ceilingposition = transform.position;
+			ceilingposition.y = ceiling;
+			transform.position = ceilingposition;
 	    }
 	}
 	

@@ -49,20 +49,20 @@ public class moveairplane : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool jq = true;
+		bool pressed = true;
 		
 		if (crashed)
 		{
 			// A crashed plane sinks 4 units per second, independent of physics.
-			float yy = transform.position.y - (Time.deltaTime * 4);
+			float crashheight = transform.position.y - (Time.deltaTime * 4);
 			
-			Vector3 ffx = transform.position;
-			ffx.y = yy;
+			Vector3 crashposition = transform.position;
+			crashposition.y = crashheight;
 			
-			transform.position = ffx;
+			transform.position = crashposition;
 		}
 		
-		if (SpeedUp == jq) {
+		if (SpeedUp == pressed) {
 			// Pitch can overshoot 1.4 or 0.75 by one frame's step. With no throttle input it
 			// drifts back toward 1 at 1 per second, but a pitch of exactly 0 is left alone.
 			if (audio.pitch < 1.4f){
@@ -70,7 +70,7 @@ public class moveairplane : MonoBehaviour
 			}
 		}
 	
-		if (SpeedDown == jq) {
+		if (SpeedDown == pressed) {
 			if (audio.pitch > 0.75f){
 				 audio.pitch -= Time. deltaTime;
 			}
@@ -222,17 +222,17 @@ public class moveairplane : MonoBehaviour
 				
 				
 				//speed increasing and decreasing //////////////////////////////////////////////////////////////////
-				if(groundtrigger.triggered == 1 && SpeedUp == jq && !(speed >= 800)){
+				if(groundtrigger.triggered == 1 && SpeedUp == pressed && !(speed >= 800)){
 					speed = speed + (Time. deltaTime*240);
 				}
-				if(groundtrigger.triggered == 1 && SpeedDown == jq && !(speed <= 0)){
+				if(groundtrigger.triggered == 1 && SpeedDown == pressed && !(speed <= 0)){
 					speed = speed - (Time. deltaTime*240);
 				}
 				
-				if(groundtrigger.triggered == 0 && SpeedUp == jq && !(speed >= 800)){
+				if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed >= 800)){
 					speed = speed + (Time. deltaTime*240);
 				}
-				if(groundtrigger.triggered == 0 && SpeedDown == jq && !(speed <= 600)){
+				if(groundtrigger.triggered == 0 && SpeedDown == pressed && !(speed <= 600)){
 					speed = speed - (Time. deltaTime*240);
 				}
 				
@@ -334,17 +334,17 @@ public class moveairplane : MonoBehaviour
 
 
 			//speed increasing and decreasing //////////////////////////////////////////////////////////////////
-			if(groundtrigger.triggered == 1 && SpeedUp == jq && !(speed >= 800)){
+			if(groundtrigger.triggered == 1 && SpeedUp == pressed && !(speed >= 800)){
 				speed = speed + (Time. deltaTime*240);
 			}
-			if(groundtrigger.triggered == 1 && SpeedDown == jq && !(speed <= 0)){
+			if(groundtrigger.triggered == 1 && SpeedDown == pressed && !(speed <= 0)){
 				speed = speed - (Time. deltaTime*240);
 			}
 
-			if(groundtrigger.triggered == 0 && SpeedUp == jq && !(speed >= 800)){
+			if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed >= 800)){
 				speed = speed + (Time. deltaTime*240);
 			}
-			if(groundtrigger.triggered == 0 && SpeedDown == jq && !(speed <= 600)){
+			if(groundtrigger.triggered == 0 && SpeedDown == pressed && !(speed <= 600)){
 				speed = speed - (Time. deltaTime*240);
 			}
 			
@@ -356,13 +356,12 @@ public class moveairplane : MonoBehaviour
 		
 		// Reaching 795 to 805 in the air with throttle snaps speed to 800 and folds the gear once.
 		// The Player object must have a PlayerVehicle component.
-		if(groundtrigger.triggered == 0 && SpeedUp == jq && !(speed <= 795 || speed >= 805)){
+		if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed <= 795 || speed >= 805)){
 			speed = 800;
 			
 			if(!lg)
 			{
-				PlayerVehicle pv = null;
-				pv = (PlayerVehicle) GameObject.FindWithTag("Player").GetComponent("PlayerVehicle");
+				PlayerVehicle pv = (PlayerVehicle) GameObject.FindWithTag("Player").GetComponent("PlayerVehicle");
 				pv.lgfoldup();
 				lg = true;
 			}
@@ -402,24 +401,24 @@ public class moveairplane : MonoBehaviour
 		
 		// Key 1 places the plane at altitude 200 with speed 700.
 		if (Input.GetKey("1")){
-			float dd = 200;
+			float resetaltitude = 200;
 			
 			
-			Vector3 dx = transform.position;
-			dx.y = dd;
+			Vector3 resetposition = transform.position;
+			resetposition.y = resetaltitude;
 			
-			transform.position = dx;
+			transform.position = resetposition;
 			speed = 700;
 		}
 		// positiony comes from the last state 0 sample. The plane is clamped to a ceiling of 1000.
 		if(positiony > 1000){
 
-			float df = 1000;
+			float ceiling = 1000;
 
-			Vector3 dg = transform.position;
-			dg.y = df;
+			Vector3 ceilingposition = transform.position;
+			ceilingposition.y = ceiling;
 			
-			transform.position = dg;
+			transform.position = ceilingposition;
 		}
 	}
 		public virtual void OnCollisionEnter (Collision collision) 
