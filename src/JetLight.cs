@@ -48,12 +48,6 @@ public class JetLight : MonoBehaviour
 
 	public virtual void PowerPos()
 	{
-		float num = default(float);
-
-		float num2 = default(float);
-
-		float num3 = default(float);
-
 		// The offset is rebuilt from MyPos each frame, so the light stays within ±0.005 of its
 		// start instead of drifting.
 		MoveX += 18.6f * Time.deltaTime;
@@ -62,13 +56,13 @@ public class JetLight : MonoBehaviour
 
 		MoveZ += 14.9f * Time.deltaTime;
 
-		num = 0.005f * Mathf.Sin(MoveX);
+		float offsetX = 0.005f * Mathf.Sin(MoveX);
 
-		num2 = 0.005f * Mathf.Sin(MoveY);
+		float offsetY = 0.005f * Mathf.Sin(MoveY);
 
-		num3 = 0.005f * Mathf.Sin(MoveZ);
+		float offsetZ = 0.005f * Mathf.Sin(MoveZ);
 
-		float num4 = MyPos.x + num;
+		float num4 = MyPos.x + offsetX;
 
 		Vector3 position = transform.position;
 
@@ -76,7 +70,7 @@ public class JetLight : MonoBehaviour
 
 		Vector3 vector = transform.position = position;
 
-		float num6 = MyPos.y + num2;
+		float num6 = MyPos.y + offsetY;
 
 		Vector3 position2 = transform.position;
 
@@ -84,7 +78,7 @@ public class JetLight : MonoBehaviour
 
 		Vector3 vector2 = transform.position = position2;
 
-		float num8 = MyPos.z + num3;
+		float num8 = MyPos.z + offsetZ;
 
 		Vector3 position3 = transform.position;
 
@@ -95,16 +89,14 @@ public class JetLight : MonoBehaviour
 
 	public virtual float PowerCol()
 	{
-		float num = MyRandom + (Time.time + 0.20000000298023224f) * 0.8f;
+		float phase = MyRandom + (Time.time + 0.20000000298023224f) * 0.8f;
 
-		float num2 = default(float);
-
-		num -= Mathf.Floor(num);
+		phase -= Mathf.Floor(phase);
 
 		// One full sine cycle every 1.25 s, so the colour multiplier swings between 0.8 and 1.0.
-		num2 = Mathf.Sin(num * 2.0f * 3.14159274f);
+		float wave = Mathf.Sin(phase * 2.0f * Mathf.PI);
 
-		return num2 * 0.1f + 0.9f;
+		return wave * 0.1f + 0.9f;
 	}
 
 	public virtual void Main()
