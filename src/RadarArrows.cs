@@ -78,10 +78,10 @@ public class RadarArrows : MonoBehaviour
 
 			foreach (GameObject t in targets)	//all of this is done for every object found
 			{
-				// Example: hoverAngle 270 gives ha = 90, so direc is the camera's up vector and
+				// Example: hoverAngle 270 gives offsetAngle = 90, so direc is the camera's up vector and
 				// the offset point sits distanceAbove units above the object.
-				float ha = hoverAngle - 180;
-				var ai = ha * Mathf.Deg2Rad;	//calculates all angle values
+				float offsetAngle = hoverAngle - 180;
+				var ai = offsetAngle * Mathf.Deg2Rad;	//calculates all angle values
 				var direc = cam.transform.right * Mathf.Cos(ai) + cam.transform.up * Mathf.Sin(ai);  //steps to calculate the offset in any direction relative to the vector of the camera
 																									//mathf takes radians, not degrees.
 
@@ -125,11 +125,11 @@ public class RadarArrows : MonoBehaviour
 					var newY = Mathf.Sin(ai) * size;
 					var newX = Mathf.Cos(ai) * size;     //same steps as above (creating the direc vector) with regard to getting hoverAngle in-place
 
-					// -ha + 180 equals 360 - hoverAngle; hoverAngle 270 turns the arrow 90
+					// -offsetAngle + 180 equals 360 - hoverAngle; hoverAngle 270 turns the arrow 90
 					// degrees.
-					GUIUtility.RotateAroundPivot(-ha + 180, new Vector2(xPos + newX, yPos - newY));		//rotate around an adjusted pivot point based on the hoverAngle variable
+					GUIUtility.RotateAroundPivot(-offsetAngle + 180, new Vector2(xPos + newX, yPos - newY));		//rotate around an adjusted pivot point based on the hoverAngle variable
 					Graphics.DrawTexture(new Rect(xPos + newX, yPos - newY - halfSize, size, size), arrow, null);	//draw at an adjusted point based on the hoverAngle and distanceAbove variable.
-					GUIUtility.RotateAroundPivot(ha - 180, new Vector2(xPos + newX, yPos - newY));		//rotate back.
+					GUIUtility.RotateAroundPivot(offsetAngle - 180, new Vector2(xPos + newX, yPos - newY));		//rotate back.
 				}
 			}
 		}
@@ -144,9 +144,9 @@ public class RadarArrows : MonoBehaviour
 		var xDif = x2 - x1;
 		var yDif = y2 - y1;
 
-		var abc = Mathf.Atan(yDif / xDif);  //calculate the inverse tangent. result is in radians and has a possible domain of (-90 degrees, 90 degrees)
+		var radians = Mathf.Atan(yDif / xDif);  //calculate the inverse tangent. result is in radians and has a possible domain of (-90 degrees, 90 degrees)
 
-		var angle = abc * 180 / Mathf.PI;		//convert back to degrees
+		var angle = radians * 180 / Mathf.PI;		//convert back to degrees
 
 		// Atan only covers the right half; 180 moves left-half results across, so xDif -10, yDif 0
 		// gives 180.
