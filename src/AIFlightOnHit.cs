@@ -10,16 +10,16 @@ public class AIFlightOnHit : MonoBehaviour
 
     public virtual void OnCollisionEnter(Collision collision)
 	{
-		var num = false;
+		var tagMatched = false;
 		// Any matching tag counts; an empty Tag array means no collision deals damage.
 		for (var i = 0; i < Tag.Length; i++)
 		{
 			if (collision.gameObject.tag == Tag[i])
 			{
-				num = true;
+				tagMatched = true;
 			}
 		}
-		if (num)
+		if (tagMatched)
 		{
 			if (SoundOnHit.Length > 0)
 			{

@@ -10,16 +10,16 @@ public class FlightOnHit : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		bool boolean = false;
+		bool tagMatched = false;
 		for (int i = 0; i < Tag.Length; i++)
 		{
 			if (collision.gameObject.tag == Tag[i])
 			{
-				boolean = true;
+				tagMatched = true;
 			}
 		}
 		// An empty SoundOnHit array suppresses the damage as well as the sound.
-		if (boolean && SoundOnHit.Length > 0)
+		if (tagMatched && SoundOnHit.Length > 0)
 		{
 			AudioSource.PlayClipAtPoint(SoundOnHit[UnityEngine.Random.Range(0, SoundOnHit.Length)], transform.position);
 			if ((bool) GetComponent("DamageManager"))
