@@ -41,9 +41,8 @@ public class ExampleScene : MonoBehaviour
 
 		if (GUILayout.Button("Spawn Enemy"))
 		{
-			Transform hi;
 			// Integer Random.Range excludes its max, so x falls in -100..39 and y, z in -100..99.
-			hi = (Transform)Instantiate(enemy, new Vector3(Random.Range(-100, 40), Random.Range(-100, 100), Random.Range(-100, 100)), Quaternion.identity);
+			Transform spawned = (Transform)Instantiate(enemy, new Vector3(Random.Range(-100, 40), Random.Range(-100, 100), Random.Range(-100, 100)), Quaternion.identity);
 		}
 
 		GUILayout.Label("Blind Spot");		//slider code for the blind spot
