@@ -30,9 +30,9 @@ public class JetLight : MonoBehaviour
 		MyPos = transform.position;
 
 		// The integer overload returns whole-number phases from 0 to 999.
-		float num = MoveX = Random.Range(0, 1000);
+		MoveX = Random.Range(0, 1000);
 
-		float num2 = MoveY = Random.Range(0, 1000);
+		MoveY = Random.Range(0, 1000);
 
 		MoveZ = Random.Range(0, 1000);
 	}
@@ -41,7 +41,7 @@ public class JetLight : MonoBehaviour
 	{
 		Light light = (Light)GetComponent(typeof(Light));
 
-		Color color = light.color = MyColor * PowerCol();
+		light.color = MyColor * PowerCol();
 
 		PowerPos();
 	}
@@ -62,34 +62,34 @@ public class JetLight : MonoBehaviour
 
 		float offsetZ = 0.005f * Mathf.Sin(MoveZ);
 
-		float num4 = MyPos.x + offsetX;
+		float x = MyPos.x + offsetX;
 
 		Vector3 position = transform.position;
 
-		float num5 = position.x = num4;
+		position.x = x;
 
-		Vector3 vector = transform.position = position;
+		transform.position = position;
 
-		float num6 = MyPos.y + offsetY;
+		float y = MyPos.y + offsetY;
 
 		Vector3 position2 = transform.position;
 
-		float num7 = position2.y = num6;
+		position2.y = y;
 
-		Vector3 vector2 = transform.position = position2;
+		transform.position = position2;
 
-		float num8 = MyPos.z + offsetZ;
+		float z = MyPos.z + offsetZ;
 
 		Vector3 position3 = transform.position;
 
-		float num9 = position3.z = num8;
+		position3.z = z;
 
-		Vector3 vector3 = transform.position = position3;
+		transform.position = position3;
 	}
 
 	public virtual float PowerCol()
 	{
-		float phase = MyRandom + (Time.time + 0.20000000298023224f) * 0.8f;
+		float phase = MyRandom + (Time.time + 0.2f) * 0.8f;
 
 		phase -= Mathf.Floor(phase);
 

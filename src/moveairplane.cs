@@ -49,8 +49,6 @@ public class moveairplane : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool pressed = true;
-		
 		if (crashed)
 		{
 			// A crashed plane sinks 4 units per second, independent of physics.
@@ -62,7 +60,7 @@ public class moveairplane : MonoBehaviour
 			transform.position = crashposition;
 		}
 		
-		if (SpeedUp == pressed) {
+		if (SpeedUp == true) {
 			// Pitch can overshoot 1.4 or 0.75 by one frame's step. With no throttle input it
 			// drifts back toward 1 at 1 per second, but a pitch of exactly 0 is left alone.
 			if (audio.pitch < 1.4f){
@@ -70,7 +68,7 @@ public class moveairplane : MonoBehaviour
 			}
 		}
 	
-		if (SpeedDown == pressed) {
+		if (SpeedDown == true) {
 			if (audio.pitch > 0.75f){
 				 audio.pitch -= Time. deltaTime;
 			}
@@ -222,17 +220,17 @@ public class moveairplane : MonoBehaviour
 				
 				
 				//speed increasing and decreasing //////////////////////////////////////////////////////////////////
-				if(groundtrigger.triggered == 1 && SpeedUp == pressed && !(speed >= 800)){
+				if(groundtrigger.triggered == 1 && SpeedUp == true && !(speed >= 800)){
 					speed = speed + (Time. deltaTime*240);
 				}
-				if(groundtrigger.triggered == 1 && SpeedDown == pressed && !(speed <= 0)){
+				if(groundtrigger.triggered == 1 && SpeedDown == true && !(speed <= 0)){
 					speed = speed - (Time. deltaTime*240);
 				}
 				
-				if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed >= 800)){
+				if(groundtrigger.triggered == 0 && SpeedUp == true && !(speed >= 800)){
 					speed = speed + (Time. deltaTime*240);
 				}
-				if(groundtrigger.triggered == 0 && SpeedDown == pressed && !(speed <= 600)){
+				if(groundtrigger.triggered == 0 && SpeedDown == true && !(speed <= 600)){
 					speed = speed - (Time. deltaTime*240);
 				}
 				
@@ -334,17 +332,17 @@ public class moveairplane : MonoBehaviour
 
 
 			//speed increasing and decreasing //////////////////////////////////////////////////////////////////
-			if(groundtrigger.triggered == 1 && SpeedUp == pressed && !(speed >= 800)){
+			if(groundtrigger.triggered == 1 && SpeedUp == true && !(speed >= 800)){
 				speed = speed + (Time. deltaTime*240);
 			}
-			if(groundtrigger.triggered == 1 && SpeedDown == pressed && !(speed <= 0)){
+			if(groundtrigger.triggered == 1 && SpeedDown == true && !(speed <= 0)){
 				speed = speed - (Time. deltaTime*240);
 			}
 
-			if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed >= 800)){
+			if(groundtrigger.triggered == 0 && SpeedUp == true && !(speed >= 800)){
 				speed = speed + (Time. deltaTime*240);
 			}
-			if(groundtrigger.triggered == 0 && SpeedDown == pressed && !(speed <= 600)){
+			if(groundtrigger.triggered == 0 && SpeedDown == true && !(speed <= 600)){
 				speed = speed - (Time. deltaTime*240);
 			}
 			
@@ -356,7 +354,7 @@ public class moveairplane : MonoBehaviour
 		
 		// Reaching 795 to 805 in the air with throttle snaps speed to 800 and folds the gear once.
 		// The Player object must have a PlayerVehicle component.
-		if(groundtrigger.triggered == 0 && SpeedUp == pressed && !(speed <= 795 || speed >= 805)){
+		if(groundtrigger.triggered == 0 && SpeedUp == true && !(speed <= 795 || speed >= 805)){
 			speed = 800;
 			
 			if(!lg)
