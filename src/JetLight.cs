@@ -30,9 +30,9 @@ public class JetLight : MonoBehaviour
 		MyPos = transform.position;
 
 		// The integer overload returns whole-number phases from 0 to 999.
-		float num = MoveX = Random.Range(0, 1000);
+		MoveX = Random.Range(0, 1000);
 
-		float num2 = MoveY = Random.Range(0, 1000);
+		MoveY = Random.Range(0, 1000);
 
 		MoveZ = Random.Range(0, 1000);
 	}
@@ -41,19 +41,13 @@ public class JetLight : MonoBehaviour
 	{
 		Light light = (Light)GetComponent(typeof(Light));
 
-		Color color = light.color = MyColor * PowerCol();
+		light.color = MyColor * PowerCol();
 
 		PowerPos();
 	}
 
 	public virtual void PowerPos()
 	{
-		float num = default(float);
-
-		float num2 = default(float);
-
-		float num3 = default(float);
-
 		// The offset is rebuilt from MyPos each frame, so the light stays within ±0.005 of its
 		// start instead of drifting.
 		MoveX += 18.6f * Time.deltaTime;
@@ -62,49 +56,47 @@ public class JetLight : MonoBehaviour
 
 		MoveZ += 14.9f * Time.deltaTime;
 
-		num = 0.005f * Mathf.Sin(MoveX);
+		float offsetX = 0.005f * Mathf.Sin(MoveX);
 
-		num2 = 0.005f * Mathf.Sin(MoveY);
+		float offsetY = 0.005f * Mathf.Sin(MoveY);
 
-		num3 = 0.005f * Mathf.Sin(MoveZ);
+		float offsetZ = 0.005f * Mathf.Sin(MoveZ);
 
-		float num4 = MyPos.x + num;
+		float x = MyPos.x + offsetX;
 
 		Vector3 position = transform.position;
 
-		float num5 = position.x = num4;
+		position.x = x;
 
-		Vector3 vector = transform.position = position;
+		transform.position = position;
 
-		float num6 = MyPos.y + num2;
+		float y = MyPos.y + offsetY;
 
 		Vector3 position2 = transform.position;
 
-		float num7 = position2.y = num6;
+		position2.y = y;
 
-		Vector3 vector2 = transform.position = position2;
+		transform.position = position2;
 
-		float num8 = MyPos.z + num3;
+		float z = MyPos.z + offsetZ;
 
 		Vector3 position3 = transform.position;
 
-		float num9 = position3.z = num8;
+		position3.z = z;
 
-		Vector3 vector3 = transform.position = position3;
+		transform.position = position3;
 	}
 
 	public virtual float PowerCol()
 	{
-		float num = MyRandom + (Time.time + 0.20000000298023224f) * 0.8f;
+		float phase = MyRandom + (Time.time + 0.2f) * 0.8f;
 
-		float num2 = default(float);
-
-		num -= Mathf.Floor(num);
+		phase -= Mathf.Floor(phase);
 
 		// One full sine cycle every 1.25 s, so the colour multiplier swings between 0.8 and 1.0.
-		num2 = Mathf.Sin(num * 2.0f * 3.14159274f);
+		float wave = Mathf.Sin(phase * 2.0f * Mathf.PI);
 
-		return num2 * 0.1f + 0.9f;
+		return wave * 0.1f + 0.9f;
 	}
 
 	public virtual void Main()
