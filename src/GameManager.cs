@@ -96,19 +96,18 @@ public class GameManager : MonoBehaviour {
 	/// run against the same SpawnManager counts.
 	/// </summary>
 	public virtual void SetupGame () {
-		bool B = true ;
-		if (LSM.Survival == B) {
+		if (LSM.Survival == true) {
 			Survival = true ;
 			StartSurvivalMode () ;
 		}
-		if (LSM.Missions == B) StartMissionsMode () ;
-		if (LSM.Multiplayer == B) StartMultiplayerMode () ;
+		if (LSM.Missions == true) StartMissionsMode () ;
+		if (LSM.Multiplayer == true) StartMultiplayerMode () ;
 		// Audio() is a toggle on audioOff, so it is called only when sound is off; it flips
 		// audioOff from false to true and pauses the listener.
 		if (!LSM.Sound) Audio () ;
 		// Gyro() is also a toggle: it turns tilt steering on only because the gyro field starts
 		// false.
-		if (LSM.Gyro == B) Gyro () ;
+		if (LSM.Gyro == true) Gyro () ;
 	}
 	
 	/// <summary>
@@ -133,8 +132,7 @@ public class GameManager : MonoBehaviour {
 	/// between runs.
 	/// </summary>
 	public virtual void MissionMode () {
-		bool B = true ;
-		if (LSM.AlienInvasionOption == B) {
+		if (LSM.AlienInvasionOption == true) {
 			if (LSM.levelToLoad < 5) {
 				for (int I = 0; I < LSM.levelToLoad; I++) {
 					// Adds a fighter only while one of the two alien counts is still zero, so each
@@ -262,8 +260,7 @@ public class GameManager : MonoBehaviour {
 	/// interval as they were.
 	/// </summary>
 	public virtual void SurvivalMode () {
-		bool B = true ;
-		if (LSM.AlienInvasionOption == B) {
+		if (LSM.AlienInvasionOption == true) {
 			if (LSM.difficulty == 1) {
 				SM.AlienFighterToSpawn = 300 ;
 				SM.timeSpawn = 35 ;
@@ -341,8 +338,7 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public virtual void Audio () {
-		bool B = true ;
-		if (audioOff == B) {
+		if (audioOff == true) {
 			audioOff = false ;
 			AudioListener.pause = false ;
 			LSM.Sound = true ;

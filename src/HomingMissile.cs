@@ -47,7 +47,6 @@ public class HomingMissile : MonoBehaviour
     
     public virtual void FixedUpdate()
     {
-        var m = true;
         // Inside FixedUpdate, Time.deltaTime returns the fixed timestep, so this counts seconds of
         // flight.
         aliveTimer += Time.deltaTime;
@@ -65,7 +64,7 @@ public class HomingMissile : MonoBehaviour
                 maxSpeed = 80;
                 // warningsent makes WarningOn fire once per flight, and Start clears it again on
                 // Reset. WarningOff, by contrast, is sent on every step beyond 200 units.
-                if(distance<200 && warningsent!=m)
+                if(distance<200 && warningsent!=true)
                 {
                     Camera.main.BroadcastMessage("WarningOn" , gameObject , SendMessageOptions.DontRequireReceiver);
                     warningsent = true;
@@ -76,7 +75,7 @@ public class HomingMissile : MonoBehaviour
                 }
             }
             // Enemy targets share the same flag, so only the first warning under 60 units is sent.
-            if (target && target.tag == "Enemy" && warningsent != m && distance<60)
+            if (target && target.tag == "Enemy" && warningsent != true && distance<60)
             {
                 Camera.main.BroadcastMessage("Warning" , gameObject , SendMessageOptions.DontRequireReceiver);
                 warningsent = true;

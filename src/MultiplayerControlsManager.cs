@@ -359,7 +359,6 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator Do(string button)
     {
-        var paused = true;
         bpcount += UnityEngine.Time.deltaTime;
         if (button == "UnPause")
             this.Pause.UnPause();
@@ -385,7 +384,7 @@ public class MultiplayerControlsManager : UnityEngine.MonoBehaviour
         {
             // Unpauses before the waits below. WaitForSeconds uses scaled time and would not
             // finish while timeScale is zero.
-            if (Pause.pauseEnabled == paused)
+            if (Pause.pauseEnabled == true)
                 Pause.UnPause();
             // Scene 3 is the only scene in which a network session is closed.
             if ((UnityEngine.Application.loadedLevel == 3) && UnityEngine.GameObject.FindWithTag("LAN"))

@@ -76,8 +76,7 @@ public class MultiplayerGameManager : MonoBehaviour
 
     public virtual void Audio()
     {
-        bool val = true;
-        if (audioOff == val)
+        if (audioOff == true)
         {
             audioOff = false;
             AudioListener.pause = false;
@@ -204,8 +203,7 @@ public class MultiplayerGameManager : MonoBehaviour
 
     public virtual void Alive()
     {
-        bool val = true;
-        if (dead == val)
+        if (dead == true)
         {
             dead = false;
             VControls.active = true;

@@ -17,8 +17,7 @@ public class MultiplayerHeliTiltMove : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        bool yes = true;
-        bool t = MS.Activated == yes;
+        bool t = MS.Activated == true;
 
         if (t)
         {

@@ -19,8 +19,7 @@ public class MultiplayerMachineGunAudio : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var firing = true;
-        if (pv.firingbullets == firing)
+        if (pv.firingbullets == true)
         {
             if (audio.isPlaying)
             {

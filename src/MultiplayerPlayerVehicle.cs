@@ -251,7 +251,6 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 	
 	public void FireWeapon() 
 	{         
-		var FireMissile = true;
 		
 		if(SelectedWeapon == Bullets && ws.Reloading == false) 
 		{
@@ -307,8 +306,8 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 			}
 		}
 		
-		// FireMissile is always true, so missiles fire only with a target lock.
-		if(SelectedWeapon == Missile && ws.Reloading == false && TargetSystem.TARGETLOCKED == FireMissile) 
+		// Missiles fire only with a target lock.
+		if(SelectedWeapon == Missile && ws.Reloading == false && TargetSystem.TARGETLOCKED == true) 
 		{
 			float roll = UnityEngine.Random.Range(0f, 10f);		
 			GameObject rocket1 = null;

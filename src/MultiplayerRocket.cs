@@ -53,11 +53,10 @@ public class MultiplayerRocket : MonoBehaviour {
         GameObject Exp = (GameObject)Instantiate(expPrefab, transform.position, transform.rotation);
     }
     public virtual void Destroyed(){
-        bool yes=true;
         // Clears this view's buffered RPCs so players joining later do not replay them for a
         // removed rocket.
         Network.RemoveRPCs(transform.GetComponent<NetworkView>().viewID);
-        if (explosive == yes)
+        if (explosive == true)
             Explode();
         Network.Destroy(gameObject);
     }

@@ -58,9 +58,6 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 	public virtual void Destroyed(bool explode)
 	{
 		
-		// Only explode == true spawns the networked explosion.
-		bool yes = true;
-
 		// The respawn request goes out before this object is destroyed; a client has to ask the
 		// server over RPC.
 		if(Network.isServer){
@@ -73,7 +70,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 		// Clears this view's buffered RPCs so players who join later do not replay calls for a
 		// destroyed object.
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explode == yes){
+		if(explode == true){
 			GameObject exp = (GameObject)Network.Instantiate(expPrefab, transform.position, transform.rotation, 1);
 		}
 		if(Owner == Network.player)
@@ -167,7 +164,6 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 	
 	public virtual void MakePlayerMine()
 	{
-		bool check = true;
 		// Each tagged object must exist in the scene; FindWithTag returns null otherwise.
 		mcsf = (CameraSmoothFollow)GameObject.FindWithTag("MainCamera").GetComponent("CameraSmoothFollow");
 		bc = (MultiplayerControlsManager)GameObject.FindWithTag("BC").GetComponent("MultiplayerControlsManager");
@@ -187,7 +183,7 @@ public class MultiplayerScore : MonoBehaviour, System.IComparable<MultiplayerSco
 		GM.HeliMove = hm;
 
 		pt.gameObject.transform.tag = "Player";
-		if(GM.dead == check)
+		if(GM.dead == true)
 			GM.Alive();
 	}
 	
@@ -354,9 +350,8 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 	public virtual void Destroyed()
 	{
 
-		bool yes = true;
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explosive == yes)
+		if(explosive == true)
 			Explode();
 
 		Network.Destroy(gameObject);
@@ -388,7 +383,6 @@ public class Multiplayer_HomingMissile : MonoBehaviour {
 	}
 
 	public virtual void  FixedUpdate (){
-		bool m = true;
 		// Inside FixedUpdate, Time.deltaTime returns the fixed step, so aliveTimer counts physics
 		// time.
 		aliveTimer+=Time.deltaTime;
@@ -581,9 +575,8 @@ public class Multiplayer_IRFlare : MonoBehaviour {
 	public virtual void Destroyed()
 	{
 	
-		bool yes = true;
 		Network.RemoveRPCs(((NetworkView)transform.GetComponent(typeof(NetworkView))).viewID);
-		if(explosive == yes)
+		if(explosive == true)
 			Explode();
 
 		Network.Destroy(gameObject);

@@ -142,9 +142,8 @@ public class PlayerVehicle : MonoBehaviour {
 	/// bulletsfirecount has built up from held fire.
 	/// </summary>
 	public IEnumerator GunFire(){
-		bool FireBullets = true;
 		firingbullets = true;
-		if(firingbullets== FireBullets && SelectedWeapon == Bullets){
+		if(firingbullets== true && SelectedWeapon == Bullets){
 			Instantiate(SelectedWeapon,BulletSpawnPoint.transform.position,BulletSpawnPoint.transform.rotation);
 			yield return new WaitForSeconds(0.15f);
 			if(bulletsfirecount>=1){
@@ -169,7 +168,6 @@ public class PlayerVehicle : MonoBehaviour {
 		firingbullets = false;
 	}
 	public void FireWeapon (){
-		bool FireMissile = true;
 		if(SelectedWeapon==Bullets && ws.Reloading == false){
 			if(firingbullets==false){
 				firingbullets = true;
@@ -207,7 +205,7 @@ public class PlayerVehicle : MonoBehaviour {
 		if(SelectedWeapon==Missile && ws.Reloading == false){
 			// Missiles launch only while the targeting system reports a lock, and the locked
 			// target is passed to the missile through SetTarget.
-			if(TargetSystem.TARGETLOCKED == FireMissile){
+			if(TargetSystem.TARGETLOCKED == true){
 			float s; 
 			s = Random.Range(0.0f,10.0f);
 			Transform missile;

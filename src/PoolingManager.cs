@@ -154,7 +154,6 @@ public class PoolingManager : MonoBehaviour {
 
 		//Initializations
 
-		var doAlien = true;
 
 		// Every pool counter starts at -1. Each getter sets its counter back to -1 when its search
 		// starts and to the found index when a copy is free, so the check reads that search alone.
@@ -193,7 +192,7 @@ public class PoolingManager : MonoBehaviour {
 
 		// The alien pools are built only when the level option is on; their getters rely on these
 		// arrays being filled, so they should only be called in that mode.
-		if (LSM.AlienInvasionOption==doAlien) {
+		if (LSM.AlienInvasionOption==true) {
 
 			//Create All Pooled Objects (Alien Invasion Stuff)
 

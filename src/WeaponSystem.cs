@@ -175,7 +175,6 @@ public class WeaponSystem : MonoBehaviour
 	//if too many rounds fired, gun goes into cooldown
 	public virtual void Update () 
 	{
-		bool overheated = true;
 		// Cooling is applied per frame, not per second, so it depends on frame rate.
 		if(MGheat >= 33f)
 		{
@@ -189,8 +188,8 @@ public class WeaponSystem : MonoBehaviour
 			MGheat -= 0.15f;
 		}
 		
-		// overheated is always true, so this fires only while overheated, once heat falls into (0, 1].
-		if(MGheat > 0 && MGheat <= 1 && overheat == overheated)
+		// This fires only while overheated, once heat falls into (0, 1].
+		if(MGheat > 0 && MGheat <= 1 && overheat == true)
 		{
 			overheat = false;
 			MGheat = 0;

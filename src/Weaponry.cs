@@ -33,9 +33,8 @@ public class Weaponry : MonoBehaviour
 
 	public virtual void Warning()
 	{
-		var checkLimit = true;
 		// A flare is dropped only when flares are enabled and ammo is above zero.
-		if (IRFlare == checkLimit && IRFlareAmmo > 0)
+		if (IRFlare == true && IRFlareAmmo > 0)
 		{
 			PM.GetIRFlare(DropSpot.transform);
 			IRFlareAmmo -= 1;
@@ -50,8 +49,7 @@ public class Weaponry : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator GunFire()
 	{
-		var checker = true;
-		if (Alien == checker)
+		if (Alien == true)
 		{
 			yield return new WaitForSeconds(delayShotMG - UnityEngine.Random.Range(0.05f, 0.09f));
 			PM.GetPlasmaBullet(MGBulletSpawn.transform);
@@ -133,7 +131,6 @@ public class Weaponry : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		var checkLimit = true;
 		if ((bool)target && reloading == false)
 		{
 			var distance = Vector3.Distance(transform.position, target.transform.position);
@@ -141,17 +138,17 @@ public class Weaponry : MonoBehaviour
 			// BattleCenter are never engaged. reloading is not rechecked between branches, so
 			// several weapons can fire in one step and each adds 18 s, for example 54 s when all
 			// three fire.
-			if (Missile && distance < 350 && Missile == checkLimit && (bool)target && target.tag != "BattleCenter" && MissileAmmo > 0)
+			if (Missile && distance < 350 && Missile == true && (bool)target && target.tag != "BattleCenter" && MissileAmmo > 0)
 			{
 				MissileLaunch();
 				Reload();
 			}
-			if (Rocket && distance < 350 && Rocket == checkLimit && (bool)target && target.tag != "BattleCenter" && RocketAmmo > 0)
+			if (Rocket && distance < 350 && Rocket == true && (bool)target && target.tag != "BattleCenter" && RocketAmmo > 0)
 			{
 				RocketLaunch();
 				Reload();
 			}
-			if (MG && distance < 200 && MG == checkLimit && (bool)target && target.tag != "BattleCenter")
+			if (MG && distance < 200 && MG == true && (bool)target && target.tag != "BattleCenter")
 			{
 				// Started by name, so the coroutine must keep the name GunFire.
 				StartCoroutine("GunFire");
@@ -183,13 +180,12 @@ public class Weaponry : MonoBehaviour
 
 	public virtual void MissileLaunch()
 	{
-		var checkLimit = true;
 		MissileAmmo -= 1;
 		float roll = UnityEngine.Random.Range(1, 10);
 		if (roll <= 5)
 		{
 			Transform transform = default(Transform);
-			if (Alien == checkLimit)
+			if (Alien == true)
 			{
 				transform = PM.GetPlasmaMissile(RocketSpawn1.transform);
 			}
@@ -205,7 +201,7 @@ public class Weaponry : MonoBehaviour
 		if (roll > 5)
 		{
 			Transform transform2 = default(Transform);
-			if (Alien == checkLimit)
+			if (Alien == true)
 			{
 				transform2 = PM.GetPlasmaMissile(RocketSpawn2.transform);
 			}

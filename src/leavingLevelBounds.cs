@@ -26,13 +26,12 @@ public class leavingLevelBounds : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update () 
 	{
-		bool a = true;
-		if(PlayerLeftBounds == a)
+		if(PlayerLeftBounds == true)
 		{
 			StartTimer ();
 		}
 		
-		if (timer == a)
+		if (timer == true)
 		{
 			print ("playerisoutsideboundsGETBACK!");
 			time -= Time.deltaTime;
@@ -43,7 +42,7 @@ public class leavingLevelBounds : MonoBehaviour
 			timer = false;
 		}
 		
-		if(PlayerLeftBounds == a)
+		if(PlayerLeftBounds == true)
 		{
 			// Once time reaches zero this message repeats every frame while the flag stays set.
 			if(!(time > 0))
