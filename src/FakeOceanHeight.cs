@@ -23,12 +23,10 @@ public class FakeOceanHeight : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        float num;
         // One full swing takes 2π seconds of game time. x and z are left unchanged.
-        num = oscilationOffset + Mathf.Sin(Time.time) * oscilationRange;
-        Vector3 position;
-        position = transform.position;
-        position.y = num;
+        float height = oscilationOffset + Mathf.Sin(Time.time) * oscilationRange;
+        Vector3 position = transform.position;
+        position.y = height;
         transform.position = position;
     }
 

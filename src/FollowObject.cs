@@ -35,11 +35,11 @@ public class FollowObject : MonoBehaviour
 			// Only x and z follow the target, and height stays unchanged.
 			float temp_x = t.transform.position.x;
 			var position = transform.position;
-			position.x = position.x = temp_x;
+			position.x = temp_x;
 			transform.position = position;
 			float temp_z = t.transform.position.z;
 			var position2 = transform.position;
-			position2.z = position2.z = temp_z;
+			position2.z = temp_z;
 			transform.position = position2;
 		}
 	}

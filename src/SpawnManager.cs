@@ -54,20 +54,20 @@ public class SpawnManager : MonoBehaviour
     /// insideUnitCircle are overwritten by the draw, so the result is measured from the world
     /// origin. For example, a circle point (0.5, 0) times 100 gives x = 50, z = 0.
     /// </summary>
-    public virtual Transform RandomateSpawnPoint(Transform s)
+    public virtual Transform RandomizeSpawnPoint(Transform s)
     {
         var insideUnitCircle = new Vector2();
         insideUnitCircle.x = s.transform.position.x;
         insideUnitCircle.y = s.transform.position.z;
         // The int overload yields 68..247, scaled by a point of length below 1.
         insideUnitCircle = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(68, 248);
-        var num = insideUnitCircle.x;
+        var offset = insideUnitCircle.x;
         var position = s.transform.position;
-        position.x = num;
+        position.x = offset;
         s.transform.position = position;
-        num = insideUnitCircle.y;
+        offset = insideUnitCircle.y;
         position = s.transform.position;
-        position.z = num;
+        position.z = offset;
         s.transform.position = position;
         return s;
     }
@@ -77,60 +77,59 @@ public class SpawnManager : MonoBehaviour
         if (spawnSpot) {
             oldspawnSpot = spawnSpot;
         }
-        float num = 0;
         // The int overload gives 0..25. Navy spot 5 covers 8..11 (4/26), and every other Navy spot
         // gets 2/26. For Air only 0..7 match; any other draw leaves spawnSpot equal to
         // oldspawnSpot and forces a redraw.
-        num = UnityEngine.Random.Range(0, 26);
+        float roll = UnityEngine.Random.Range(0, 26);
         if (Type == "Navy") {
-            if (num < 2) {
+            if (roll < 2) {
                 spawnSpot = NAVYspawnSpot1;
             }
-            if (num >= 2 && num < 4) {
+            if (roll >= 2 && roll < 4) {
                 spawnSpot = NAVYspawnSpot2;
             }
-            if (num >= 4 && num < 6) {
+            if (roll >= 4 && roll < 6) {
                 spawnSpot = NAVYspawnSpot3;
             }
-            if (num >= 6 && num < 8) {
+            if (roll >= 6 && roll < 8) {
                 spawnSpot = NAVYspawnSpot4;
             }
-            if (num >= 8 && num < 12) {
+            if (roll >= 8 && roll < 12) {
                 spawnSpot = NAVYspawnSpot5;
             }
-            if (num >= 12 && num < 14) {
+            if (roll >= 12 && roll < 14) {
                 spawnSpot = NAVYspawnSpot6;
             }
-            if (num >= 14 && num < 16) {
+            if (roll >= 14 && roll < 16) {
                 spawnSpot = NAVYspawnSpot7;
             }
-            if (num >= 16 && num < 18) {
+            if (roll >= 16 && roll < 18) {
                 spawnSpot = NAVYspawnSpot8;
             }
-            if (num >= 18 && num < 20) {
+            if (roll >= 18 && roll < 20) {
                 spawnSpot = NAVYspawnSpot9;
             }
-            if (num >= 20 && num < 22) {
+            if (roll >= 20 && roll < 22) {
                 spawnSpot = NAVYspawnSpot10;
             }
-            if (num >= 22 && num < 24) {
+            if (roll >= 22 && roll < 24) {
                 spawnSpot = NAVYspawnSpot11;
             }
-            if (num >= 24 && num < 26) {
+            if (roll >= 24 && roll < 26) {
                 spawnSpot = NAVYspawnSpot12;
             }
         }
         if (Type == "Air") {
-            if (num < 2) {
+            if (roll < 2) {
                 spawnSpot = AIRspawnSpot1;
             }
-            if (num >= 2 && num < 4) {
+            if (roll >= 2 && roll < 4) {
                 spawnSpot = AIRspawnSpot2;
             }
-            if (num >= 4 && num < 6) {
+            if (roll >= 4 && roll < 6) {
                 spawnSpot = AIRspawnSpot3;
             }
-            if (num >= 6 && num < 8) {
+            if (roll >= 6 && roll < 8) {
                 spawnSpot = AIRspawnSpot4;
             }
         }
@@ -140,7 +139,7 @@ public class SpawnManager : MonoBehaviour
         {
             this.ChooseSpawn(Type);
         }
-        spawnSpot = this.RandomateSpawnPoint(spawnSpot);
+        spawnSpot = this.RandomizeSpawnPoint(spawnSpot);
     }
     
     public virtual void Update()

@@ -165,15 +165,15 @@ public class Weaponry : MonoBehaviour
 		float roll = UnityEngine.Random.Range(1, 10);
 		if (roll <= 5)
 		{
-			var transform = PM.GetRocket(RocketSpawn1.transform);
+			var rocket = PM.GetRocket(RocketSpawn1.transform);
 			// Keeps the projectile from colliding with the aircraft that launched it. Both objects
 			// need a Collider.
-			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform.transform.GetComponent<Collider>());
+			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), rocket.transform.GetComponent<Collider>());
 		}
 		if (roll > 5)
 		{
-			var transform2 = PM.GetRocket(RocketSpawn2.transform);
-			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform2.transform.GetComponent<Collider>());
+			var rocket = PM.GetRocket(RocketSpawn2.transform);
+			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), rocket.transform.GetComponent<Collider>());
 		}
 		return;
 	}
@@ -184,33 +184,33 @@ public class Weaponry : MonoBehaviour
 		float roll = UnityEngine.Random.Range(1, 10);
 		if (roll <= 5)
 		{
-			Transform transform = default(Transform);
+			Transform missile;
 			if (Alien == true)
 			{
-				transform = PM.GetPlasmaMissile(RocketSpawn1.transform);
+				missile = PM.GetPlasmaMissile(RocketSpawn1.transform);
 			}
 			else
 			{
-				transform = PM.GetMissile(RocketSpawn1.transform);
+				missile = PM.GetMissile(RocketSpawn1.transform);
 			}
 			// Passes the homing target to the projectile and its children. By default,
 			// BroadcastMessage logs an error if nothing handles SetTargetE.
-			transform.transform.BroadcastMessage("SetTargetE", target);
-			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform.transform.GetComponent<Collider>());
+			missile.transform.BroadcastMessage("SetTargetE", target);
+			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), missile.transform.GetComponent<Collider>());
 		}
 		if (roll > 5)
 		{
-			Transform transform2 = default(Transform);
+			Transform missile;
 			if (Alien == true)
 			{
-				transform2 = PM.GetPlasmaMissile(RocketSpawn2.transform);
+				missile = PM.GetPlasmaMissile(RocketSpawn2.transform);
 			}
 			else
 			{
-				transform2 = PM.GetMissile(RocketSpawn2.transform);
+				missile = PM.GetMissile(RocketSpawn2.transform);
 			}
-			transform2.transform.BroadcastMessage("SetTargetE", target);
-			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), transform2.transform.GetComponent<Collider>());
+			missile.transform.BroadcastMessage("SetTargetE", target);
+			Physics.IgnoreCollision(gameObject.transform.GetComponent<Collider>(), missile.transform.GetComponent<Collider>());
 		}
 		return;
 	}
