@@ -222,7 +222,7 @@ public class ControlsManager : MonoBehaviour
             this.SwitchL();
         // While paused at timeScale 0 with cooldown left, time is nudged to 0.1. deltaTime is
         // scaled, so the countdown then runs at a tenth of real speed.
-        if ((double)this.ButtonTimeCooldown > 0.0 && (double)Time.timeScale == 0.0)
+        if (this.ButtonTimeCooldown > 0.0f && Time.timeScale == 0.0f)
         {
             Time.timeScale = 0.1f;
             this.ButtonTimeCooldown -= Time.deltaTime;
@@ -232,7 +232,7 @@ public class ControlsManager : MonoBehaviour
             this.StartCoroutine("DetectTap");
         else
             this.StartCoroutine("Reset");
-        if ((double)this.ButtonCooler > 0.0)
+        if (this.ButtonCooler > 0.0f)
             this.ButtonCooler -= 1f * Time.deltaTime;
         else
             this.ButtonCount = 0;
@@ -253,7 +253,7 @@ public class ControlsManager : MonoBehaviour
     {
         // ButtonCooler falls by scaled time. The 0.05 used under slow time is therefore about 0.5
         // real seconds at timeScale 0.1, matching the normal gap.
-        if ((double)Time.timeScale > 0.300000011920929)
+        if (Time.timeScale > 0.3f)
         {
             ButtonCooler = 0.5F;
             ButtonCount++;
@@ -293,9 +293,9 @@ public class ControlsManager : MonoBehaviour
         bpcount = 0f;
         // With Time.time as t, Lerp clamps t to 1. After the first second of play this sets the
         // axis straight to 0.
-        if ((double)ia.axisV != 0.0)
+        if (ia.axisV != 0.0f)
             ia.axisV = Mathf.Lerp(ia.axisV, 0.0f, Time.time);
-        if ((double)ia.axisH != 0.0)
+        if (ia.axisH != 0.0f)
             ia.axisH = Mathf.Lerp(ia.axisH, 0.0f, Time.time);
         GlowUp.active = false;
         GlowLeft.active = false;
@@ -346,7 +346,7 @@ public class ControlsManager : MonoBehaviour
             // scaled time, so at timeScale 0 the load would never happen.
             if (this.Pause.pauseEnabled == true)
                 this.Pause.UnPause();
-            if ((double)Time.timeScale != 1.0)
+            if (Time.timeScale != 1f)
                 Time.timeScale = 1f;
             // No receiver is required for StartAd. An object tagged Persistent must still exist.
             GameObject.FindWithTag("Persistent").BroadcastMessage("StartAd", SendMessageOptions.DontRequireReceiver); // enable ad

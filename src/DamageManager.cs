@@ -51,7 +51,7 @@ public class DamageManager : MonoBehaviour
         explosionRoll = UnityEngine.Random.Range(0, 10);
         if (BigExplosions == true)
             PM.GetPlasmaExplosion(transform);
-        else if ((double)explosionRoll <= 5.0)
+        else if (explosionRoll <= 5.0f)
             PM.GetExplosion(transform);
         else
             PM.GetOtherExplosion(transform);

@@ -133,7 +133,7 @@ public class MenuControl : MonoBehaviour
         this.RGP = (ch)GameObject.FindWithTag("GP").GetComponent("ch");
         // The time scale is set back to normal speed on entering the menu, since DetectTap treats
         // a zero time scale as a case of its own.
-        Time.timeScale = (float)1;
+        Time.timeScale = 1f;
     }
 
     /// <summary>
@@ -191,8 +191,8 @@ public class MenuControl : MonoBehaviour
         {
             // The cooldown and counter are set before the raycast, so a tap that hits nothing
             // still uses up the 0.5 s window.
-            this.ButtonCooler = (float)0.5;
-            this.ButtonCount += 1 * 1;
+            this.ButtonCooler = 0.5f;
+            this.ButtonCount += 1;
             RaycastHit hit;
             // Buttons are told apart by the collider's tag alone, so each tappable menu object
             // needs a collider and a tag that matches one of the strings in Do.
