@@ -45,10 +45,9 @@ public class DamageManager : MonoBehaviour
 
     public virtual void Dead()
     {
-        float explosionRoll;
         // Integer Range(0, 10) gives 0 to 9. Values 0 to 5 (six in ten) use the regular explosion
         // and 6 to 9 the other one.
-        explosionRoll = UnityEngine.Random.Range(0, 10);
+        float explosionRoll = UnityEngine.Random.Range(0, 10);
         if (BigExplosions == true)
             PM.GetPlasmaExplosion(transform);
         else if (explosionRoll <= 5.0f)

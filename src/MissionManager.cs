@@ -228,8 +228,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
     /// </summary>
     public virtual void GotoMissionDetails(int level) {
         this.ScoreGroup.active = true;
-        int levelNumber;
-        levelNumber = (((this.levelGroup - 1) * 10) + level);
+        int levelNumber = (((this.levelGroup - 1) * 10) + level);
         UnityEngine.MonoBehaviour.print(levelNumber);
         this.LSM.Multiplayer = false;
         this.LSM.Survival = false;
@@ -244,8 +243,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
         try {
             recordScore = this.RGP.LevelRecordScore[(levelNumber - 1)];
             UnityEngine.MonoBehaviour.print(recordScore);
-            string scoreText = null;
-            scoreText = recordScore.ToString();
+            string scoreText = recordScore.ToString();
             // All six digit objects are turned back on first, because an earlier choice of a
             // shorter score may have hidden some of them.
             this.ScoreNumber6.active = true;
@@ -406,8 +404,7 @@ public class MissionManager : UnityEngine.MonoBehaviour {
             this.MissionJD2.BroadcastMessage("ChangeSpriteD0");
         }
         if ((this.levelGroup > 1)) {
-            int tensDigit;
-            tensDigit = (this.levelGroup - 1);
+            int tensDigit = (this.levelGroup - 1);
             this.MissionAD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
             this.MissionBD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());
             this.MissionCD1.BroadcastMessage("ChangeSpriteD" + tensDigit.ToString());

@@ -112,14 +112,12 @@ public class MultiplayerManager : MonoBehaviour {
 	public void Notify (string s, bool joining) {
 		
 		if(joining == true){
-			string str = null;
-			str = s + " has just joined the game!";
+			string str = s + " has just joined the game!";
 			GameObject.FindWithTag("AMM").BroadcastMessage("ShowToastNotification", str);
 			}
 			
 			if (!joining){
-			string str = null;
-			str = s + " has just left the game";
+			string str = s + " has just left the game";
 			GameObject.FindWithTag("AMM").BroadcastMessage("ShowToastNotification", str);
 			}
 	}

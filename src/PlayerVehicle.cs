@@ -187,9 +187,8 @@ public class PlayerVehicle : MonoBehaviour {
 			}
 		}
 		if(SelectedWeapon==Rocket && ws.Reloading == false){
-			float r; 
 			// Rockets and missiles pick one of the two spawn points with roughly equal odds.
-			r = Random.Range(0.0f,10.0f);
+			float r = Random.Range(0.0f,10.0f);
 			if(r<5){
 			PM.GetRocket(RocketSpawnPoint.transform);
 			}else{
@@ -206,8 +205,7 @@ public class PlayerVehicle : MonoBehaviour {
 			// Missiles launch only while the targeting system reports a lock, and the locked
 			// target is passed to the missile through SetTarget.
 			if(TargetSystem.TARGETLOCKED == true){
-			float s; 
-			s = Random.Range(0.0f,10.0f);
+			float s = Random.Range(0.0f,10.0f);
 			Transform missile;
 			if(s<5)missile = PM.GetMissile(RocketSpawnPoint.transform);
 			else missile = PM.GetMissile(RocketSpawnPoint2.transform);
