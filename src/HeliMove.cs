@@ -22,7 +22,7 @@ public class HeliMove : MonoBehaviour
 
 	public bool SpeedUp, SpeedDown, Gyro;
 
-	private float z, y;
+	private float yaw, y;
 
 	public virtual void Start()
 	{
@@ -50,7 +50,7 @@ public class HeliMove : MonoBehaviour
 		if (tur > maxtur) tur = maxtur;
 		else if (tur < mintur) tur = mintur;
 
-		z = h * Time.deltaTime * turn;
-		transform.Rotate(0, z, 0);
+		yaw = h * Time.deltaTime * turn;
+		transform.Rotate(0, yaw, 0);
 	}
 }

@@ -10,7 +10,7 @@ public class MultiplayerHeliMove : MonoBehaviour
     private Vector3 syncEndPosition = Vector3.zero;
     public float lastSynchronizationTime = 0f;
 
-    private float z, y;
+    private float yaw, y;
 
     public float turn;
     public float tur, maxtur, mintur;
@@ -145,13 +145,13 @@ public class MultiplayerHeliMove : MonoBehaviour
 
             // The two negations cancel. The yaw is applied twice per frame, so turn 30 at full
             // input gives 60 degrees per second.
-            z = (ia.InputGetAxis("Horizontal") * -1) * Time.deltaTime * -turn;
-            transform.Rotate(0, z, 0);
+            yaw = (ia.InputGetAxis("Horizontal") * -1) * Time.deltaTime * -turn;
+            transform.Rotate(0, yaw, 0);
 
             // At speed 20 this gives pitch 0.7.
             audio.pitch = 0.5f + Mathf.Abs(speed) * 0.01f; //rotorsound	
 
-            transform.Rotate(0, z, 0);
+            transform.Rotate(0, yaw, 0);
         }
 
         if (Gyro == true)
@@ -168,12 +168,12 @@ public class MultiplayerHeliMove : MonoBehaviour
             if (tur > maxtur) tur = maxtur;
             else if (tur < mintur) tur = mintur;
 
-            z = (Accelero.GetAxisH * -1) * Time.deltaTime * -turn;
-            transform.Rotate(0, z, 0);
+            yaw = (Accelero.GetAxisH * -1) * Time.deltaTime * -turn;
+            transform.Rotate(0, yaw, 0);
 
             audio.pitch = 0.5f + Mathf.Abs(speed) * 0.01f; //rotorsound	
 
-            transform.Rotate(0, z, 0);
+            transform.Rotate(0, yaw, 0);
         }
 
         // Restart works only after the crash push has been applied.

@@ -310,24 +310,24 @@ public class MultiplayerPlayerVehicle : MonoBehaviour
 		if(SelectedWeapon == Missile && ws.Reloading == false && TargetSystem.TARGETLOCKED == true) 
 		{
 			float roll = UnityEngine.Random.Range(0f, 10f);		
-			GameObject rocket1 = null;
+			GameObject missile1 = null;
 			
 			if(roll >= 5) 
 			{
-				rocket1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint.transform.position, RocketSpawnPoint.transform.rotation, 1);
-            	rocket1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
+				missile1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint.transform.position, RocketSpawnPoint.transform.rotation, 1);
+            	missile1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
 			}
 			else
 			{
-				rocket1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint2.transform.position, RocketSpawnPoint2.transform.rotation, 1);
-            	rocket1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
+				missile1 = (GameObject)Network.Instantiate(SelectedWeapon, RocketSpawnPoint2.transform.position, RocketSpawnPoint2.transform.rotation, 1);
+            	missile1.BroadcastMessage("CreatedBy", transform.parent.transform.gameObject);
 			}
 
 			missilesfired += 1;
 			ws.Reload(1);
 			
 			// The target is sent after spawning, using the locked target's transform.
-			rocket1.BroadcastMessage("SetTarget", TargetSystem.target.transform);
+			missile1.BroadcastMessage("SetTarget", TargetSystem.target.transform);
 			
 			if(missilesfired == missilesmagazine) 
 			{
